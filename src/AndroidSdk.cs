@@ -1,0 +1,399 @@
+using System;
+using Fentedor.GameNetwork;
+using IAP;
+using LitJson;
+using UnityEngine;
+
+
+public class AndroidSdk : MonoBehaviour
+{
+	/// <summary>
+	/// Guards singleton creation; the Java side calls back by GameObject name, so only one
+	/// "androidsdk_callback" object should exist.
+	/// </summary>
+	private static object _lock = new object();
+	
+	public static AndroidSdk instance
+	{
+		get
+		{
+			if (null == AndroidSdk._instance)
+			{
+				AndroidSdk.InitCallback();
+			}
+			return AndroidSdk._instance;
+		}
+	}
+	
+	public static AndroidSdk InitCallback()
+	{
+		lock (AndroidSdk._lock)
+		{
+			// Reuses an existing "androidsdk_callback" object if one is in the scene; otherwise
+			// creates one that survives scene loads.
+			if (null == AndroidSdk._instance)
+			{
+				GameObject gameObject = GameObject.Find("androidsdk_callback");
+				if (null == gameObject)
+				{
+					gameObject = new GameObject("androidsdk_callback");
+					AndroidSdk._instance = gameObject.AddComponent<AndroidSdk>();
+					UnityEngine.Object.DontDestroyOnLoad(AndroidSdk._instance);
+				}
+				else
+				{
+					AndroidSdk._instance = gameObject.GetComponent<AndroidSdk>();
+				}
+			}
+		}
+		return AndroidSdk._instance;
+	}
+	
+	public void InitSdk()
+	{
+		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		@static.Call("InitSdk", new object[0]);
+	}
+	
+	/// <summary>
+	/// Called from Java by name. The string picks the platform number; any other value leaves
+	/// HTTP_PFNO unchanged. Prices are requested next, and login only starts once they arrive.
+	/// </summary>
+	public void OnInitSuc(string str)
+	{
+		AndroidSdk.hasInit = true;
+		if (str == "3")
+		{
+			HttpParam.HTTP_PFNO = 3;
+		}
+		else if (str == "4")
+		{
+			HttpParam.HTTP_PFNO = 4;
+		}
+		AndroidSdk.getSkuDetail();
+	}
+	
+	public static void getSkuDetail()
+	{
+		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		@static.Call("getSkuDetail", new object[0]);
+	}
+	
+	/// <summary>
+	/// Expects a JSON array of objects with sku, identifier and display_price. SetSkuDetail uses
+	/// Dictionary.Add, so a repeated identifier, or a second call with the same list, throws.
+	/// </summary>
+	public void OnGetSkuDetail(string jsonData)
+	{
+		JsonData jsonData2 = JsonMapper.ToObject(jsonData);
+		for (int i = 0; i < jsonData2.Count; i++)
+		{
+			JsonData jsonData3 = jsonData2[i];
+			SkuDetail detail = new SkuDetail
+			{
+				sku = (string)jsonData3["sku"],
+				identifier = (string)jsonData3["identifier"],
+				display_price = (string)jsonData3["display_price"]
+			};
+			SdkSkuDetails.SetSkuDetail(detail);
+		}
+		// Login is chosen by platform: 3 starts the WeChat login, 4 the SSJJ login. Any other
+		// value starts no login.
+		if (HttpParam.HTTP_PFNO == 3)
+		{
+			AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+			@static.Call("loginWeChat", new object[0]);
+		}
+		else if (HttpParam.HTTP_PFNO == 4)
+		{
+			AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject static2 = androidJavaClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			static2.Call("LoginSSJJ", new object[0]);
+		}
+	}
+	
+	public void ShowToast(string str)
+	{
+		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		@static.Call("showToast", new object[]
+		{
+			str
+		});
+	}
+	
+	public void LoginWeChatBack(string strCode)
+	{
+		JsonData jsonData = new JsonData();
+		jsonData["cmd"] = "uidManage";
+		jsonData["method"] = "getOpenid";
+		jsonData["code"] = strCode;
+		HttpHelper.GetInstance().HttpReq(jsonData, new Action<string>(this.GetOpenidBack));
+	}
+	
+	/// <summary>
+	/// A null text means the request failed. A nonzero ret is ignored with no tip shown.
+	/// </summary>
+	public void GetOpenidBack(string text)
+	{
+		if (null == text)
+		{
+			Tips.instance.ShowTips(100004);
+		}
+		else
+		{
+			JsonData jsonData = JsonMapper.ToObject(text);
+			int num = (int)jsonData["ret"];
+			if (num == 0)
+			{
+				// Credentials are persisted before the menu is enabled and a server is picked.
+				HttpParam.HTTP_OPENID = (string)jsonData["body"]["openid"];
+				HttpParam.HTTP_OPENKEY = (string)jsonData["body"]["access_token"];
+				PlayerPrefs.SetString("OpenId", HttpParam.HTTP_OPENID);
+				PlayerPrefs.SetString("OpenKey", HttpParam.HTTP_OPENKEY);
+				Init.instance.EnableMenu();
+				InitData.instance.PickServer();
+			}
+		}
+	}
+	
+	public void LoginSSJJBack(string text)
+	{
+		if (null == text)
+		{
+			Tips.instance.ShowTips(100004);
+		}
+		else
+		{
+			JsonData jsonData = JsonMapper.ToObject(text);
+			// Both openid and openkey must be present; otherwise the raw response is shown to the
+			// player.
+			if ((string)jsonData["openid"] != null && (string)jsonData["openkey"] != null)
+			{
+				HttpParam.HTTP_OPENID = (string)jsonData["openid"];
+				HttpParam.HTTP_OPENKEY = (string)jsonData["openkey"];
+				PlayerPrefs.SetString("OpenId", HttpParam.HTTP_OPENID);
+				PlayerPrefs.SetString("OpenKey", HttpParam.HTTP_OPENKEY);
+				Init.instance.EnableMenu();
+				InitData.instance.PickServer();
+			}
+			else
+			{
+				Tips.instance.ShowTips(text);
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Allows one order at a time. goodsId marks a pending order, and lastTime is when that order
+	/// began. A pending order older than 10 seconds is treated as stale: state is reset and Pay
+	/// runs again from the start.
+	/// </summary>
+	public void Pay(string id)
+	{
+		if (this.firstPay)
+		{
+			this.lastTime = this.GetTimeStamp();
+			this.firstPay = false;
+		}
+		else
+		{
+			this.currentTime = this.GetTimeStamp();
+		}
+		// currentTime is only refreshed on non-first calls, so on a first call it still holds an
+		// older value. The check relies on goodsId being null in that case.
+		if (null != this.goodsId && Math.Abs(this.currentTime - this.lastTime) >= 10L)
+		{
+			this.goodsId = null;
+			this.firstPay = true;
+			this.Pay(id);
+		}
+		else
+		{
+			// A request within 10 seconds of a pending one is refused with a toast saying the
+			// previous payment is still processing.
+			if (null != this.goodsId && Math.Abs(this.currentTime - this.lastTime) < 10L)
+			{
+				this.ShowToast("上一个支付请求正在处理中，请稍后再试");
+				return;
+			}
+			if (HttpParam.HTTP_PFNO == 3)
+			{
+				JsonData jsonData = new JsonData();
+				jsonData["cmd"] = "wechat";
+				jsonData["method"] = "getOrder";
+				jsonData["id"] = id;
+				this.goodsId = id;
+				HttpHelper.GetInstance().HttpReq(jsonData, new Action<string>(this.OrderBack));
+			}
+			else if (HttpParam.HTTP_PFNO == 4)
+			{
+				JsonData jsonData2 = new JsonData();
+				jsonData2["cmd"] = "pay4399";
+				jsonData2["method"] = "getOrder";
+				// The order id is uid_goods_platform_seconds, for example
+				// "123_cash1_4_1700000000". The same string is kept in mark for the SDK call, but
+				// it is built twice, so the two timestamps can differ by a second.
+				jsonData2["id"] = string.Concat(new object[]
+				{
+					HttpParam.HTTP_UID,
+					"_",
+					id,
+					"_",
+					HttpParam.HTTP_PFNO,
+					"_",
+					this.GetTimeStamp()
+				});
+				this.goodsId = id;
+				this.mark = string.Concat(new object[]
+				{
+					HttpParam.HTTP_UID,
+					"_",
+					id,
+					"_",
+					HttpParam.HTTP_PFNO,
+					"_",
+					this.GetTimeStamp()
+				});
+				HttpHelper.GetInstance().HttpReq(jsonData2, new Action<string>(this.OrderBack));
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Any failure clears goodsId and firstPay so the next Pay can start at once. On success the
+	/// pending state stays until OnPaySuc or OnPayFail.
+	/// </summary>
+	private void OrderBack(string text)
+	{
+		if (null == text)
+		{
+			Tips.instance.ShowTips(100004);
+			this.goodsId = null;
+			this.firstPay = true;
+		}
+		else
+		{
+			JsonData jsonData = JsonMapper.ToObject(text);
+			int num = (int)jsonData["ret"];
+			if (num == 0)
+			{
+				if (HttpParam.HTTP_PFNO == 3)
+				{
+					JsonData jsonData2 = new JsonData();
+					jsonData2["id"] = this.goodsId;
+					jsonData2["order"] = text;
+					AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+					AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+					@static.Call("WXPay", new object[]
+					{
+						jsonData2.ToJson()
+					});
+				}
+				else if (HttpParam.HTTP_PFNO == 4)
+				{
+					JsonData jsonData3 = new JsonData();
+					jsonData3["uid"] = HttpParam.HTTP_UID;
+					jsonData3["skuId"] = this.goodsId;
+					// Throws if no SKU detail was loaded for goodsId, because GetSkuDetail returns
+					// null for an unknown id.
+					jsonData3["price"] = SdkSkuDetails.GetSkuDetail(this.goodsId).display_price;
+					jsonData3["productName"] = this.FindProductName(this.goodsId);
+					jsonData3["serverId"] = HttpParam.HTTP_SERVERID;
+					jsonData3["mark"] = this.mark;
+					AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+					AndroidJavaObject static2 = androidJavaClass2.GetStatic<AndroidJavaObject>("currentActivity");
+					static2.Call("Pay", new object[]
+					{
+						jsonData3.ToJson()
+					});
+				}
+			}
+			else
+			{
+				Tips.instance.ShowTips(num);
+				this.goodsId = null;
+				this.firstPay = true;
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Clears the pending order and refreshes user attributes to pick up the purchase.
+	/// </summary>
+	public void OnPaySuc(string id)
+	{
+		this.goodsId = null;
+		this.firstPay = true;
+		InitData.instance.UpdateUserAttr();
+	}
+	
+	public void OnPayFail(string id)
+	{
+		this.goodsId = null;
+		this.firstPay = true;
+	}
+	
+	public void ReportGameEvent(string eventname)
+	{
+		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		@static.Call("reportEvent", new object[]
+		{
+			eventname
+		});
+	}
+	
+	public void hideBottomUIMenu()
+	{
+		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		@static.Call("hideBottomUIMenu", new object[0]);
+	}
+	
+	public long GetTimeStamp()
+	{
+		// Whole seconds since the Unix epoch in UTC; Convert.ToInt64 rounds to the nearest second.
+		return Convert.ToInt64((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds);
+	}
+	
+	/// <summary>
+	/// Looks in the cash packs first, then both VIP configs; returns empty if none match.
+	/// </summary>
+	private string FindProductName(string id)
+	{
+		foreach (Cash cash in InitData.instance.buycash_config)
+		{
+			if (cash.pid == id)
+			{
+				return cash.name;
+			}
+		}
+		if (InitData.instance.vipconfig.pid == id)
+		{
+			return InitData.instance.vipconfig.show_str;
+		}
+		if (InitData.instance.vipconfig2.pid == id)
+		{
+			return InitData.instance.vipconfig2.show_str;
+		}
+		return string.Empty;
+	}
+	
+	public static bool hasInit;
+	
+	private long currentTime;
+	
+	private long lastTime;
+	
+	private string goodsId;
+	
+	private static AndroidSdk _instance;
+	
+	public bool firstPay = true;
+	
+	private string mark;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only an id.
+/// </summary>
+public class EmptyBean : Object{
+	public int id;
+}

@@ -1,0 +1,14 @@
+namespace Fentedor.LotteryMoudle
+{
+    using System;
+    using System.Collections.Generic;
+
+    [Serializable]
+    public class LotterItemList
+    {
+        /// <summary>
+        /// Root JSON field name; it must match the config's top-level key.
+        /// </summary>
+        public List<LotteryItem> lotterItemList;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SingleReward : MonoBehaviour
+{
+    public UILabel label;
+    public UISprite icon;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UITips : MonoBehaviour {
+	
+	public void RemoveSelft() {
+		Destroy(transform.gameObject);
+	}
+
+
+}
