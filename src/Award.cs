@@ -3,7 +3,6 @@ using Fentedor.GameNetwork;
 using System;
 using LitJson;
 using System.Collections.Generic;
-using StateConditionCheck;
 
 /// <summary>
 /// Horizontally scrolling strip of daily login rewards that recycles a fixed set of item widgets:
@@ -115,7 +114,7 @@ public class Award : MonoBehaviour
     /// </summary>
     public static bool check_alreadyAward()
     {
-        int exchangeDate = CommonUtils.StampToHenryDate((long)InitData.instance.playerDatas.dailyreward.t);
+        int exchangeDate = CommonUtils.StampToGarvedexDate((long)InitData.instance.playerDatas.dailyreward.t);
         DateTime now = DateTime.Now;
         int year = now.Year;
         int month = now.Month;

@@ -247,7 +247,7 @@ public class AwardDaily : MonoBehaviour
 	//判断玩家当日是否已领取
 	public static bool check_alreadyAward()
 	{
-		int lasttime = CommonUtils.StampToHenryDate((long)InitData.instance.playerDatas.dailyreward.t);
+		int lasttime = CommonUtils.StampToGarvedexDate((long)InitData.instance.playerDatas.dailyreward.t);
 
 		System.DateTime d = DateTime.Now;
 		int nowyear = d.Year;

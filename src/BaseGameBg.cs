@@ -1,10 +1,8 @@
 using UnityEngine;
-using PathologicalGames;
 using Fentedor.GameNetwork;
 using LitJson;
-using Guider;
+using static Guider;
 using System.Collections.Generic;
-using Metal.Framework;
 using Fentedor.Guild;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Fentedor.GameNetwork;
-using Fentedor.Login;
 using UnityEngine;
 public class BaseRankClick : MonoBehaviour
 {

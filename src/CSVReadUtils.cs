@@ -1,6 +1,4 @@
-using F32;
 using Fentedor.LotteryMoudle;
-using Fentedor.SessionData;
 using System.Collections.Generic;
 using UnityEngine;
 

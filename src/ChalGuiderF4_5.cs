@@ -1,6 +1,5 @@
 using Assets.UIPart.Scripts.Guider.Interfaces;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Two steps: return to the main menu, then point at challenge mode. Its GName matches the key

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
-using Guider;
+using static Guider;
 using LitJson;
 using UnityEngine;
-using Metal.Framework;
 using Fentedor.GameNetwork;
 
 internal class ChallengeBossToggleItem{

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using Fentedor.Charater;
-using GameCfg;
 using Fentedor.GameNetwork;
 using System.Globalization;
 /// <summary>
@@ -177,7 +176,7 @@ public class ChallengeGold : MonoBehaviour
         currentModel = Instantiate(resource, pos, qua) as GameObject;
         // This multiplies the prefab's own scale, so a scale of 2 doubles whatever size the prefab
         // has.
-        currentModel.transform.localScale *= ShowingWeapon.scale;
+        currentModel.transform.localScale *= (float)ShowingWeapon.scale;
         TestClick.instance.AddSpecialObj(currentModel);
         UpdateModelLabels();
     }

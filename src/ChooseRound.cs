@@ -834,14 +834,14 @@ public class ChooseRound : MonoBehaviour
             GunConfig g = new GunConfig();
 
             g.id = item.id;
-            g.attackDamage = item.atk;
+            g.attackDamage = (float)item.atk;
             g.hitProbability = item.sta;
-            g.reloadTime = item.load;
+            g.reloadTime = (float)item.load;
             g.ammoCount =(int)item.clip;
             g.speed =(float) item.spd;
-            g.tapSpeed = item.tapspd;
+            g.tapSpeed = (float)item.tapspd;
             g.icon = item.sourceid;
-            g.headDamage = item.cri;
+            g.headDamage = (float)item.cri;
 
             g.zoomType = item.ismirror;
             g.backup = item.backp;

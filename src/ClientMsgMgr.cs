@@ -1,7 +1,6 @@
 using System.Net.Sockets;
 using LitJson;
 using UnityEngine;
-using UnityEngine.UI;
 using Fentedor.GameNetwork;
 
 public class ClientMsgMgr

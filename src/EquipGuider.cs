@@ -1,5 +1,4 @@
 using Assets.UIPart.Scripts.Guider.Interfaces;
-using Boomlagoon.JSON;
 using UnityEngine;
 using Fentedor.Charater;
 /// <summary>
@@ -82,7 +81,7 @@ public class EquipGuiderF2_2 : BaseGuider
       case 3:
         DebugCustom.Log(GName + "...step..." + nextStep);
         TestClick.instance.ShowNewUserStepV2(packagePanel.FindChild("wear").gameObject,
-          Language.getString("点击穿戴装备"), packagePanel.FindChild("wear/GdPoint").transform);
+          Language.getString("点击穿戴装备"), packagePanel.FindChild("wear/GdPoint").transform, 2);
         curStep = nextStep;
         nextStep++;
         break;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Fentedor.GameNetwork;
-using WeaponConfig;
+using static WeaponConfig;
 using LitJson;
 
 /// <summary>

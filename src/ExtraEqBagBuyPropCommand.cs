@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Fentedor.GameNetwork;
 using LitJson;
-using WeaponConfig;
+using static WeaponConfig;
 
 /// <summary>
 /// Buys one battle item for the bag panel and reports back through a one-shot callback on success.

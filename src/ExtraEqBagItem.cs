@@ -1,5 +1,5 @@
 using UnityEngine;
-using WeaponConfig;
+using static WeaponConfig;
 using Fentedor.GameNetwork;
 using LitJson;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
-using WeaponConfig;
+using static WeaponConfig;
 using LitJson;
 using System.Collections.Generic;
 using Fentedor.GameNetwork;

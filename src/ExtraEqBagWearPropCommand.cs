@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using System.Collections.Generic;
-using WeaponConfig;
+using static WeaponConfig;
 using LitJson;
 using Fentedor.GameNetwork;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Shop;
+using static Shop;
 using System.Collections.Generic;
 
 /// <summary>
@@ -188,7 +188,7 @@ public class GiftShowPanel : AskBuyParent
         WeaponUtils.GunToWeapon(g, w);
 
         // Total fire is computed against the config's gunmax.
-        float tgunfire = w.getTotalFire( InitData.instance.wconfigs.gunmax );
+        float tgunfire = (float)w.getTotalFire( InitData.instance.wconfigs.gunmax );
         _features[0].text = Language.getString( "火力" ) + ": " + tgunfire;
         _features[1].text = Language.getString( "伤害" ) + ": " + w.atk;
         _features[2].text = Language.getString( "射速" ) + ": " + w.spd;

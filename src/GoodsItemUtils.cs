@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using PET_HLZSFPS_PB;
 
 public class GoodsItemUtils
 {

@@ -44,7 +44,13 @@ public class Guider
         CHALLENGE_GOLD,
         CHALLENGE_SURVIAL,
         CHALLENGE_BOSS,
-        PVP
+        PVP,
+        NORMAL = MAIN
+    }
+    public static class GameMode
+    {
+        public const int MAIN = GAME_STAGE_CHOOSE;
+        public const int SNIPER = GAME_SNIPER;
     }
     public enum MethodType
     {

@@ -173,7 +173,7 @@ public class GunTrialManager : AskBuyParent{
         pGun.jie = 0;
         WeaponConfig.Weapon w = new WeaponConfig.Weapon();
         WeaponUtils.GunToWeapon(pGun,w);
-        float fire = w.getTotalFire(InitData.instance.wconfigs.gunmax);
+        float fire = (float)w.getTotalFire(InitData.instance.wconfigs.gunmax);
         _features[0].text = Language.getString("火力") + ": " + fire;
         _features[1].text = Language.getString("伤害") + ": " + w.atk;
         _features[2].text = Language.getString("射速") + ": " + w.spd;

@@ -6,11 +6,6 @@ using Fentedor.Charater;
 using Fentedor.Utils;
 using Fentedor.GameNetwork;
 using Fentedor.Equipment;
-using Fentedor.View;
-using Fentedor.Config;
-using Guide;
-using Fentedor.GameLogic;
-using Alnoto.SPVP;
 using ICSharpCode.SharpZipLib.Zip;
 using System.IO;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Fentedor.LotteryMoudle;
-using Fentedor.SessionData;
 
 /// <summary>
 /// Entry point that starts the lottery module when the scene object starts.

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Shop;
-using Fentedor.Record.Panel;
+using static Shop;
 
 /// <summary>
 /// One reward card in the ten-spin result grid, filled from the prize type, id and amount of one

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using LitJson;
 
 public class PVPController : MonoBehaviour {
     bool alreadyEnd = false;

@@ -67,6 +67,16 @@ public class PageController : MonoBehaviour {
     public const int SUB_WEAPON = 15;
     public const int FIRST_CHARGE = 16;
     public const int CHALLENGE = 17;
+    /// <summary>
+    /// Pages by what they are opened for, with the page constants' values.
+    /// </summary>
+    public enum Page
+    {
+        Shop = WEAPON,
+        Backpack = CHAACTER,
+        SHOP_WEAPON = WEAPON,
+        UPGRADE_EQUIP = CHAACTER
+    }
 
 
 	public static PageController instance;

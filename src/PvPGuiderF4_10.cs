@@ -1,6 +1,5 @@
 using Assets.UIPart.Scripts.Guider.Interfaces;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// The saved name "PvPGuiderF4_5" must match the check GuiderChecker runs at stage 4_5.

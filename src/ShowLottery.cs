@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Fentedor.Equipment;
 using Fentedor.LotteryMoudle;
-using Fentedor.Record.Panel;
-using Shop;
-using myJson.SoltemexJsonObject;
+using static Shop;
 
 /// <summary>
 /// Prize wheel screen with five prize tabs, paid single or ten spins, the spin animation and the

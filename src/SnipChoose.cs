@@ -115,7 +115,7 @@ public class SnipChoose : MonoBehaviour
 		SelectPageToggle (currentPage);
 		if(isNewUser || newUserMode)
 		{
-			TestClick.instance.ShowNewUserStep (5, MyText.Click2Battle);
+			TestClick.instance.ShowNewUserStep (5, MyText.Click2Battle, 0);
 		}
 		CheckNextGuide();
 	}
@@ -191,7 +191,7 @@ public class SnipChoose : MonoBehaviour
 		if (flag == 1 && SnipGuns.Count == 2 && !isNewUser)
 		{
 			newUserMode = true;
-			TestClick.instance.ShowNewUserStep(6, MyText.FirenotEnough);
+			TestClick.instance.ShowNewUserStep(6, MyText.FirenotEnough, 0);
 		}
 		if (Guider.ShowDailyFavor)
 		{

@@ -1,6 +1,5 @@
 using Assets.UIPart.Scripts.Guider.Interfaces;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Sniper mode guide, registered at stage 2_5. The saved name "SnipGuiderF2_5" must match

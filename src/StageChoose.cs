@@ -5,9 +5,7 @@ using LitJson;
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using Fentedor.GameUI;
 using System.Linq;
-using Fentedor.Gun;
 
 public class StageChoose : MonoBehaviour
 {

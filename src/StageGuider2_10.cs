@@ -1,6 +1,5 @@
 using Assets.UIPart.Scripts.Guider.Interfaces;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Lottery guide, starting at step 1 rather than 0. Init runs only once, when step is -1.

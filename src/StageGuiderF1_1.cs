@@ -1,6 +1,5 @@
 using Assets.UIPart.Scripts.Guider.Interfaces;
 using UnityEngine;
-using UnityEngine.UI;
 //继续关卡的引导.
 
 public class StageGuiderF1_1 : BaseGuider

@@ -1,5 +1,3 @@
-using Fentedor.HttpTask;
-using Fentedor.HttpTask.Resp;
 using LitJson;
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Runtime.InteropServices;
 
 using LitJson;
-using Hero.ZombieSurvival;
-using PET_HLZSFPS_PB;
 
 public class UpdateVersions : MonoBehaviour {
     bool m_bIsMust = false;
@@ -36,7 +34,7 @@ public class UpdateVersions : MonoBehaviour {
 		body["lan"] = Init.instance.language;
 		body["os"] = "android";
 		
-		HttpHelper.GetInstance().HttpReq(body, updateversion);
+		Fentedor.GameNetwork.HttpHelper.GetInstance().HttpReq(body, updateversion);
 
 	}
 

@@ -1,5 +1,4 @@
 using Fentedor.GameNetwork;
-using Fentedor.GameNetwork.Resp;
 using LitJson;
 using System.Collections;
 using System.Collections.Generic;

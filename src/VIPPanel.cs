@@ -6,8 +6,6 @@ using UnityEngine;
 using LitJson;
 
 using Fentedor.GameNetwork;
-using Hero.ZombieSurvival;
-using PET_HLZSFPS_PB;
 
 
 /// <summary>

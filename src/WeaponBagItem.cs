@@ -1,6 +1,5 @@
 using UnityEngine;
-using Shop;
-using Assets._0_Scripts;
+using static Shop;
 // 购买武器栏弹出的UI里的背包相关
 
 

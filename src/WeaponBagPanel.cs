@@ -1,10 +1,9 @@
 using Fentedor.Charater;
 using System.Linq;
 using System.Collections.Generic;
-using Shop;
+using static Shop;
 using UnityEngine;
 using UnityEngine.Events;
-using Assets._0_Scripts;
 // 购买武器栏弹出的UI里的背包
 
 public class WeaponBagPanel : BaseWear

@@ -38,7 +38,7 @@ public class WeaponCategory :BaseEquip
 	{
 		if (isNewUser)
 		{
-			TestClick.instance.ShowNewUserStep(1,MyText.Click2BuyGun);
+			TestClick.instance.ShowNewUserStep(1,MyText.Click2BuyGun,0);
 		}
 
 	}
@@ -113,19 +113,19 @@ public class WeaponCategory :BaseEquip
 		if (max == null)
 			max = InitData.instance.wconfigs.gunmax;
 	
-		progress[0].value = ww.atk / max.atk;
+		progress[0].value = (float)(ww.atk / max.atk);
 
-		progress[1].value = ww.spd / max.spd;
+		progress[1].value = (float)(ww.spd / max.spd);
 
 		// Lower sta, aim and load are better, so these bars are inverted: sta 2 with max 5 and min
 		// 1 gives (5-2)/(5-1) = 0.75.
-		progress[2].value = (max.sta - ww.sta) / (max.sta - max.stamin);
+		progress[2].value = (float)((max.sta - ww.sta) / (max.sta - max.stamin));
 
-		progress[3].value = (max.aim - ww.aim) / (max.aim - max.aimmin);
+		progress[3].value = (float)((max.aim - ww.aim) / (max.aim - max.aimmin));
 
-		progress[4].value = ww.clip / max.clip;
+		progress[4].value = (float)(ww.clip / max.clip);
 
-		progress[5].value = (max.load - ww.load) / (max.load - max.loadmin);
+		progress[5].value = (float)((max.load - ww.load) / (max.load - max.loadmin));
 
 		labels[0].text = ww.atk + "";
 
@@ -244,7 +244,7 @@ public class WeaponCategory :BaseEquip
 
 	public void Buy()
 	{
-		WeaponUtils.BuyWeapon(curr_sii, false, cb_success:()=>
+		WeaponUtils.BuyWeapon(curr_sii, false, method:()=>
 		{
 			EventManager.SendEvent("Value_Update", false); equipBtn.SetActive(true);
 		  buybtn.SetActive(false);
@@ -258,6 +258,6 @@ public class WeaponCategory :BaseEquip
 				Wear();
 			}
 			InitData.instance.UpdatePlayerData();
-		}, cb_goldnotenough:ShowAskGoldDialog,cb_ddnotenough:ShowDialog);
+		}, coinfailcallback:ShowAskGoldDialog,cashfailcallback:ShowDialog);
 	} 
 }

@@ -75,13 +75,13 @@ public class WeaponContainer : AskBuyParent
 	/// </summary>
 	public void BuyRecommendGun()
 	{
-		WeaponUtils.BuyWeapon(sii, true, cb_success:()=>
+		WeaponUtils.BuyWeapon(sii, true, method:()=>
 		{
 			EventManager.SendEvent("Value_Update", false);
 			InitData.instance.UpdatePlayerData();
 			// After a purchase the next recommended gun is shown.
 			SetRecommendGun();
-		}, cb_goldnotenough:ShowAskGoldDialog,cb_ddnotenough:ShowDialog);
+		}, coinfailcallback:ShowAskGoldDialog,cashfailcallback:ShowDialog);
 	}
 
 	/// <summary>

@@ -20,7 +20,7 @@ public class WeaponPos : MonoBehaviour {
 		SetView();
 		if (isNewUser)
 		{
-			TestClick.instance.ShowNewUserStep(2,MyText.Click2Equip);
+			TestClick.instance.ShowNewUserStep(2,MyText.Click2Equip,0);
 		}
 	}
 

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using Fentedor.GameNetwork;
-using Fentedor.Core;
 using LitJson;
-using MilitaryManual;
 using System.Text.RegularExpressions;
 
 /// <summary>
@@ -163,14 +161,14 @@ public class WeaponUtils
         gunconfig.id = weapon.id;
         gunconfig.hitProbability = weapon.sta;
         gunconfig.reloadTime = (float)weapon.load;
-        gunconfig.speed = weapon.spd;
+        gunconfig.speed = (float)weapon.spd;
         gunconfig.tapSpeed = (float)weapon.tapspd;
         gunconfig.icon = weapon.sourceid;
-        gunconfig.headDamage = weapon.cri;
+        gunconfig.headDamage = (float)weapon.cri;
 
         gunconfig.zoomType = weapon.ismirror;
-        gunconfig.ammoCount = weapon.clip;
-        gunconfig.attackDamage = weapon.atk;
+        gunconfig.ammoCount = (int)weapon.clip;
+        gunconfig.attackDamage = (float)weapon.atk;
         gunconfig.aim = (int)weapon.aim;
         gunconfig.backfree = weapon.backfre;
         gunconfig.backmax = weapon.backmax;

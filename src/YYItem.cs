@@ -75,7 +75,7 @@ public class YYItem : MonoBehaviour
         // by setType.
         if (objName == "button")
         {
-            if (m_Type == PackagePanel.PackageType.ePackage)
+            if (m_Type == PackagePanel.PackageType.eEquipment)
             {
                 Equip();
             }

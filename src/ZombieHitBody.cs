@@ -33,12 +33,12 @@ public class ZombieHitBody : AS_BulletHiter
             Debug.Log("攻击物体:" + hit.transform.gameObject.tag);
             if (hit.transform.gameObject.tag == "Zombie")
             {
-                damageManage.BodyDamage(bullet.transform.position, bullet.Damage);
+                damageManage.BodyDamage(new object[] { bullet.transform.position, bullet.Damage });
             }
             else if (hit.transform.gameObject.tag == "ZombieHead")
             {
                 float totalDamage = bullet.Damage * DamageMult;
-                damageManage.HeadDamage(bullet.transform.position, totalDamage);
+                damageManage.HeadDamage(new object[] { bullet.transform.position, totalDamage });
             }
 
             // For any zombie part, the bullet's own hit particle is turned off.

@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 using Fentedor.LotteryMoudle;
-using Shop;
-using myJson.SoltemexJsonObject;
+using static Shop;
 
 /// <summary>
 /// Loads the prize wheel config once: tab settings from "epro", and the slot items from jump_group

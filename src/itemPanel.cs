@@ -4,8 +4,6 @@ using Fentedor.Define;
 using Fentedor.Position;
 using Fentedor.Equipment;
 
-using YYProject.DataHandle;
-using YYProject.DataDriver;
 using Fentedor.Charater;
 
 /// <summary>

@@ -37,11 +37,11 @@ namespace Fentedor.DataTool
             }
             else
             {
-                Debug.LogError(" Resources.Load解析路径：" + name + "数据错误");
+                UnityEngine.Debug.LogError(" Resources.Load解析路径：" + name + "数据错误");
             }
 
             sw.Stop();
-            Debug.Log("CSV name->" + name + ",load time:" + sw.ElapsedMilliseconds + " 毫秒");
+            UnityEngine.Debug.Log("CSV name->" + name + ",load time:" + sw.ElapsedMilliseconds + " 毫秒");
             return result;
         }
 

@@ -1,4 +1,3 @@
-using YYGame;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

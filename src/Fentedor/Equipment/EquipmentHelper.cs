@@ -3,7 +3,6 @@ using UnityEngine;
 using Fentedor.Equipment;
 using Fentedor.GameNetwork;
 using Fentedor.Charater;
-using YYGame;
 using LitJson;
 using System;
 

@@ -2,7 +2,6 @@ using System.Net.Sockets;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Fentedor.GameNetwork
 {

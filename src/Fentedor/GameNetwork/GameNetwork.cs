@@ -1,8 +1,6 @@
 using System.Net.Sockets;
 using LitJson;
 using UnityEngine;
-using UnityEngine.UI;
-using Boo.Lang;
 
 namespace Fentedor.GameNetwork
 {

@@ -1,7 +1,5 @@
 using LitJson;
 using Fentedor.LotteryMoudle;
-using Fentedor.SessionData;
-using F32;
 
 namespace Fentedor.LotteryMoudle
 {

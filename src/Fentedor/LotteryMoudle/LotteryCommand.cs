@@ -9,7 +9,7 @@ namespace Fentedor.LotteryMoudle{
 			LotteryConfigData data = (LotteryConfigData)notification.Body;
 
 			// Currency is deducted before the draw, and the draw result is not checked first.
-			if(data.LotteryType == LotteryConfigData.LotteryTypeDefins.Coins)
+			if(data.LotteryType == ELotteryType.UseCoins)
 			{
 				InitData.instance.CosumeCoins(data.CostCoinsNumber);
 			}

@@ -2,7 +2,6 @@ namespace Fentedor.LotteryMoudle
 {
     using UnityEngine.Events;
     using UnityEngine;
-    using UnityEngine.UI;
 
     /// <summary>
     /// Lottery panel view: builds the NGUI component, forwards its clicks to public actions a

@@ -1,7 +1,6 @@
 namespace Fentedor.LotteryMoudle
 {
     using System.Collections.Generic;
-    using F32;
     using PureMVC.Interfaces;
     using PureMVC.Patterns;
     using UnityEngine;

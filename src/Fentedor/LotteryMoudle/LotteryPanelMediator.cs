@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Fentedor.Equipment;
-using Fentedor.SessionData;
 using PureMVC.Interfaces;
 
 namespace Fentedor.LotteryMoudle
