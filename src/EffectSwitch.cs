@@ -4,8 +4,8 @@ using LitJson;
 public class EffectSwitch : ToggleSwitch {
     protected override bool GetStartState()
     {
-        // Effects default to off when nothing has been stored.
-        int startState = PlayerPrefs.GetInt("Music_Effect_Choosed", 0);
+        // Effects default to on when nothing has been stored, as the other readers of the key do.
+        int startState = PlayerPrefs.GetInt("Music_Effect_Choosed", 1);
         return (startState == 1) ? true : false;
     }
 

@@ -635,6 +635,8 @@ public class InitData : MonoBehaviour
                 }
                 else
                 {
+                    // Up to date: the stored version is kept when InitAllData saves it.
+                    this.newConfigVersion = Config_Version;
                     InitAllData();
                 }
 

@@ -4,8 +4,8 @@ using LitJson;
 public class MusicSwitch : ToggleSwitch {
     protected override bool GetStartState()
     {
-        // Music defaults to off when nothing has been stored.
-        int startState = PlayerPrefs.GetInt("Music_Choosed", 0);
+        // Music defaults to on when nothing has been stored, as the other readers of the key do.
+        int startState = PlayerPrefs.GetInt("Music_Choosed", 1);
         return (startState == 1)?true:false;
     }
 

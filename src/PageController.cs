@@ -84,8 +84,8 @@ public class PageController : MonoBehaviour {
 	
 	void Awake () {
 		instance = this;
-        // Reset to MAIN so the EnterPage call below is not skipped by the same-page check.
-        currentPage = 0;
+        // Reset to no page so the EnterPage call below is not skipped by the same-page check.
+        currentPage = -1;
         var game = Guider.game;
 
 		// Both lights must exist in the scene by these names, otherwise Awake throws.

@@ -29,6 +29,7 @@ namespace GameHost
         {
             Scene.Reset();
             Scene.SceneBuilder = Scenes.Build;
+            Scenes.RegisterPrefabs();
             Scene.Build("GameStart");
         }
 

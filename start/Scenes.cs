@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace GameHost
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         public static void Build(string level)
         {
@@ -14,6 +14,7 @@ namespace GameHost
             switch (level)
             {
                 case "GameStart": GameStart(); break;
+                case "MainMenu3D": MainMenu3D(); break;
                 default: Debug.Log("[host] scene " + level + " is not built yet"); break;
             }
         }
@@ -23,6 +24,26 @@ namespace GameHost
         {
             var go = new GameObject(name) { isPlaceholder = true };
             go.SetActive(false);
+            return go;
+        }
+
+        // The child at the path under parent (a placeholder makes what is missing).
+        static GameObject Child(GameObject parent, string path)
+        {
+            return parent.transform.Find(path).gameObject;
+        }
+
+        // A script on the child at the path.
+        static T Add<T>(GameObject parent, string path) where T : Component
+        {
+            return Child(parent, path).AddComponent<T>();
+        }
+
+        // A button whose click runs target's method, as an inspector-wired NGUI button does.
+        static GameObject Button(GameObject parent, string path, MonoBehaviour target, string method)
+        {
+            GameObject go = Child(parent, path);
+            go.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
             return go;
         }
 

@@ -1,8 +1,9 @@
-// Runs the game through the host as the program does: a fresh data folder, the typed commands, and
-// the printed output to read.
+// Runs the game through the host as the program does, against its own server stand-in: a fresh data
+// folder, the typed commands, and the printed output, PlayerPrefs and the server's record to read.
 using System;
 using System.IO;
 using GameHost;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,12 +14,19 @@ namespace Tests
     {
         public readonly StringWriter Output = new StringWriter();
         public readonly Host Host;
-        public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        public readonly GameServer.Server Server;
+        public readonly string DataPath;
+        readonly bool ownsServer;
 
-        public GameRun()
+        // A first start on a fresh device; server and dataPath let a later start reuse them.
+        public GameRun(GameServer.Server server = null, string dataPath = null)
         {
+            ownsServer = server == null;
+            Server = server ?? GameServer.Server.Start(0, null, TextWriter.Null);
+            DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
             Host = new Host(Output);
             Host.Boot();
         }
@@ -31,8 +39,35 @@ namespace Tests
             return Output.ToString().Substring(start);
         }
 
+        // The intro's time, until the menu scene has started.
+        public const string Intro = "wait 2.2";
+
+        // From the intro to the main menu with a quick-registered account.
+        public string QuickStart()
+        {
+            return Run(Intro, "send MainMenu QuickEnter", "wait 1", "send MainMenu EnterGame", "wait 1");
+        }
+
+        public GameServer.Account Account
+        {
+            get { return Server.Accounts.ByOpenId(PlayerPrefs.GetString("OpenId")); }
+        }
+
+        public static bool Active(string path)
+        {
+            GameObject go = Host.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
+        public static string Text(string path)
+        {
+            return Host.Find(path).GetComponent<UILabel>().text;
+        }
+
         public void Dispose()
         {
+            Scene.Reset();
+            if (ownsServer) Server.Stop();
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }
     }

@@ -85,7 +85,7 @@ public class EventDelegate
 		object[] args = new object[m.GetParameters().Length];
 		for (int i = 0; i < args.Length && i < ps.Length; i++) args[i] = ps[i].value;
 		try { m.Invoke(mTarget, args); }
-		catch (TargetInvocationException e) { throw e.InnerException ?? e; }
+		catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw(); }
 		return true;
 	}
 

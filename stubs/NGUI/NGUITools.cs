@@ -50,6 +50,7 @@ public static class NGUITools
 
 // Stand-in for NGUI's SpinWithMouse example script: dragging over the object turns the target
 // about its up axis.
+[StandIn]
 public class SpinWithMouse : MonoBehaviour
 {
 	public Transform target { get; set; }

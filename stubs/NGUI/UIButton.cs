@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[StandIn]
 public class UIButtonColor : MonoBehaviour
 {
 	public enum State { Normal, Hover, Pressed, Disabled }
@@ -14,6 +15,7 @@ public class UIButtonColor : MonoBehaviour
 	public virtual void SetState(State state, bool instant) { mState = state; }
 }
 
+[StandIn]
 public class UIButton : UIButtonColor
 {
 	public static UIButton current;
@@ -68,6 +70,7 @@ public class UIButton : UIButtonColor
 	}
 }
 
+[StandIn]
 public class UIButtonScale : MonoBehaviour
 {
 	public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
@@ -92,6 +95,7 @@ public class UIButtonScale : MonoBehaviour
 	}
 }
 
+[StandIn]
 public class UIPlaySound : MonoBehaviour
 {
 	public AudioClip audioClip;

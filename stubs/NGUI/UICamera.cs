@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 
 [RequireComponent(typeof(Camera))]
+[StandIn]
 public class UICamera : MonoBehaviour
 {
 	public static Vector2 lastTouchPosition;

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[StandIn]
 public class UIInput : MonoBehaviour
 {
 	// The label that shows the text (found among the children when the scene sets none).
@@ -39,6 +40,7 @@ public class UIInput : MonoBehaviour
 	}
 }
 
+[StandIn]
 public class UISlider : MonoBehaviour
 {
 	// Runs when the value changes (the scene wires it, e.g. to a script's SetValue).
@@ -58,6 +60,7 @@ public class UISlider : MonoBehaviour
 	}
 }
 
+[StandIn]
 public class UITextList : MonoBehaviour
 {
 	public UILabel textLabel { get; set; }

@@ -3,6 +3,7 @@
 using System;
 using UnityEngine;
 
+[StandIn]
 public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);

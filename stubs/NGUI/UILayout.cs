@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
+[StandIn]
 public class UIGrid : MonoBehaviour
 {
 	public enum Arrangement { Horizontal, Vertical }
@@ -49,6 +50,7 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
+[StandIn]
 public class UITable : MonoBehaviour
 {
 	public int columns;
@@ -96,6 +98,7 @@ public class UITable : MonoBehaviour
 	}
 }
 
+[StandIn]
 public class UIPanel : UIRect
 {
 	[SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
@@ -104,6 +107,7 @@ public class UIPanel : UIRect
 	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
 }
 
+[StandIn]
 public class UIScrollView : MonoBehaviour
 {
 	[SerializeField] Vector3 mStartPosition;
@@ -122,6 +126,7 @@ public class UIScrollView : MonoBehaviour
 	}
 }
 
+[StandIn]
 public class UIRoot : MonoBehaviour
 {
 	public int manualHeight = 720;

@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[StandIn]
 public class UIToggle : MonoBehaviour
 {
 	static readonly List<UIToggle> enabledToggles = new List<UIToggle>();

@@ -94,6 +94,7 @@ public abstract class UITweener : MonoBehaviour
 	}
 }
 
+[StandIn]
 public class TweenPosition : UITweener
 {
 	public Vector3 from;
@@ -114,6 +115,7 @@ public class TweenPosition : UITweener
 	}
 }
 
+[StandIn]
 public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one;
@@ -133,6 +135,7 @@ public class TweenScale : UITweener
 	}
 }
 
+[StandIn]
 public class TweenRotation : UITweener
 {
 	// Euler angles in degrees, blended as angles, so 0 to 360 about z is one full turn.
@@ -144,6 +147,7 @@ public class TweenRotation : UITweener
 	protected override void OnUpdate(float f) { transform.localRotation = Quaternion.Euler(from * (1f - f) + to * f); }
 }
 
+[StandIn]
 public class UIPlayTween : MonoBehaviour
 {
 	// A click plays the object's tweens forward.

@@ -21,6 +21,7 @@ public abstract class UIRect : MonoBehaviour
 	protected virtual void OnAnchor() { transform.position = anchorTarget.position; }
 }
 
+[StandIn]
 public class UIWidget : UIRect
 {
 	[SerializeField] Color mColor = Color.white;
@@ -43,6 +44,7 @@ public class UIWidget : UIRect
 	}
 }
 
+[StandIn]
 public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
@@ -50,6 +52,7 @@ public class UILabel : UIWidget
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 }
 
+[StandIn]
 public class UISprite : UIWidget
 {
 	[SerializeField] string mSpriteName = "";
@@ -62,6 +65,7 @@ public class UISprite : UIWidget
 }
 
 // Stand-in for NGUI's UIAtlas: the sprite sheet a UISprite draws from; only its name matters here.
+[StandIn]
 public class UIAtlas : MonoBehaviour
 {
 }

@@ -2,6 +2,7 @@
 // battle. The game finds them all to clear the blood when a battle ends.
 using UnityEngine;
 
+[StandIn]
 public class SPLATTER : MonoBehaviour
 {
 }

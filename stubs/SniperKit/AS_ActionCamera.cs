@@ -2,6 +2,7 @@
 // HaveAnotherTimeSytem: true while another time system (the pause menu) owns Time.timeScale.
 using UnityEngine;
 
+[StandIn]
 public class AS_ActionCamera : MonoBehaviour
 {
     public bool HaveAnotherTimeSytem;

@@ -2,6 +2,7 @@
 // particle it shows where it strikes.
 using UnityEngine;
 
+[StandIn]
 public class AS_Bullet : MonoBehaviour
 {
     public float Damage = 1f;

@@ -4,6 +4,7 @@
 // sounds there.
 using UnityEngine;
 
+[StandIn]
 public class AS_BulletHiter : MonoBehaviour
 {
     public GameObject RootObject;

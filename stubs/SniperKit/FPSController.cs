@@ -2,6 +2,7 @@
 // holds it (SniperPlayerManager.getFpsControll).
 using UnityEngine;
 
+[StandIn]
 public class FPSController : MonoBehaviour
 {
 }

@@ -2,6 +2,7 @@
 // GetGunHandle): the sniper hero's touch input, which hands out the hero's gun handle.
 using UnityEngine;
 
+[StandIn]
 public class FPSInputControllerMobile : MonoBehaviour
 {
     public static FPSInputControllerMobile Instance;

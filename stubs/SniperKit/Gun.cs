@@ -3,6 +3,7 @@
 // camera straight ahead; the part it hits (an AS_BulletHiter) is told.
 using UnityEngine;
 
+[StandIn]
 public class Gun : MonoBehaviour
 {
     public int GunID;

@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[StandIn]
 public class GunHanddle : MonoBehaviour
 {
     public GameObject[] Guns = new GameObject[0];

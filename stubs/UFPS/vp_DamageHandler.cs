@@ -3,6 +3,7 @@
 // the death effect and objects and switches the object off.
 using UnityEngine;
 
+[StandIn]
 public class vp_DamageHandler : MonoBehaviour
 {
     public float MaxHealth = 1f;

@@ -6,6 +6,7 @@
 // turn writes it each frame and it stays as written), ResumeLookControl takes it back.
 using UnityEngine;
 
+[StandIn]
 public class vp_FPCamera : MonoBehaviour
 {
     public Vector2 m_MouseMove;

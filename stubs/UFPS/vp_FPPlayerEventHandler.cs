@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[StandIn]
 public class vp_FPPlayerEventHandler : MonoBehaviour
 {
     public static vp_FPPlayerEventHandler Instance;

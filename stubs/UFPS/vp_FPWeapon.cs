@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[StandIn]
 public class vp_FPWeapon : MonoBehaviour
 {
     // 1: the gun zooms through a scope (sniper rifles); 0: plain zoom

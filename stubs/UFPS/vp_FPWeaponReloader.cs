@@ -3,6 +3,7 @@
 // activity stops. A gun that cannot reload (full clip, empty reserve) stops it at once.
 using UnityEngine;
 
+[StandIn]
 public class vp_FPWeaponReloader : MonoBehaviour
 {
     public float ReloadDuration = 1f;

@@ -6,6 +6,7 @@
 // else is sent Damage. Each shot tells the weapon handler that its projectile has left the gun.
 using UnityEngine;
 
+[StandIn]
 public class vp_FPWeaponShooter : MonoBehaviour
 {
     public float ProjectileFiringRate = 0.3f;

@@ -3,6 +3,7 @@
 // hero died (once).
 using UnityEngine;
 
+[StandIn]
 public class vp_PlayerDamageHandler : vp_DamageHandler
 {
     bool dead;

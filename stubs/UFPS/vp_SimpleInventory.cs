@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[StandIn]
 public class vp_SimpleInventory : MonoBehaviour
 {
     class Ammo

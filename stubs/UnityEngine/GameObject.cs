@@ -79,7 +79,6 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (rt != null && GetComponent(rt) == null) AddComponent(rt);
-            if (isPlaceholder) Placeholders.Fill(c);
             if (activeInHierarchy) Scene.Awaken(c);
             return c;
         }
@@ -88,8 +87,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (isPlaceholder && !isAsset) return AddComponent(type);
-            if (isPlaceholder && isAsset && !type.IsAbstract && typeof(Component).IsAssignableFrom(type)) return AddComponent(type);
+            if (isPlaceholder && Placeholders.Addable(type)) return AddComponent(type);
             return null;
         }
         public Component GetComponent(string type)

@@ -16,6 +16,7 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || f.IsNotSerialized || f.Name.StartsWith("<")) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (f.GetCustomAttribute<HideInInspector>() != null) continue;
                     Type ft = f.FieldType;
                     object v = f.GetValue(c);
                     if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
@@ -34,7 +35,7 @@ namespace UnityEngine
             if (type == typeof(GameObject) || type == typeof(Object)) return MakeChild(name, parent);
             if (typeof(Component).IsAssignableFrom(type))
             {
-                if (type.IsAbstract) return null;
+                if (type != typeof(Transform) && !Addable(type)) return null;
                 GameObject go = MakeChild(name, parent);
                 return type == typeof(Transform) ? go.transform : go.GetComponent(type);
             }
@@ -49,6 +50,17 @@ namespace UnityEngine
             if (parent != null) go.transform.Link(parent);
             return go;
         }
+
+        // Whether a placeholder adds a component of this type when asked for it: the engine's own
+        // components and the outside components' stand-ins, not the game's scripts.
+        public static bool Addable(Type type)
+        {
+            return !type.IsAbstract && typeof(Component).IsAssignableFrom(type)
+                && ((type.Namespace != null && type.Namespace.StartsWith("UnityEngine")) || type.IsDefined(typeof(StandIn), false));
+        }
+
+        // A blank prefab: an object outside the scene, for the host to fill and the game to instantiate.
+        public static GameObject Prefab(string name) { return new GameObject(name, true) { isPlaceholder = true }; }
 
         internal static void FillIfHosted(MonoBehaviour mb) { if (mb.gameObject.isPlaceholder) Fill(mb); }
     }

@@ -53,7 +53,13 @@ namespace UnityEngine
         public static void LogError(object message) { Emit(message, LogType.Error); }
         public static void LogError(object message, Object context) { Emit(message, LogType.Error); }
         public static void LogErrorFormat(string format, params object[] args) { Emit(string.Format(format, args), LogType.Error); }
-        public static void LogException(Exception e) { Emit(e.GetType().Name + ": " + e.Message, LogType.Exception, e.StackTrace ?? ""); }
+        public static void LogException(Exception e)
+        {
+            string stack = e.StackTrace ?? "";
+            var frames = stack.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("at ")).Select(l => l.Substring(3)).ToList();
+            string where = string.Join(" < ", frames.Take(1).Concat(frames.Skip(1).Where(l => !l.StartsWith("System.") && !l.StartsWith("LitJson.")).Take(2)));
+            Emit(e.GetType().Name + ": " + e.Message + " at " + where, LogType.Exception, stack);
+        }
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
         public static void DrawRay(Vector3 a, Vector3 d) { }
@@ -157,6 +163,9 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        // The prefabs the host makes (a blank prefab holding the game's scripts), by Resources path.
+        public static readonly Dictionary<string, Func<GameObject>> PrefabMakers = new Dictionary<string, Func<GameObject>>();
+        internal static void Unload() { loaded.Clear(); }
         static readonly string[] textExtensions = { ".txt", ".json", ".csv", ".bytes" };
 
         // The Resources folder: the GAME_RESOURCES setting, else the nearest Resources folder above the program.
@@ -194,6 +203,8 @@ namespace UnityEngine
                 asset = new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(file) };
             else if (type == typeof(TextAsset))
                 return null;
+            else if (PrefabMakers.TryGetValue(path, out Func<GameObject> make) && (type == typeof(Object) || type == typeof(GameObject)))
+                asset = make();
             else if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = new GameObject(Path.GetFileName(path), true) { isPlaceholder = true };

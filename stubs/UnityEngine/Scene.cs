@@ -260,6 +260,7 @@ namespace UnityEngine
             endOfFrame.Clear();
             pendingLevel = null;
             CurrentLevel = "";
+            Resources.Unload();
         }
 
         // ----- level loading -----
@@ -321,19 +322,32 @@ namespace UnityEngine
                     f.SetValue(to, Remap(v, map));
                 }
         }
-        static object Remap(object v, Dictionary<Object, Object> map)
+        static object Remap(object v, Dictionary<Object, Object> map, int depth = 0)
         {
             if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+            if (v == null || depth > 8) return v;
+            Type vt = v.GetType();
+            if (vt.IsClass && vt != typeof(string) && vt.IsSerializable && !typeof(Delegate).IsAssignableFrom(vt) && !vt.IsArray && !(v is IEnumerable))
+            {
+                // a [Serializable] class is copied by value, as the engine's serializer does
+                object copy = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(vt, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
+                for (Type t = vt; t != null && t != typeof(object); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+                            f.SetValue(copy, Remap(f.GetValue(v), map, depth + 1));
+                return copy;
+            }
             if (v is Array arr && !(v is string))
             {
                 var copy = (Array)arr.Clone();
-                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map, depth + 1), i);
                 return copy;
             }
             if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
             {
                 var copy = (IList)Activator.CreateInstance(v.GetType());
-                foreach (object e in list) copy.Add(Remap(e, map));
+                foreach (object e in list) copy.Add(Remap(e, map, depth + 1));
                 return copy;
             }
             return v;

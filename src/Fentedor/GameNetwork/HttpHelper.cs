@@ -48,6 +48,12 @@ namespace Fentedor.GameNetwork
                     {
                         m_Instance.m_Url = FORMAL_URL;
                     }
+                    // The setting GAME_SERVER_URL points the game at the server it runs against.
+                    string url = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+                    if (!string.IsNullOrEmpty(url))
+                    {
+                        m_Instance.m_Url = url;
+                    }
                 }
 
                 return m_Instance;

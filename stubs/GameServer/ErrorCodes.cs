@@ -1,0 +1,28 @@
+// Part of the game server stand-in: the ret codes it answers. Each has a row {errno, desc} in
+// Resources/errorcode_config.txt, whose Chinese desc the game shows through Language.getString.
+namespace GameServer
+{
+    public static class ErrorCodes
+    {
+        /// <summary>A request the stand-in cannot answer (unknown cmd/method, unreadable req).</summary>
+        public const int Failed = 1;
+        /// <summary>Not enough cash (钻石).</summary>
+        public const int CashShort = 10002;
+        /// <summary>reg: the account name is taken (RorLManager tests this code).</summary>
+        public const int AccountTaken = 17001;
+        /// <summary>login: wrong password.</summary>
+        public const int WrongPassword = 17002;
+        /// <summary>The stored openid/openkey are not valid: the game asks for the login again (InitData.CheckLoadResult).</summary>
+        public const int LoginExpired = 17003;
+        /// <summary>login: no account of that name.</summary>
+        public const int NoSuchAccount = 17004;
+        /// <summary>reg/login: empty name or password.</summary>
+        public const int AccountEmpty = 17005;
+        /// <summary>player/setName: another player has the name.</summary>
+        public const int NameTaken = 18001;
+        /// <summary>player/setName: empty name.</summary>
+        public const int NameEmpty = 18002;
+        /// <summary>chat/getServerInfo: no chat server yet.</summary>
+        public const int ChatClosed = 19001;
+    }
+}

@@ -1,0 +1,170 @@
+// Part of the game server stand-in: the config tables it shares with the game, read from the game's
+// Resources folder (GAME_RESOURCES, else the nearest Resources folder above the program, as the engine
+// stand-in's Resources.Folder finds it), re-read when a file changes. Also the hot-update config
+// version (the newest change time of the .txt files) and the zip of those files.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using LitJson;
+
+namespace GameServer
+{
+    public sealed class Tables
+    {
+        public readonly string Folder;
+        readonly object gate = new object();
+        readonly Dictionary<string, KeyValuePair<DateTime, object>> cache = new Dictionary<string, KeyValuePair<DateTime, object>>();
+
+        /// <summary>Where a table that cannot be read is reported.</summary>
+        public Action<string> Log = line => Console.Error.WriteLine("[server] " + line);
+
+        public Tables(string folder)
+        {
+            Folder = Path.GetFullPath(string.IsNullOrEmpty(folder) ? UnityEngine.Resources.Folder : folder);
+        }
+
+        /// <summary>The path of Resources/&lt;name&gt;.txt (name as Resources.Load takes it, e.g. "Json/pve_config").</summary>
+        public string PathOf(string name)
+        {
+            return Path.Combine(Folder, name + ".txt");
+        }
+
+        /// <summary>The text of a table, or null when the file is missing.</summary>
+        public string Text(string name)
+        {
+            string f = PathOf(name);
+            return File.Exists(f) ? File.ReadAllText(f) : null;
+        }
+
+        /// <summary>A table parsed by parse, cached until the file changes; null when missing or unreadable.</summary>
+        T Load<T>(string name, Func<string, T> parse) where T : class
+        {
+            string f = PathOf(name);
+            lock (gate)
+            {
+                if (!File.Exists(f)) return null;
+                DateTime stamp = File.GetLastWriteTimeUtc(f);
+                KeyValuePair<DateTime, object> hit;
+                if (cache.TryGetValue(name, out hit) && hit.Key == stamp) return hit.Value as T;
+                T value = null;
+                try { value = parse(File.ReadAllText(f)); }
+                catch (Exception e) { Log("cannot read " + f + ": " + e.Message); }
+                cache[name] = new KeyValuePair<DateTime, object>(stamp, value);
+                return value;
+            }
+        }
+
+        public WeaponConfig Weapons { get { return Load("weapon_config", t => JsonMapper.ToObject<WeaponConfig>(t)); } }
+        public Shop Shop { get { return Load("shop_config", t => JsonMapper.ToObject<Shop>(t)); } }
+        public Energy Energy { get { return Load("energy_config", t => JsonMapper.ToObject<Energy>(t)); } }
+        /// <summary>svrinfo_config's "svrinfo" list: {svrid, name, svrname, opentime, s, pfno, type}.</summary>
+        public JsonData ServerInfo { get { return Load("svrinfo_config", t => JsonMapper.ToObject(t)["svrinfo"]); } }
+        /// <summary>Json/pve_config: one entry per chapter.</summary>
+        public JsonData Chapters { get { return Load("Json/pve_config", t => JsonMapper.ToObject(t)); } }
+
+        /// <summary>Number of chapters of the story (at least 1).</summary>
+        public int ChapterCount
+        {
+            get
+            {
+                JsonData c = Chapters;
+                return c != null && c.IsArray && c.Count > 0 ? c.Count : 1;
+            }
+        }
+
+        public WeaponConfig.Weapon Weapon(int id)
+        {
+            WeaponConfig w = Weapons;
+            return w == null || w.weapon == null ? null : w.weapon.Find(x => x.id == id);
+        }
+
+        /// <summary>The gun of that weapon type (2 handgun, 3 machine gun, 4 sniper, 5 special) with the lowest id, or null.</summary>
+        public WeaponConfig.Weapon FirstOfType(int type)
+        {
+            WeaponConfig w = Weapons;
+            if (w == null || w.weapon == null) return null;
+            return w.weapon.Where(x => x.type == type).OrderBy(x => x.id).FirstOrDefault();
+        }
+
+        /// <summary>Fire power of the battle guns (sum of Weapon.getTotalFire as the game shows it).</summary>
+        public int Power(Account a)
+        {
+            WeaponConfig w = Weapons;
+            if (w == null || w.gunmax == null) return 0;
+            double fire = 0;
+            foreach (int id in a.BattleGuns)
+            {
+                WeaponConfig.Weapon gun = id == -1 ? null : Weapon(id);
+                if (gun != null) fire += gun.getTotalFire(w.gunmax);
+            }
+            return (int)Math.Round(fire);
+        }
+
+        /// <summary>The day's discounted machine gun (shop typelist.machinegun, one a day in turn); 0 when none.</summary>
+        public int DiscountGun(DateTime now)
+        {
+            Shop s = Shop;
+            if (s == null || s.typelist == null || s.typelist.machinegun == null || s.typelist.machinegun.Count == 0) return 0;
+            int day = (int)(now.Date - new DateTime(1970, 1, 1)).TotalDays;
+            return s.typelist.machinegun[day % s.typelist.machinegun.Count].id;
+        }
+
+        /// <summary>The open servers (status s 1 and opentime passed), in file order.</summary>
+        public List<JsonData> OpenServers(int unixNow)
+        {
+            var list = new List<JsonData>();
+            JsonData all = ServerInfo;
+            if (all == null || !all.IsArray) return list;
+            for (int i = 0; i < all.Count; i++)
+                if (Json.Int(all[i], "s") == 1 && Json.Int(all[i], "opentime") <= unixNow)
+                    list.Add(all[i]);
+            return list;
+        }
+
+        // ---- hot update ----
+
+        /// <summary>Every .txt file under the Resources folder, one per file name (the shallowest first).</summary>
+        public List<string> ConfigFiles()
+        {
+            var files = new List<string>();
+            if (!Directory.Exists(Folder)) return files;
+            var seen = new HashSet<string>(StringComparer.Ordinal);
+            IEnumerable<string> all = Directory.GetFiles(Folder, "*.txt", SearchOption.AllDirectories)
+                .OrderBy(f => f.Count(c => c == Path.DirectorySeparatorChar))
+                .ThenBy(f => f, StringComparer.Ordinal);
+            foreach (string f in all)
+                if (seen.Add(Path.GetFileName(f))) files.Add(f);
+            return files;
+        }
+
+        /// <summary>The config version: the newest change time (UTC, yyyyMMddHHmmss) of the config files, "0" without files.</summary>
+        public string ConfigVersion()
+        {
+            List<string> files = ConfigFiles();
+            if (files.Count == 0) return "0";
+            DateTime newest = files.Max(f => File.GetLastWriteTimeUtc(f));
+            return newest.ToString("yyyyMMddHHmmss");
+        }
+
+        /// <summary>A zip of the config files, each at the root under its file name (where GetOriginalConfigText looks in persistentDataPath).</summary>
+        public byte[] ConfigZip()
+        {
+            using (var mem = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(mem, ZipArchiveMode.Create, true))
+                    foreach (string f in ConfigFiles())
+                    {
+                        ZipArchiveEntry entry = zip.CreateEntry(Path.GetFileName(f), CompressionLevel.Optimal);
+                        using (Stream s = entry.Open())
+                        {
+                            byte[] bytes = File.ReadAllBytes(f);
+                            s.Write(bytes, 0, bytes.Length);
+                        }
+                    }
+                return mem.ToArray();
+            }
+        }
+    }
+}
