@@ -1407,18 +1407,22 @@ public class InitData : MonoBehaviour
 
     public void CosumeCoins(int num)
     {
+        playerDatas.coins -= num;
     }
 
     public void AddCoins(int num)
     {
+        playerDatas.coins += num;
     }
 
     public void AddCash(int num)
     {
+        playerDatas.cash += num;
     }
 
     public void CosumeCash(int num)
     {
+        playerDatas.cash -= num;
     }
 
     public void JoinGuild(int iGid)

@@ -153,11 +153,29 @@ namespace GameHost
             click.newUserUI = guide;
 
             MainPage(pc, pc.pages[PageController.MAIN]);
-            pc.pages[PageController.CHAT].AddComponent<ChatLogic>();
             SettingsPage(pc.pages[PageController.SETTINGS]);
             ChallengePage(pc, pc.pages[PageController.CHALLENGE]);
+            StorePages(splash, pc);
+            WeaponPages(splash, pc);
+            EquipmentPages(splash, pc);
+            RewardPages(splash, pc);
+            SocialPages(splash, pc);
+            BattlePages(splash, pc);
+            PvpPages(splash, pc);
+            GuidePages(splash, pc);
+            if (pc.pages[PageController.CHAT].GetComponent<ChatLogic>() == null) pc.pages[PageController.CHAT].AddComponent<ChatLogic>();
             return splash;
         }
+
+        // Each area's pages and their scripts, in a file of its own.
+        static partial void StorePages(GameObject splash, PageController pc);
+        static partial void WeaponPages(GameObject splash, PageController pc);
+        static partial void EquipmentPages(GameObject splash, PageController pc);
+        static partial void RewardPages(GameObject splash, PageController pc);
+        static partial void SocialPages(GameObject splash, PageController pc);
+        static partial void BattlePages(GameObject splash, PageController pc);
+        static partial void PvpPages(GameObject splash, PageController pc);
+        static partial void GuidePages(GameObject splash, PageController pc);
 
         // The lobby: player info, the reward markers and the buttons to the other pages.
         static void MainPage(PageController pc, GameObject page)
@@ -174,9 +192,10 @@ namespace GameHost
             Button(page, "vip", pc, "OnVIPPressed");
             Button(page, "firstcharge", pc, "EnterFirstCharge");
             Button(page, "subweapon", pc, "GoToSubWeapon");
+            // the mode buttons, named as functionopen_config names them
             Button(page, "battlemode/stage", pc, "OnStageSelectPressed");
-            Button(page, "battlemode/snipe", pc, "OnSnipPressed");
-            Button(page, "battlemode/challenge", pc, "EnterChallenge");
+            Button(page, "battlemode/snipmode", pc, "OnSnipPressed");
+            Button(page, "battlemode/challangemode", pc, "EnterChallenge");
             Button(page, "battlemode/pvp", pc, "OnPVPPressed");
         }
 

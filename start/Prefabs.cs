@@ -21,6 +21,24 @@ namespace GameHost
                 p.AddComponent<EgyPanel>();
                 return p;
             };
+            StorePrefabs();
+            WeaponPrefabs();
+            EquipmentPrefabs();
+            RewardPrefabs();
+            SocialPrefabs();
+            BattlePrefabs();
+            PvpPrefabs();
+            GuidePrefabs();
         }
+
+        // Each area's Resources prefabs, in the file of its pages.
+        static partial void StorePrefabs();
+        static partial void WeaponPrefabs();
+        static partial void EquipmentPrefabs();
+        static partial void RewardPrefabs();
+        static partial void SocialPrefabs();
+        static partial void BattlePrefabs();
+        static partial void PvpPrefabs();
+        static partial void GuidePrefabs();
     }
 }

@@ -15,9 +15,17 @@ namespace GameHost
             {
                 case "GameStart": GameStart(); break;
                 case "MainMenu3D": MainMenu3D(); break;
-                default: Debug.Log("[host] scene " + level + " is not built yet"); break;
+                case "PVP": PvpScene(); break;
+                case "LoadScreen": LoadScreen(); break;
+                default: BattleScene(level); break;
             }
         }
+
+        // The battle maps (M_Map_<n>, S_Map_<n>, Challenge_Map, Challenge_Survive) and the loading
+        // scene, and the duel, each in a file of its own.
+        static partial void BattleScene(string level);
+        static partial void LoadScreen();
+        static partial void PvpScene();
 
         // A root object made inactive, so that its scripts wake only when the scene is complete.
         static GameObject Root(string name)

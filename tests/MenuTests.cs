@@ -150,12 +150,16 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
+                run.Server.NewPlayer.ClearedPoints = 3;
                 run.QuickStart();
-                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/challenge");
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode");
                 Assert.True(GameRun.Active("Splash(Clone)/GamePanel/CHALLENGE"));
                 Assert.False(GameRun.Active("Splash(Clone)/GamePanel/MAIN"));
                 Assert.Equal("通过第1章节第4关开启", GameRun.Text("Splash(Clone)/GamePanel/CHALLENGE/boss/hint"));
-                Assert.False(GameHost.Host.Find("Splash(Clone)/GamePanel/CHALLENGE/boss").GetComponent<UIButton>().isEnabled);
+                Assert.True(GameRun.Active("Splash(Clone)/GamePanel/CHALLENGE/boss/hint"));
+                Assert.False(GameRun.Active("Splash(Clone)/GamePanel/CHALLENGE/survive/hint"));
+                run.Run("click Splash(Clone)/GamePanel/CHALLENGE/boss");
+                Assert.True(GameRun.Active("Splash(Clone)/GamePanel/CHALLENGE"));
                 run.Run("click Splash(Clone)/GamePanel/CHALLENGE/gold");
                 Assert.True(GameRun.Active("Splash(Clone)/GamePanel/CHALLENGE_GOLD"));
                 run.Run("click Splash(Clone)/Top/Close");

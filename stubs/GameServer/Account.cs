@@ -7,7 +7,7 @@ using LitJson;
 
 namespace GameServer
 {
-    public sealed class Account
+    public sealed partial class Account
     {
         // ---- identity ----
         public string OpenId;
