@@ -264,14 +264,110 @@ namespace UnityEngine
         public PhysicMaterial material { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
+
+        // Where the ray enters this collider's shape: its distance along the ray and the surface normal.
+        internal virtual bool Intersect(Ray ray, out float t, out Vector3 normal)
+        {
+            return Shapes.Box(ray, transform, Vector3.zero, Vector3.one, out t, out normal);
+        }
     }
-    public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
-    public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
-    public class CapsuleCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override bool Intersect(Ray ray, out float t, out Vector3 normal) { return Shapes.Box(ray, transform, center, size, out t, out normal); }
+    }
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        internal override bool Intersect(Ray ray, out float t, out Vector3 normal)
+        {
+            Vector3 s = transform.lossyScale;
+            return Shapes.Sphere(ray, transform.TransformPoint(center), radius * Mathf.Max(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)), out t, out normal);
+        }
+    }
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        internal override bool Intersect(Ray ray, out float t, out Vector3 normal) { return Shapes.Capsule(ray, transform, center, radius, height, out t, out normal); }
+    }
     public class MeshCollider : Collider { }
+
+    // Ray tests of the collider shapes.
+    static class Shapes
+    {
+        // An oriented box, tested in the transform's local space, where the ray keeps its parameter.
+        public static bool Box(Ray ray, Transform tr, Vector3 center, Vector3 size, out float t, out Vector3 normal)
+        {
+            Matrix4x4 toLocal = tr.worldToLocalMatrix;
+            Vector3 o = toLocal.MultiplyPoint3x4(ray.origin) - center, d = toLocal.MultiplyVector(ray.direction);
+            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+            int axis = 0; float sign = -1f;
+            for (int i = 0; i < 3; i++)
+            {
+                float half = Math.Abs(size[i]) * 0.5f;
+                if (Math.Abs(d[i]) < 1e-9f)
+                {
+                    if (o[i] < -half || o[i] > half) { t = 0; normal = Vector3.zero; return false; }
+                    continue;
+                }
+                float t1 = (-half - o[i]) / d[i], t2 = (half - o[i]) / d[i];
+                float near = Math.Min(t1, t2), far = Math.Max(t1, t2);
+                if (near > tmin) { tmin = near; axis = i; sign = d[i] > 0 ? -1f : 1f; }
+                tmax = Math.Min(tmax, far);
+            }
+            t = tmin < 0f ? 0f : tmin;
+            Vector3 n = Vector3.zero; n[axis] = sign;
+            normal = tr.TransformDirection(n).normalized;
+            return tmin <= tmax && tmax >= 0f;
+        }
+
+        public static bool Sphere(Ray ray, Vector3 c, float r, out float t, out Vector3 normal)
+        {
+            Vector3 oc = ray.origin - c;
+            float b = Vector3.Dot(oc, ray.direction), disc = b * b - (oc.sqrMagnitude - r * r);
+            t = 0f; normal = Vector3.zero;
+            if (disc < 0f) return false;
+            float sq = (float)Math.Sqrt(disc);
+            t = -b - sq < 0f ? -b + sq : -b - sq;
+            if (t < 0f) return false;
+            if (oc.sqrMagnitude <= r * r) t = 0f;
+            normal = (ray.GetPoint(t) - c).normalized;
+            return true;
+        }
+
+        // A capsule along the local y axis: the nearest of its two end spheres and its side.
+        public static bool Capsule(Ray ray, Transform tr, Vector3 center, float radius, float height, out float t, out Vector3 normal)
+        {
+            Vector3 s = tr.lossyScale;
+            float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
+            float half = Math.Max(0f, height * Math.Abs(s.y) * 0.5f - r);
+            Vector3 c = tr.TransformPoint(center), axis = tr.up;
+            Vector3 a = c - axis * half, b = c + axis * half;
+            bool any = false; t = float.PositiveInfinity; normal = Vector3.zero;
+            foreach (Vector3 end in new[] { a, b })
+                if (Sphere(ray, end, r, out float ts, out Vector3 ns) && ts < t) { t = ts; normal = ns; any = true; }
+            // the side: the ray's nearest approach to the axis, solved in the plane across it
+            Vector3 d = ray.direction - axis * Vector3.Dot(ray.direction, axis);
+            Vector3 o = (ray.origin - a) - axis * Vector3.Dot(ray.origin - a, axis);
+            float qa = d.sqrMagnitude, qb = 2f * Vector3.Dot(o, d), qc = o.sqrMagnitude - r * r, disc = qb * qb - 4f * qa * qc;
+            if (qa > 1e-9f && disc >= 0f)
+            {
+                float tc = (-qb - (float)Math.Sqrt(disc)) / (2f * qa);
+                if (tc < 0f && qc <= 0f) tc = 0f;
+                float along = Vector3.Dot(ray.GetPoint(tc) - a, axis);
+                if (tc >= 0f && along >= 0f && along <= 2f * half && tc < t) { t = tc; normal = (o + d * tc).normalized; any = true; }
+            }
+            return any;
+        }
+    }
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
     public class CharacterController : Collider
     {
+        internal override bool Intersect(Ray ray, out float t, out Vector3 normal) { return Shapes.Capsule(ray, transform, Vector3.zero, radius, height, out t, out normal); }
         public bool isGrounded { get { return true; } }
         public Vector3 velocity { get; private set; }
         public float radius { get; set; } = 0.5f;
@@ -326,20 +422,27 @@ namespace UnityEngine
         public static int NameToLayer(string n) { return 0; }
         public static int GetMask(params string[] n) { return -1; }
     }
-    // No physics world: rays hit nothing.
+    // No physics simulation; a ray finds the nearest active collider it passes through (boxes,
+    // spheres and capsules by their shapes, a mesh by a unit box).
     public static class Physics
     {
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float maxDistance) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float maxDistance, int layerMask) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 dir, float maxDistance) { return false; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
-        public static Collider[] OverlapSphere(Vector3 p, float r) { return new Collider[0]; }
-        public static void IgnoreCollision(Collider a, Collider b) { }
-        public static void IgnoreLayerCollision(int a, int b) { }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+        {
+            hit = default(RaycastHit);
+            float best = maxDistance;
+            bool found = false;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                if (!c.enabled) continue;
+                if (c.Intersect(ray, out float t, out Vector3 normal) && t >= 0f && t <= best)
+                {
+                    best = t;
+                    found = true;
+                    hit = new RaycastHit { point = ray.GetPoint(t), normal = normal, distance = t, collider = c };
+                }
+            }
+            return found;
+        }
     }
 
     public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
