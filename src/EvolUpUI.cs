@@ -66,7 +66,8 @@ public class EvolUpUI : MonoBehaviour {
             }
             tmp.x = mode == ACTIVE ? 0 : standardX;
             left.localPosition = tmp;
-        }else {
+        }
+        if (mode == EVOLUP) {
             right.SetActive(true);
         }
         for (int a = 0; a < datas.Length; a++) {

@@ -114,12 +114,12 @@ public class WeaponContainer : AskBuyParent
 
 	public void OnShotGunPressed()
 	{
-		GoToCategory(4);
+		GoToCategory(5);
 	}
 
 	public void OnSnipingRiflePressed()
 	{
-		GoToCategory(5);
+		GoToCategory(4);
 
 	}
 

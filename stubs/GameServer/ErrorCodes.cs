@@ -24,5 +24,19 @@ namespace GameServer
         public const int NameEmpty = 18002;
         /// <summary>chat/getServerInfo: no chat server yet.</summary>
         public const int ChatClosed = 19001;
+        // ---- weapon area (Weapons.cs) ----
+        public const int CoinsShort = 15001;
+        public const int FragmentsShort = 15002;
+        public const int GunOwned = 15003;
+        public const int NoSuchGun = 15004;
+        /// <summary>upgradeGun/jieUPGun: the last level or tier is reached.</summary>
+        public const int MaxLevel = 15005;
+        /// <summary>upgradeGun/clearUpgradeTime: the part's upgrade wait is still running.</summary>
+        public const int UpgradeWaiting = 15006;
+        public const int NoUpgradeWait = 15007;
+        /// <summary>puton*: a slot other than 0/1, or a gun that does not go into that loadout.</summary>
+        public const int WrongSlot = 15008;
+        public const int AlreadyWorn = 15009;
+        public const int NoSuchProp = 15010;
     }
 }
