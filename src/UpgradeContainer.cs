@@ -233,7 +233,7 @@ public class UpgradeContainer : BaseEquip
         resp["id"] = gunid;
         resp["part"] = part;
         WaitingTips.Show(string.Empty);
-
+        HttpHelper.GetInstance().HttpReq(resp, InitData.instance.ClearCdResult);
     }
     public void ClearCdReachTime(PlayerData.Gun gun,int part) {
 
@@ -268,7 +268,13 @@ public class UpgradeContainer : BaseEquip
 
     public void UpgradeByGold()
     {
-
+        InitData.instance.playerDatas.coins -= WeaponUtils.GetUpPrice(currentGun);
+        currentGun.lv++;
+        EventManager.SendEvent("Value_Update", false);
+        WeaponConfig.Weapon weapon = new WeaponConfig.Weapon();
+        WeaponUtils.GunToWeapon(currentGun, weapon);
+        ShowWeapon(weapon, currentGun);
+        Upgrade(currentUpgradeIndex, increasedData, true);
     }
 
     /// <summary>
@@ -276,7 +282,11 @@ public class UpgradeContainer : BaseEquip
     /// </summary>
     public void UpByGoldToNet()
     {
-        ShowAskGoldDialog();
+        if (InitData.instance.playerDatas.coins < WeaponUtils.GetUpPrice(currentGun))
+        {
+            ShowAskGoldDialog();
+            return;
+        }
 
         JsonData json = new JsonData();
         json["cmd"] = "weapon";
@@ -452,6 +462,13 @@ public class UpgradeContainer : BaseEquip
 
     public void ShowWeapon(WeaponConfig.Weapon weapon, PlayerData.Gun gun)
     {
+        currentWeapon = weapon;
+        currentGun = gun;
+        gunName.text = weapon.name;
+        ShowWeaponInfo(weapon);
+        SetModel(weapon.sourceid, weapon.scale);
+        hasIcon.SetActive(alreadEquiped(gun.id));
+        equipBtn.SetActive(!alreadEquiped(gun.id));
     }
 
 
