@@ -89,6 +89,7 @@ public class CharacterPanel : MonoBehaviour {
     private void InitComponent()
     {
         _packagePanel.InitComponent();
+        _itemPanel.InitComponent();
 
         _packagePanel.HandleHideAction = HandlePackageHide;
 
@@ -538,6 +539,7 @@ public class CharacterPanel : MonoBehaviour {
 
     private void ShowEquipTip(Fentedor.Equipment.YYEquipment equipment)
     {
+        _itemPanel.ShowItem(equipment, true);
     }
 
     private void HideCostUI(bool val)
@@ -861,9 +863,8 @@ public class CharacterPanel : MonoBehaviour {
         costVal = (int)(curEquipment.m_EqProperty.m_proc * costVal);
 
         bool haveSuns;
-        // The check uses a strict comparison, so coins exactly equal to the cost count as not
-        // enough and open the buy-coin dialog.
-        if (currSuns > costVal)
+        // Coins equal to the cost are enough; fewer open the buy-coin dialog.
+        if (currSuns >= costVal)
         {
             haveSuns = true;
         }
@@ -937,12 +938,14 @@ public class CharacterPanel : MonoBehaviour {
 
         public void ParseFromEquip(Fentedor.Equipment.YYEquipment eqiup, int tlv)
         {
-            m_Hp = eqiup.m_EqProperty.m_Hp;
-            m_HpAdd = eqiup.m_EqProperty.m_HpAdd;
-            m_Atk = eqiup.m_EqProperty.m_Atk;
-            m_AtkAdd = eqiup.m_EqProperty.m_AtkAdd;
-            m_Def = eqiup.m_EqProperty.m_Def;
-            m_DefAdd = eqiup.m_EqProperty.m_DefAdd;
+            // The config row, since eqiup.m_EqProperty already holds the bonus of its own level.
+            EquipmentProperty property = EquipmentConfig.GetInstance().GetEquipmentProperty(eqiup.m_Id);
+            m_Hp = property.m_Hp;
+            m_HpAdd = property.m_HpAdd;
+            m_Atk = property.m_Atk;
+            m_AtkAdd = property.m_AtkAdd;
+            m_Def = property.m_Def;
+            m_DefAdd = property.m_DefAdd;
             InitEquipment(tlv);
             GetTotalFire();
         }
@@ -952,11 +955,11 @@ public class CharacterPanel : MonoBehaviour {
             EquipmentUpgrade equipmentUpgrade = EquipmentConfig.GetInstance().GetEquipmentUpgrade(lv);
             if (equipmentUpgrade != null)
             {
-                // The cast applies to m_HpAdd alone, so a fractional add rate is truncated before
-                // the multiply. Example: m_HpAdd 1.5 with upgrade m_Hp 10 adds 10, not 15.
-                m_Hp += (int)m_HpAdd * equipmentUpgrade.m_Hp;
-                m_Atk += (int)m_AtkAdd * equipmentUpgrade.m_Atk;
-                m_Def += (int)m_DefAdd * equipmentUpgrade.m_Def;
+                // The bonus is the add rate times the upgrade row, truncated to int. Example:
+                // m_HpAdd 1.5 with upgrade m_Hp 10 adds 15.
+                m_Hp += (int)(m_HpAdd * equipmentUpgrade.m_Hp);
+                m_Atk += (int)(m_AtkAdd * equipmentUpgrade.m_Atk);
+                m_Def += (int)(m_DefAdd * equipmentUpgrade.m_Def);
             }
         }
 

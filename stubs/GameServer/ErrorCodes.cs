@@ -6,6 +6,8 @@ namespace GameServer
     {
         /// <summary>A request the stand-in cannot answer (unknown cmd/method, unreadable req).</summary>
         public const int Failed = 1;
+        /// <summary>Not enough coins (金币).</summary>
+        public const int CoinsShort = 10001;
         /// <summary>Not enough cash (钻石).</summary>
         public const int CashShort = 10002;
         /// <summary>reg: the account name is taken (RorLManager tests this code).</summary>
@@ -24,5 +26,13 @@ namespace GameServer
         public const int NameEmpty = 18002;
         /// <summary>chat/getServerInfo: no chat server yet.</summary>
         public const int ChatClosed = 19001;
+        /// <summary>equip: no such gear (number) where the request says.</summary>
+        public const int NoSuchEquip = 20001;
+        /// <summary>equip: the story progress is below the gear's "con".</summary>
+        public const int EquipLocked = 20002;
+        /// <summary>equip/upgradeEquip: the gear is at the top level.</summary>
+        public const int EquipMaxLevel = 20003;
+        /// <summary>equip/propsLottery: not enough lottery tickets.</summary>
+        public const int TicketsShort = 20004;
     }
 }

@@ -64,6 +64,8 @@ namespace GameServer
         public JsonData Body;
         /// <summary>Optional top-level "achieve" {daily: [...], achieve: [...]} that HttpHelper reads for red points.</summary>
         public JsonData Achieve;
+        /// <summary>Optional more top-level members, e.g. consumlist [{id, count}] that the equip replies carry beside body.</summary>
+        public JsonData Extra;
         public string Note;
 
         public static Reply Ok(JsonData body = null)

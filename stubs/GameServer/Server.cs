@@ -298,6 +298,7 @@ namespace GameServer
                 if (Json.Str(data, "method") != null) answer["method"] = Json.Str(data, "method");
             }
             if (reply.Achieve != null) answer["achieve"] = reply.Achieve;
+            if (reply.Extra != null) foreach (string key in reply.Extra.Keys) answer[key] = reply.Extra[key];
             return answer.ToJson();
         }
 

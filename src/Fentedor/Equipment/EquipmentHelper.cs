@@ -536,13 +536,13 @@ namespace Fentedor.Equipment
                         amounts.Add(star);
                     }
 
-                    // Which animation plays depends on the method the server echoes back; coin
-                    // draws also fall into the last branch.
-                    if ((string)jd["method"] == "cashLottery")
+                    // Which animation plays depends on the method the server echoes back; a coin
+                    // draw plays as the cash draw of the same count.
+                    if ((string)jd["method"] == "cashLottery" || (string)jd["method"] == "coinsLottery")
                     {
                         ShowLottery.instance.startRoll();                        
                     }
-                    else if ((string)jd["method"] == "cash10Lottery")
+                    else if ((string)jd["method"] == "cash10Lottery" || (string)jd["method"] == "coins10Lottery")
                     {
                         ShowLottery.instance.show10ItemReward();
                     }
@@ -551,14 +551,15 @@ namespace Fentedor.Equipment
                         ShowLottery.instance.OnceLotteryBuyQuanResult();                        
                     }
 
-                    // Every method except the props draw is charged; the tip always shows cash,
-                    // and the signed count is added to cash.
+                    // Every method except the props draw is charged; the signed count is added to
+                    // the currency that consumlist names.
                     if ((string)jd["method"] != "propsLottery")
                     {
                         //更新攒币信息
+                        string costType = jd["consumlist"][0]["id"].ToString();
                         int costCount = int.Parse(jd["consumlist"][0]["count"].ToString());
-                        Tips.instance.ShowTips(MyText.cash + "-" + Math.Abs(costCount));
-                        _data.cash += costCount;
+                        Tips.instance.ShowTips((costType == "coins" ? MyText.gold : MyText.cash) + "-" + Math.Abs(costCount));
+                        HandleBuySuccessfull(costType, costCount);
                     }
 
                     EventManager.SendEvent("Value_Update", false);

@@ -77,11 +77,10 @@ namespace Fentedor.Equipment
 
             if (m_EqProperty != null && equipUpg != null)
             {
-                // The cast binds to the Add factor alone, so a fractional factor is cut before it
-                // is multiplied, e.g. (int)1.5 * 10 = 10, not 15.
-                m_EqProperty.m_Hp += (int)m_EqProperty.m_HpAdd * equipUpg.m_Hp;
-                m_EqProperty.m_Atk += (int)m_EqProperty.m_AtkAdd * equipUpg.m_Atk;
-                m_EqProperty.m_Def += (int)m_EqProperty.m_DefAdd * equipUpg.m_Def;
+                // The bonus is the Add factor times the upgrade row, cut to int, e.g. 1.5 * 10 = 15.
+                m_EqProperty.m_Hp += (int)(m_EqProperty.m_HpAdd * equipUpg.m_Hp);
+                m_EqProperty.m_Atk += (int)(m_EqProperty.m_AtkAdd * equipUpg.m_Atk);
+                m_EqProperty.m_Def += (int)(m_EqProperty.m_DefAdd * equipUpg.m_Def);
             }
         }
 
