@@ -72,13 +72,13 @@ namespace GameHost
             wheel.container = Add<UIGrid>(page, "awardten/grid");
             Button(page, "awardten/ok", wheel, "getAwardten");
             wheel.awardten.SetActive(false);
-            wheel.sonItem = RewardCardPrefab();
+            wheel.sonItem = WheelCardPrefab();
 
             Child(page, "LotteryPanel").AddComponent<LoadLottery>();
         }
 
         // One reward card of the wheel's ten-spin result.
-        static GameObject RewardCardPrefab()
+        static GameObject WheelCardPrefab()
         {
             GameObject card = Placeholders.Prefab("LotteryItem");
             var info = card.AddComponent<LotteryItemInfo>();
@@ -92,15 +92,15 @@ namespace GameHost
 
         static partial void EquipmentPrefabs()
         {
-            Resources.PrefabMakers[YYFilePath.ITEM_PREFAB] = () => BagItemPrefab("item");
-            Resources.PrefabMakers[YYFilePath.ITEM_SALE_PREFAB] = () => BagItemPrefab("itemSale");
+            Resources.PrefabMakers[YYFilePath.ITEM_PREFAB] = () => GearItemPrefab("item");
+            Resources.PrefabMakers[YYFilePath.ITEM_SALE_PREFAB] = () => GearItemPrefab("itemSale");
             Resources.PrefabMakers["UI/LotteryPanel"] = LotteryPanelPrefab;
             Resources.PrefabMakers["UI/LotteryResultPanel"] = LotteryResultPanelPrefab;
         }
 
         // A piece of gear in the bag: a toggle (ticked for sale) with its quality frame, icon and
         // "+level"; its "button" calls YYItem.CallbackFunc with itself, as the inspector wires it.
-        static GameObject BagItemPrefab(string name)
+        static GameObject GearItemPrefab(string name)
         {
             GameObject item = Placeholders.Prefab(name);
             item.AddComponent<UISprite>();
@@ -122,19 +122,19 @@ namespace GameHost
         {
             const string tag = "UI/LotteryPanle";
             GameObject p = Placeholders.Prefab("LotteryPanel");
-            for (int i = 1; i <= 5; i++) Tagged<UIToggle>(p, "G_TroggleGroup/Toggle_Select" + i + "Start", tag).group = 32;
+            for (int i = 1; i <= 5; i++) LotteryTagged<UIToggle>(p, "G_TroggleGroup/Toggle_Select" + i + "Start", tag).group = 32;
             foreach (string box in new[] { "Coins", "Diamond" })
             {
-                Tagged<UISprite>(p, "Image_BoxUse" + box, tag);
-                Tagged<UILabel>(p, "Image_BoxUse" + box + "/Text_LotteryDescriptUse" + box, tag);
-                Tagged<UIButton>(p, "Image_BoxUse" + box + "/Button_Lottery1TimesUse" + box, tag);
-                Tagged<UIButton>(p, "Image_BoxUse" + box + "/Button_Lottery10TimesUse" + box, tag);
+                LotteryTagged<UISprite>(p, "Image_BoxUse" + box, tag);
+                LotteryTagged<UILabel>(p, "Image_BoxUse" + box + "/Text_LotteryDescriptUse" + box, tag);
+                LotteryTagged<UIButton>(p, "Image_BoxUse" + box + "/Button_Lottery1TimesUse" + box, tag);
+                LotteryTagged<UIButton>(p, "Image_BoxUse" + box + "/Button_Lottery10TimesUse" + box, tag);
             }
-            Tagged<UILabel>(p, "Image_BoxUseCoins/Text_CoinsNumber1Times", tag);
-            Tagged<UILabel>(p, "Image_BoxUseCoins/Text_CoinsNumber10Times", tag);
-            Tagged<UILabel>(p, "Image_BoxUseDiamond/Text_DiamondNumber1Times", tag);
-            Tagged<UILabel>(p, "Image_BoxUseDiamond/Text_Diamond10Times", tag);
-            Tagged<FlyText>(p, "FlyText", tag).flyText = Add<UILabel>(p, "FlyText/Label");
+            LotteryTagged<UILabel>(p, "Image_BoxUseCoins/Text_CoinsNumber1Times", tag);
+            LotteryTagged<UILabel>(p, "Image_BoxUseCoins/Text_CoinsNumber10Times", tag);
+            LotteryTagged<UILabel>(p, "Image_BoxUseDiamond/Text_DiamondNumber1Times", tag);
+            LotteryTagged<UILabel>(p, "Image_BoxUseDiamond/Text_Diamond10Times", tag);
+            LotteryTagged<FlyText>(p, "FlyText", tag).flyText = Add<UILabel>(p, "FlyText/Label");
             return p;
         }
 
@@ -144,16 +144,16 @@ namespace GameHost
         {
             const string tag = "UI/LotteryResultPanle";
             GameObject p = Placeholders.Prefab("LotteryResultPanel");
-            Tagged<UILabel>(p, "Text_TitleName", tag);
-            Tagged<UILabel>(p, "Text_LotteryItem", tag);
-            Tagged<UIButton>(p, "Button_Sure", tag);
-            ResultCard(p, "1ResultItem").tag = tag;
+            LotteryTagged<UILabel>(p, "Text_TitleName", tag);
+            LotteryTagged<UILabel>(p, "Text_LotteryItem", tag);
+            LotteryTagged<UIButton>(p, "Button_Sure", tag);
+            LotteryResultCard(p, "1ResultItem").tag = tag;
             Child(p, "10ResultItem").tag = tag;
-            for (int i = 1; i <= 10; i++) ResultCard(p, "10ResultItem/item" + i);
+            for (int i = 1; i <= 10; i++) LotteryResultCard(p, "10ResultItem/item" + i);
             return p;
         }
 
-        static GameObject ResultCard(GameObject parent, string path)
+        static GameObject LotteryResultCard(GameObject parent, string path)
         {
             GameObject go = Child(parent, path);
             var card = go.AddComponent<ResultItem>();
@@ -179,7 +179,7 @@ namespace GameHost
             return go;
         }
 
-        static T Tagged<T>(GameObject parent, string path, string tag) where T : Component
+        static T LotteryTagged<T>(GameObject parent, string path, string tag) where T : Component
         {
             T c = Add<T>(parent, path);
             c.gameObject.tag = tag;

@@ -74,7 +74,7 @@ namespace Tests
         [Fact]
         public void WearingTakingOffAndOneKeyWearMoveGearAndTheStatsFollow()
         {
-            using (var run = Start(a => { a.AddEquip(411); a.AddEquip(412); a.AddEquip(413); }))
+            using (var run = Start(a => { a.AddEquip(411); a.AddEquip(412); a.AddEquip(413); a.AddEquip(421); }))
             {
                 run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/CharacterBtn", "wait 1",
                         "click " + Hero + "equipmentList/Grid/item1", "wait 0.5");
@@ -88,14 +88,19 @@ namespace Tests
                 Assert.Equal(new[] { 411, 412, 413, 0, 0, 0 }, Enumerable.Range(0, 6).Select(i => run.Account.Equip[0, i].id));
                 Assert.Equal("equip413", Sprite(Hero + "equipmentList/Grid/item3/icon"));
                 Assert.Equal(1180, HeroHp);
-                Assert.Empty(run.Account.EquipBag);
+                Assert.Equal(421, run.Account.EquipBag.Single().id);
 
                 run.Run("click " + Hero + "equipmentList/Grid/item2", "wait 0.5");
                 Assert.Equal("白色护甲", GameRun.Text("Splash(Clone)/GamePanel/CHAACTER/Equip/itemPanel/name"));
                 run.Run("click Splash(Clone)/GamePanel/CHAACTER/Equip/itemPanel/unload", "wait 1");
                 Assert.Equal("add", Sprite(Hero + "equipmentList/Grid/item2"));
-                Assert.Equal(412, run.Account.EquipBag.Single().id);
+                Assert.Equal(new[] { 421, 412 }, run.Account.EquipBag.Select(e => e.id));
                 Assert.Equal(1120, HeroHp);
+
+                // 2-star gear needs chapter 2 cleared: the tip shows and nothing is asked
+                run.Run("click " + Hero + "selectPackage/package2", "click " + Hero + "equipmentList/Grid/item1", "wait 0.5");
+                Assert.Contains("2星装备通关第2章后可穿戴", run.Run("click " + Bag + "wear", "wait 1", "show TipsPanel(Clone)"));
+                Assert.Equal(0, run.Account.Equip[1, 0].id);
             }
         }
 
@@ -166,7 +171,7 @@ namespace Tests
         [Fact]
         public void TheLotteryPanelsDrawForCoinsShowThePricesAndTheLocalDrawInTheResultPanel()
         {
-            using (var run = Start(a => a.AddProp(363, 3)))
+            using (var run = Start(a => GameServer.Equipment.AddProp(a, 363, 3)))
             {
                 run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/tanbao", "wait 1");
                 int bag = YYCharacterModel.GetInstance().GetEquipments().Count;
@@ -204,13 +209,13 @@ namespace Tests
         [Fact]
         public void TheWheelSpinsForTicketsThenForDiamondsAfterAskingAndRefusesShortDiamonds()
         {
-            using (var run = Start(a => a.AddProp(363, 1), cash: 520))
+            using (var run = Start(a => GameServer.Equipment.AddProp(a, 363, 1), cash: 520))
             {
                 run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/tanbao", "wait 1");
                 Assert.Equal("X1", GameRun.Text(Lottery + "LotteryInfo/center/price"));
                 Assert.Equal("quan_1", Sprite(Lottery + "LotteryInfo/center/Sprite"));
                 run.Run("click " + Lottery + "LotteryInfo/center/onebutton", "wait 5");
-                Assert.Equal(0, run.Account.PropCount(363));
+                Assert.Equal(0, GameServer.Equipment.PropCount(run.Account, 363));
                 Assert.Equal(0, InitData.instance.playerDatas.props.Single(p => p.id == 363).count);
                 Assert.True(GameRun.Active(Lottery + "awardone"));
                 Assert.NotEqual("null", GameRun.Text(Lottery + "awardone/card/name"));

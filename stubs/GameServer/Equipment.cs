@@ -22,24 +22,24 @@ namespace GameServer
             EquipBag.Add(e);
             return e;
         }
-
-        /// <summary>Adds count to the prop (or weapon fragment) id, as WeaponUtils.AddEuqip does.</summary>
-        public void AddProp(int id, int count)
-        {
-            Prop p = Props.Find(x => x.id == id);
-            if (p == null) Props.Add(new Prop { id = id, count = count });
-            else p.count += count;
-        }
-
-        public int PropCount(int id)
-        {
-            Prop p = Props.Find(x => x.id == id);
-            return p == null ? 0 : p.count;
-        }
     }
 
     public static class Equipment
     {
+        /// <summary>Adds count to the player's prop (or weapon fragment) id, as WeaponUtils.AddEuqip does.</summary>
+        public static void AddProp(Account a, int id, int count)
+        {
+            Prop p = a.Props.Find(x => x.id == id);
+            if (p == null) a.Props.Add(new Prop { id = id, count = count });
+            else p.count += count;
+        }
+
+        public static int PropCount(Account a, int id)
+        {
+            Prop p = a.Props.Find(x => x.id == id);
+            return p == null ? 0 : p.count;
+        }
+
         /// <summary>equips_config: {typename, equip: [{id, star, con, proc, sellcoins, ...}], upgrade: [{lv, costcoins, ...}]}.</summary>
         public static JsonData Config(Tables t)
         {

@@ -81,7 +81,7 @@ namespace GameServer
                 else id = int.Parse(itemId);
                 if (Equipment.Row(equips, id) == null)
                 {
-                    a.AddProp(id, count);
+                    Equipment.AddProp(a, id, count);
                     chips.Add(Entry(id, count, 0));
                     return;
                 }
@@ -190,10 +190,10 @@ namespace GameServer
             List<JsonData> wheel = Wheel(r.Server.Tables, star);
             if (row == null || wheel.Count == 0) return Reply.Error(ErrorCodes.Failed, "no wheel for star " + star);
             int ticket = Json.Int(row, "ticket_cost_goodsid"), count = Json.Int(row, "ticket_num");
-            if (a.PropCount(ticket) < count) return Reply.Error(ErrorCodes.TicketsShort, "tickets " + a.PropCount(ticket) + " < " + count);
+            if (Equipment.PropCount(a, ticket) < count) return Reply.Error(ErrorCodes.TicketsShort, "tickets " + Equipment.PropCount(a, ticket) + " < " + count);
             int stop = Pick(wheel);
             if (stop < 0) return Reply.Error(ErrorCodes.Failed, "wheel without weights");
-            a.AddProp(ticket, -count);
+            Equipment.AddProp(a, ticket, -count);
             var draw = new Draw { a = a, equips = Equipment.Config(r.Server.Tables) };
             draw.Grant(Json.Str(wheel[stop], "itemId"), Json.Int(wheel[stop], "itemNum"));
             return draw.Answer(stop, ticket.ToString(), count);
