@@ -5,6 +5,8 @@
 //   key <KeyCode>                  presses a key for the next frame
 //   wait <seconds>                 runs frames of game time
 //   show [object path]             prints the active labels' texts and sprites under the object
+//   aim <object path>              turns the player's view toward the object (the nearest active one
+//                                  at that path) as a finger dragging the battle's aiming stick would
 //   quit
 using System;
 using System.Collections.Generic;
@@ -64,11 +66,58 @@ namespace GameHost
                             break;
                         }
                     case "show": Show(rest); break;
+                    case "aim": Aim(rest); break;
                     default: output.WriteLine("unknown command: " + parts[0]); break;
                 }
             }
             catch (Exception e) { output.WriteLine("[Exception] " + e.GetType().Name + ": " + e.Message); }
             return true;
+        }
+
+        // Drags the aiming stick frame by frame until the view (the main camera) points at the centre
+        // of the object's collider; how far the view turns per unit of drag is learned as it turns.
+        void Aim(string path)
+        {
+            string[] parts = path.Split(new[] { '/' }, 2);
+            Camera cam = Camera.main;
+            JoyStickController stick = JoyStickController.instance;
+            if (cam == null || stick == null) throw new InvalidOperationException("no battle view");
+            GameObject target = Scene.Roots.Where(r => r.name == parts[0] && r.activeInHierarchy)
+                .Select(r => parts.Length == 1 ? r : r.transform.Find(parts[1])?.gameObject)
+                .Where(go => go != null && go.activeInHierarchy)
+                .OrderBy(go => Vector3.Distance(go.transform.position, cam.transform.position)).FirstOrDefault();
+            if (target == null) throw new ArgumentException("no object " + path);
+            Vector2 gain = new Vector2(0.1f, 0.1f);
+            bool pitchTurns = true;
+            for (int i = 0; i < 120; i++)
+            {
+                Vector3 look = Camera.main.transform.forward;
+                Vector3 to = AimPoint(target) - Camera.main.transform.position;
+                float yaw = Mathf.DeltaAngle(Yaw(look), Yaw(to)), pitch = Pitch(to) - Pitch(look);
+                if (Mathf.Abs(yaw) < 0.3f && (!pitchTurns || Mathf.Abs(pitch) < 0.3f)) break;
+                Vector2 move = new Vector2(Mathf.Clamp(yaw * gain.x, -1f, 1f), pitchTurns ? Mathf.Clamp(pitch * gain.y, -1f, 1f) : 0f);
+                stick.SetJoyStickMove(move);
+                Scene.Frame();
+                Vector3 now = Camera.main.transform.forward;
+                float turned = Mathf.DeltaAngle(Yaw(look), Yaw(now)), raised = Pitch(now) - Pitch(look);
+                if (Mathf.Abs(move.x) > 1e-4f && Mathf.Abs(turned) > 1e-4f) gain.x = move.x / turned;
+                if (Mathf.Abs(move.y) > 1e-4f) { if (Mathf.Abs(raised) > 1e-4f) gain.y = move.y / raised; else pitchTurns = false; }
+            }
+            stick.SetJoyStickMove(Vector2.zero);
+        }
+
+        static float Yaw(Vector3 v) { return Mathf.Atan2(v.x, v.z) * Mathf.Rad2Deg; }
+        static float Pitch(Vector3 v) { return Mathf.Atan2(v.y, new Vector2(v.x, v.z).magnitude) * Mathf.Rad2Deg; }
+
+        static Vector3 AimPoint(GameObject go)
+        {
+            foreach (Collider c in go.GetComponentsInChildren<Collider>())
+            {
+                if (c is BoxCollider b) return b.transform.TransformPoint(b.center);
+                if (c is SphereCollider s) return s.transform.TransformPoint(s.center);
+                if (c is CapsuleCollider k) return k.transform.TransformPoint(k.center);
+            }
+            return go.transform.position;
         }
 
         GameObject Require(string path)

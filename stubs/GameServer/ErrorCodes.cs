@@ -47,5 +47,14 @@ namespace GameServer
         public const int EquipMaxLevel = 20003;
         /// <summary>equip/propsLottery: not enough lottery tickets.</summary>
         public const int TicketsShort = 20004;
+        // ---- battle area (Battle.cs) ----
+        public const int NoSuchLevel = 21001;
+        /// <summary>pve/start*, dailyfight/startGame: the level or stage is not open by the story progress yet.</summary>
+        public const int LevelLocked = 21002;
+        public const int EnergyShort = 21003;
+        /// <summary>The end of a battle with a key that is not the open battle's (ended already, or never started).</summary>
+        public const int BattleKeyWrong = 21004;
+        /// <summary>dailyfight/startGame: no attempt left today.</summary>
+        public const int ChallengeUsed = 21005;
     }
 }

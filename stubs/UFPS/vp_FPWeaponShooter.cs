@@ -21,12 +21,12 @@ public class vp_FPWeaponShooter : MonoBehaviour
     bool wasAttacking;
 
     /// <summary>
-    /// Takes the gun's hit probability in percent: 100 shoots dead straight, and each point less
-    /// widens the cone of the shots by a tenth of a degree.
+    /// The widest the shots stray from the view, in degrees: the gun's "sta" (1-2 for the sniper
+    /// rifles, 4-10 for pistols and machine guns, 12-14 for the shotgun and the flamethrower).
     /// </summary>
-    public void SetMaxSpread(int hitProbability)
+    public void SetMaxSpread(int spread)
     {
-        maxSpread = Mathf.Max(0f, (100 - hitProbability) * 0.1f);
+        maxSpread = Mathf.Max(0f, spread);
     }
 
     /// <summary>Damage of a body hit and of a head hit (the crit).</summary>

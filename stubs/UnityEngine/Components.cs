@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's built-in components and assets: Camera, Light, Animator, Animation,
 // AudioSource, ParticleSystem, Renderer, Material, Collider, Rigidbody, NavMeshAgent, Physics.
 // State only, enough for the game's code to run; nothing is drawn, heard or simulated, except that a
-// NavMeshAgent moves toward its destination at its speed each frame.
+// NavMeshAgent moves toward its destination at its speed each frame and an Animator with a controller
+// plays its clips' animation events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -158,10 +159,44 @@ namespace UnityEngine
         public int nameHash { get; set; }
         public bool IsName(string name) { return false; }
     }
-    public class RuntimeAnimatorController : Object { }
-    public class Animator : Behaviour
+    // The animator controller asset: its states, each played while its bool parameter is true (the
+    // first such state in the list wins), with the clip's length and the clip's animation events (a
+    // method the clip calls on the object's scripts at a time into it). The host makes them.
+    public class RuntimeAnimatorController : Object
+    {
+        public class State
+        {
+            public string parameter;
+            public float length = 1f;
+            public readonly List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
+        }
+        public readonly List<State> states = new List<State>();
+        public RuntimeAnimatorController AddState(string parameter, float length, params (float time, string function)[] events)
+        {
+            var s = new State { parameter = parameter, length = length };
+            foreach (var e in events.OrderBy(e => e.time)) s.events.Add(new KeyValuePair<float, string>(e.time, e.function));
+            states.Add(s);
+            return this;
+        }
+    }
+    // Keeps the parameters; with a controller it plays the state they select each frame (at speed)
+    // and sends the clip's events to the object as they come; a clip starts over when it ends.
+    public class Animator : MonoBehaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        RuntimeAnimatorController.State playing;
+        float clipTime;
+        int nextEvent;
+        void Update()
+        {
+            RuntimeAnimatorController.State s = runtimeAnimatorController?.states.FirstOrDefault(st => GetBool(st.parameter));
+            if (s != playing) { playing = s; clipTime = 0f; nextEvent = 0; }
+            if (s == null) return;
+            clipTime += Time.deltaTime * speed;
+            while (playing == s && nextEvent < s.events.Count && s.events[nextEvent].Key <= clipTime)
+                gameObject.SendMessage(s.events[nextEvent++].Value, SendMessageOptions.DontRequireReceiver);
+            if (playing == s && clipTime >= s.length) { clipTime -= s.length; nextEvent = 0; }
+        }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
