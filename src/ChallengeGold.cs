@@ -115,8 +115,7 @@ public class ChallengeGold : MonoBehaviour
         // guncount - 1.
         int targetindex = Random.Range(0, guncount);
        
-        // The random index is kept in Guider.point and passed to LoadBattleScene when the battle
-        // starts.
+        // The random index is kept in Guider.point until Proceed2Chall puts the server's map there.
         Guider.point = targetindex;
         
         DailyFightConfig mydfc = InitData.instance.gold_fb_config[targetindex];
@@ -375,6 +374,7 @@ public class ChallengeGold : MonoBehaviour
     
     public void Proceed2Chall(int mapid)
     {
+        Guider.point = Guider.chooseStage = InitData.instance.gold_fb_config.FindIndex(c => c.mapId == mapid);
         Guider.game = 18;
         Guider.ShowDailyFavor = true;
         Guider.goldRewarded = 0;

@@ -79,6 +79,7 @@ public class GunTrialManager : AskBuyParent{
             // The in-battle panel pauses the game; TryGunFinish restores time scale 1.
             Time.timeScale = 0;
         }
+        InitTheGun();
         EnableThePanel();
     }
 

@@ -102,7 +102,7 @@ public class SmallLevelControl : MonoBehaviour
 		{
 			//每日挑战
 		case Guider.BattleType.CHALLENGE:
-			DailyFightConfig dailyFightConfig = GameDataGetTool.GetOneDayFightConfig();
+			DailyFightConfig dailyFightConfig = InitData.instance.gold_fb_config[Guider.point];
 			this.curDailyChargeConfig = LevelManager.Instance.GetDailyChargeLevelConfig(dailyFightConfig);
 			StartCoroutine(StartDailyChallenge());
 			// Computed here for the challenge modes; normal levels compute it in initData once the

@@ -28,7 +28,7 @@ namespace GameHost
             else
             {
                 Marker(points, "PSP", "Point/PSP", new Vector3(0, 0, 0));
-                Marker(points, "PLAP", "Point/PLAP", new Vector3(0, 1.6f, 20));
+                Marker(points, "PLAP", "Point/PLAP", new Vector3(0, 0, 20));
                 Marker(points, "CZSP1", "Point/CZSP1", new Vector3(-3, 0, 22));
                 Marker(points, "CZSP2", "Point/CZSP2", new Vector3(3, 0, 22));
                 Marker(points, "CZTP", "Point/CZTP", new Vector3(0, 0, 0));
@@ -64,11 +64,11 @@ namespace GameHost
                     int l = cfg.levelNumber;
                     Marker(parent, "P" + l + "_1", "Point/PSP", new Vector3(0, 0, 0));
                     Marker(parent, "S" + l + "_1", "Point/SP", new Vector3(0, 0, 4));
-                    Marker(parent, "L" + l + "_1", "Point/PLAP", new Vector3(0, 1.6f, 30));
+                    Marker(parent, "L" + l + "_1", "Point/PLAP", new Vector3(0, 0, 30));
                     if (cfg.zombieSpawnDic.Count > 1)
                     {
                         Marker(parent, "S" + l + "_2", "Point/SP", new Vector3(0, 0, 8));
-                        Marker(parent, "L" + l + "_2", "Point/PLAP", new Vector3(20, 1.6f, 8));
+                        Marker(parent, "L" + l + "_2", "Point/PLAP", new Vector3(20, 0, 8));
                     }
                     Marker(parent, "Z" + l + "_1", "Point/ZSP", new Vector3(2, 0, 28));
                     Marker(parent, "Z" + l + "_2", "Point/ZSP", new Vector3(-2, 0, 30));

@@ -260,6 +260,7 @@ namespace UnityEngine
             endOfFrame.Clear();
             pendingLevel = null;
             CurrentLevel = "";
+            Time.timeScale = 1f;
             Resources.Unload();
         }
 

@@ -1,0 +1,265 @@
+// The battles: stage select, a story battle won and one lost, the sniper stage, the three challenges,
+// a new account's first battle with the tutorial, the in-battle items, and what the server refuses.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class BattleTests : IDisposable
+    {
+        // A battle leaves the menu page to open and its outcome in Guider's statics; the next start of
+        // the program has them fresh.
+        public void Dispose()
+        {
+            Guider.game = Guider.GAME_MAIN;
+            Guider.missionResult = Guider.Result.NONE;
+            Guider.isNewUser = false;
+        }
+
+        const string Round = "Splash(Clone)/GamePanel/ROUND/";
+        const string Finish = "UI Root/HUD/GameFinsh";
+
+        static GameRun Start(int cleared)
+        {
+            var run = new GameRun();
+            run.Server.NewPlayer.ClearedPoints = cleared;
+            run.QuickStart();
+            return run;
+        }
+
+        // Turns to the nearest enemy and holds the fire button for a second, until the result shows.
+        static void Fight(GameRun run, int rounds = 40)
+        {
+            for (int i = 0; i < rounds && !GameRun.Active(Finish); i++)
+                run.Run("aim Zombie(Clone)", "send JoyStick AttackStart", "wait 1", "send JoyStick AttackStop");
+            run.Run("wait 3");
+        }
+
+        // Props on both sides, worn in the two battle prop slots.
+        static void GiveProps(GameRun run, params int[] ids)
+        {
+            for (int i = 0; i < ids.Length; i++)
+            {
+                run.Account.Props.Add(new GameServer.Prop { id = ids[i], count = 2 });
+                InitData.instance.playerDatas.props.Add(new PlayerData.Prop { id = ids[i], count = 2 });
+                run.Account.BattleProps[i] = InitData.instance.playerDatas.battleProps[i] = ids[i];
+            }
+        }
+
+        static int PropCount(GameRun run, int id)
+        {
+            return run.Account.Props.Single(p => p.id == id).count;
+        }
+
+        [Fact]
+        public void StageSelectShowsProgressAndFirepowerAndStartsPastTheWarnings()
+        {
+            using (GameRun run = Start(4))
+            {
+                string page = run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "show " + Round);
+                Assert.Contains("points/point4: [pass_pve]", page);
+                Assert.Contains("points/point5: [choose_pve]", page);
+                Assert.Contains("points/point6: [lock_pve]", page);
+                Assert.Contains("LbCurrent: [ff0000]144[-]", page);
+                Assert.Contains("LbNeed: 150", page);
+
+                run.Run("click " + Round + "BattleField/points/point6");
+                Assert.Equal("6/10", GameRun.Text(Round + "stageInfo/point"));
+                Assert.False(GameHost.Host.Find(Round + "infoContainer/StartFight").GetComponent<UIButton>().isEnabled);
+
+                InitData.instance.playerDatas.egy = 3;
+                run.Run("click " + Round + "BattleField/points/point5", "click " + Round + "infoContainer/StartFight", "wait 0.5");
+                Assert.True(GameRun.Active("Splash(Clone)/EgyPanelPrefab(Clone)"));
+                Assert.Equal(60, run.Account.Egy);
+
+                InitData.instance.playerDatas.egy = 60;
+                run.Run("click " + Round + "infoContainer/StartFight", "wait 0.5");
+                Assert.True(GameRun.Active(Round + "BattleField/firenotenough"));
+                Assert.Contains("[scene] M_Map_1", run.Run("click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 1"));
+                Assert.Equal(55, run.Account.Egy);
+                Assert.Equal("main", run.Account.BattleMode);
+                Assert.Equal(5, run.Account.BattleLevel);
+            }
+        }
+
+        [Fact]
+        public void AStoryBattleWonPaysItsRewardsAndMovesTheProgressOn()
+        {
+            using (GameRun run = Start(1))
+            {
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "BattleField/points/point2", "wait 8");
+                Assert.Equal("波次:1/1", GameRun.Text("UI Root/LevelHUD/tips"));
+                Fight(run);
+                Assert.True(GameRun.Active(Finish + "/successTitle"));
+                int coins = 300 + run.Account.Kills * 10 + run.Account.Headshots * 20;
+                Assert.Equal(3, run.Account.Kills);
+                Assert.Equal("金币 X" + coins, GameRun.Text(Finish + "/successAward/reward0/text"));
+                Assert.Equal(2000 + coins, run.Account.Coins);
+                Assert.Equal(2, run.Account.MainPve[0]);
+
+                run.Run("click " + Finish + "/success/back", "wait 1");
+                Assert.Equal("3/10", GameRun.Text(Round + "stageInfo/point"));
+                Assert.Equal((2000 + coins).ToString(), GameRun.Text("Splash(Clone)/Top/coins"));
+            }
+        }
+
+        // Level 7: the zombies go for the hostage and nobody shoots.
+        [Fact]
+        public void AStoryBattleIsLostWhenTheHostageDies()
+        {
+            using (GameRun run = Start(6))
+            {
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.2",
+                    "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 50");
+                Assert.True(GameRun.Active(Finish + "/failTitle"));
+                Assert.Equal(1, run.Account.BattlesLost);
+                Assert.Equal(6, run.Account.MainPve[0]);
+                Assert.Equal(55, run.Account.Egy);
+                Assert.Contains("[scene] MainMenu3D", run.Run("click " + Finish + "/fail/back", "wait 1"));
+            }
+        }
+
+        [Fact]
+        public void TheSniperZoomsAndShootsHisStageClear()
+        {
+            using (GameRun run = Start(2))
+            {
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/snipmode", "wait 0.2");
+                Assert.Equal("1/3", GameRun.Text("Splash(Clone)/GamePanel/SNIPER_STAGE/stageInfo/point"));
+                run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/infoContainer/StartFight", "wait 4", "send JoyStick Zoom");
+                Gun gun = FPSInputControllerMobile.Instance.GetGunHandle().CurrentGun;
+                Assert.Equal(21, gun.GunID);
+                Assert.True(gun.Zooming);
+                for (int i = 0; i < 20 && !GameRun.Active(Finish); i++)
+                    run.Run("aim Zombie(Clone)", "send JoyStick AttackStart", "send JoyStick AttackStop", "wait 0.5");
+                run.Run("wait 3");
+                Assert.True(GameRun.Active(Finish + "/successTitle"));
+                Assert.Equal(2, run.Account.Headshots);
+                Assert.Equal(1, run.Account.SnipePve[0]);
+                run.Run("click " + Finish + "/success/back", "wait 1");
+                Assert.Equal("2/3", GameRun.Text("Splash(Clone)/GamePanel/SNIPER_STAGE/stageInfo/point"));
+            }
+        }
+
+        // The gold challenge is fought on the day's map the server gives, once a day.
+        [Fact]
+        public void TheGoldChallengeIsOncePerDayOnTheServersMap()
+        {
+            using (GameRun run = Start(3))
+            {
+                const string Gold = "Splash(Clone)/GamePanel/CHALLENGE_GOLD/";
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/gold", "wait 0.2");
+                Assert.Equal("今日剩余挑战次数:1次", GameRun.Text(Gold + "right/times/Label"));
+                run.Run("click " + Gold + "infoContainer/StartFight", "wait 5");
+                DailyFightConfig map = InitData.instance.gold_fb_config.Single(c => c.mapId == run.Account.BattleLevel);
+                int left = int.Parse(GameRun.Text("UI Root/LevelHUD/time").Substring(3));
+                Assert.InRange(left, map.changeTime - 5, map.changeTime);
+
+                run.Run("click UI Root/HUD/operation/pause", "click UI Root/HUD/PausePanel/return", "wait 3");
+                Assert.True(GameRun.Active(Finish + "/failTitle"));
+                run.Run("click " + Finish + "/challenge/sure", "wait 2");
+                Assert.Equal("今日剩余挑战次数:[ff0000]0次", GameRun.Text(Gold + "right/times/Label"));
+                Assert.False(GameHost.Host.Find(Gold + "infoContainer/StartFight").GetComponent<UIButton>().isEnabled);
+            }
+        }
+
+        [Fact]
+        public void SurvivalAndBossChallengesCountTheirTriesAndPayForTheKills()
+        {
+            using (GameRun run = Start(4))
+            {
+                const string Survive = "Splash(Clone)/GamePanel/CHALLENGE_SURVIVAL/";
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/survive", "wait 0.2");
+                Transform tabs = GameHost.Host.Find(Survive + "right/tabs/Grid").transform;
+                Assert.Equal("3", tabs.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+                Assert.True(tabs.GetChild(1).Find("lock").gameObject.activeSelf);
+                UICamera.Notify(tabs.GetChild(1).gameObject, "OnClick", null);
+                Assert.False(GameHost.Host.Find(Survive + "infoContainer/StartFight").GetComponent<UIButton>().isEnabled);
+                UICamera.Notify(tabs.GetChild(0).gameObject, "OnClick", null);
+
+                run.Run("click " + Survive + "infoContainer/StartFight", "wait 4");
+                Assert.Equal("波次:1/3", GameRun.Text("UI Root/LevelHUD/tips"));
+                Fight(run, 80);
+                Assert.True(GameRun.Active(Finish + "/successTitle"));
+                int coins = Math.Min(500 * run.Account.Kills, 2500);
+                Assert.Equal("金币 X" + coins, GameRun.Text(Finish + "/successAward/reward0/text"));
+                Assert.Equal(2000 + coins, run.Account.Coins);
+                run.Run("click " + Finish + "/challenge/sure", "wait 2");
+                Assert.Equal("2", GameHost.Host.Find(Survive + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+
+                const string Boss = "Splash(Clone)/GamePanel/CHALLENGE_BOSS/";
+                run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/boss", "wait 0.2");
+                Assert.Equal("2", GameHost.Host.Find(Boss + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+                run.Run("click " + Boss + "infoContainer/StartFight", "wait 4");
+                Assert.Equal("00:89", GameRun.Text("UI Root/LevelHUD/time"));
+                run.Run("click UI Root/HUD/operation/pause", "click UI Root/HUD/PausePanel/return", "wait 3", "click " + Finish + "/challenge/sure", "wait 2");
+                Assert.Equal("1", GameHost.Host.Find(Boss + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+                Assert.Equal(1, run.Account.BattlesLost);
+            }
+        }
+
+        // A brand-new player: movie 1, then the first battle (1-1) with the tutorial's tips.
+        [Fact]
+        public void ANewAccountsFirstBattleTeachesAndThenOpensTheMenu()
+        {
+            using (GameRun run = Start(0))
+            {
+                Assert.Equal("关卡:1-1", GameRun.Text("UI Root/HUD/round"));
+                Assert.Equal(55, run.Account.Egy);
+                run.Run("wait 5");
+                Assert.Equal("拖动屏幕瞄准", GameRun.Text("UI Root/Teach/tip1"));
+                run.Run("wait 5.1");
+                Assert.True(GameRun.Active("UI Root/Teach/tip2"));
+                Assert.Equal(2, PlayerPrefs.GetInt("Teach"));
+                Fight(run);
+                Assert.True(GameRun.Active(Finish + "/successTitle"));
+                Assert.Contains("[movie] movie02.mp4", run.Run("click " + Finish + "/success/back", "wait 1"));
+                run.Run("click MainMenu/jimi/Continue", "wait 0.5");
+                Assert.Equal("2/10", GameRun.Text(Round + "stageInfo/point"));
+                Assert.Equal(1, run.Account.MainPve[0]);
+            }
+        }
+
+        [Fact]
+        public void ItemsAreUsedInBattleAndTakenFromTheRecord()
+        {
+            using (GameRun run = Start(1))
+            {
+                GiveProps(run, 101, 103);
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "BattleField/points/point2", "wait 20");
+                vp_PlayerDamageHandler hero = SmallLevelControl.Instance.getPlayerManager().GetPlayerDamageHandler();
+                Assert.True(hero.m_CurrentHealth < 1000);
+                run.Run("click UI Root/HUD/operation/blood", "click UI Root/HUD/operation/slow");
+                Assert.Equal(1000, hero.m_CurrentHealth);
+                Assert.Equal("1", GameRun.Text("UI Root/HUD/operation/blood/num"));
+                Assert.Equal(0.5f, Time.timeScale);
+                run.Run("wait 11");
+                Assert.Equal(1f, Time.timeScale);
+                run.Run("click UI Root/HUD/operation/pause");
+                Assert.Equal(0f, Time.timeScale);
+                run.Run("click UI Root/HUD/PausePanel/return", "wait 3");
+                Assert.True(GameRun.Active(Finish + "/failTitle"));
+                Assert.Equal(1, PropCount(run, 101));
+                Assert.Equal(1, PropCount(run, 103));
+                run.Run("click " + Finish + "/fail/back", "wait 1");
+                Assert.Equal(1, InitData.instance.playerDatas.props.Single(p => p.id == 103).count);
+
+                GiveProps(run, 102, 104);
+                run.Run("click " + Round + "infoContainer/StartFight", "wait 10", "aim Zombie(Clone)", "send JoyStick AttackStart", "wait 1", "send JoyStick AttackStop");
+                int reserve = int.Parse(GameRun.Text("UI Root/HUD/tips/reserve"));
+                run.Run("click UI Root/HUD/operation/ammo", "wait 0.1");
+                Assert.Equal(reserve + 24, int.Parse(GameRun.Text("UI Root/HUD/tips/reserve")));
+                run.Run("click UI Root/HUD/operation/grenade", "wait 0.1");
+                Assert.Equal(21, vp_FPWeaponHandler.Instance.CurrentWeaponID);
+                run.Run("wait 1");
+                Assert.Equal(1, vp_FPWeaponHandler.Instance.CurrentWeaponID);
+                Assert.Equal("1", GameRun.Text("UI Root/HUD/operation/grenade/num"));
+                Fight(run);
+                Assert.Equal(1, PropCount(run, 102));
+                Assert.Equal(1, PropCount(run, 104));
+            }
+        }
+    }
+}
