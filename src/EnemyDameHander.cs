@@ -211,8 +211,9 @@ public class EnemyDameHander : vp_DamageHandler
 
     void OnDisable()
     {
-        // Resets for reuse by the pool: full health, no leftover velocity, dissolve cleared.
+        // Resets for reuse by the pool: full health, alive, no leftover velocity, dissolve cleared.
         m_CurrentHealth = MaxHealth;
+        die = isDead = false;
         if (rigidbody != null && !rigidbody.isKinematic)
         {
             rigidbody.angularVelocity = Vector3.zero;

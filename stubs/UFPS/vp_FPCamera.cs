@@ -3,7 +3,8 @@
 // in mouse units) turns the hero's body around the vertical axis and tilts the camera. While look
 // control is on, the input is the mouse axes or what game code (the aiming stick) put in m_MouseMove
 // that frame, used once; UnUseLookControl hands m_MouseMove over to game code for good (the walk-in
-// turn writes it each frame and it stays as written), ResumeLookControl takes it back.
+// turn writes it each frame and it stays as written), ResumeLookControl takes it back. The camera
+// keeps its place on the body: a push (a shot's shake) lasts for the frame it was made in.
 using UnityEngine;
 
 [StandIn]
@@ -17,6 +18,12 @@ public class vp_FPCamera : MonoBehaviour
 
     bool lookControl = true;
     float pitch;
+    Vector3 place;
+
+    void Awake()
+    {
+        place = transform.localPosition;
+    }
 
     public void UnUseLookControl()
     {
@@ -64,5 +71,6 @@ public class vp_FPCamera : MonoBehaviour
             }
         }
         if (lookControl) m_MouseMove = Vector2.zero;
+        if (Body() != transform) transform.localPosition = place;
     }
 }
