@@ -208,7 +208,9 @@ namespace GameHost
             g.backSuc = Child(p, "success/back");
             g.backFail = Child(p, "fail/back");
             g.newUserUI = Child(p, "NewUser");
-            g.newUserUI.AddComponent<NewUserManager>();
+            var guide = g.newUserUI.AddComponent<NewUserManager>();
+            guide.click_button = Add<ClickDelegate>(g.newUserUI, "click");
+            guide.show_text = Add<UILabel>(g.newUserUI, "text");
             foreach (GameObject o in new[] { g.newUserUI, g.mainOrSniperSuccessBtn, g.mainOrSniperFailBtn, g.challengeBtn }) o.SetActive(false);
             p.SetActive(false);
             return p;

@@ -5,7 +5,7 @@
 //   key <KeyCode>                  presses a key for the next frame
 //   wait <seconds>                 runs frames of game time
 //   show [object path]             prints the active labels' texts and sprites under the object
-//   aim <object path>              turns the player's view toward the object (the nearest active one
+//   aim <object path>              turns the player's view toward the object (the nearest living one
 //                                  at that path) as a finger dragging the battle's aiming stick would
 //   quit
 using System;
@@ -76,6 +76,7 @@ namespace GameHost
 
         // Drags the aiming stick frame by frame until the view (the main camera) points at the centre
         // of the object's collider; how far the view turns per unit of drag is learned as it turns.
+        // Of several objects at the path, the nearest one not dead (by its damage handler) is taken.
         void Aim(string path)
         {
             string[] parts = path.Split(new[] { '/' }, 2);
@@ -85,7 +86,8 @@ namespace GameHost
             GameObject target = Scene.Roots.Where(r => r.name == parts[0] && r.activeInHierarchy)
                 .Select(r => parts.Length == 1 ? r : r.transform.Find(parts[1])?.gameObject)
                 .Where(go => go != null && go.activeInHierarchy)
-                .OrderBy(go => Vector3.Distance(go.transform.position, cam.transform.position)).FirstOrDefault();
+                .OrderBy(go => go.GetComponentInParent<vp_DamageHandler>() is vp_DamageHandler d && d.m_CurrentHealth <= 0f)
+                .ThenBy(go => Vector3.Distance(go.transform.position, cam.transform.position)).FirstOrDefault();
             if (target == null) throw new ArgumentException("no object " + path);
             Vector2 gain = new Vector2(0.1f, 0.1f);
             bool pitchTurns = true;

@@ -29,11 +29,17 @@ namespace Tests
             return run;
         }
 
-        // Turns to the nearest enemy and holds the fire button for a second, until the result shows.
-        static void Fight(GameRun run, int rounds = 40)
+        // Until the result shows: once a living enemy is near, turns to it and holds the fire button
+        // for half a second (shots from afar spread wide and would use up the ammo).
+        static void Fight(GameRun run)
         {
-            for (int i = 0; i < rounds && !GameRun.Active(Finish); i++)
-                run.Run("aim Zombie(Clone)", "send JoyStick AttackStart", "wait 1", "send JoyStick AttackStop");
+            for (int i = 0; i < 200 && !GameRun.Active(Finish); i++)
+            {
+                Vector3 eye = Camera.main.transform.position;
+                if (UnityEngine.Object.FindObjectsOfType<EnemyDameHander>().Any(z => z.m_CurrentHealth > 0 && Vector3.Distance(z.transform.position, eye) < 9))
+                    run.Run("aim Zombie(Clone)", "send JoyStick AttackStart", "wait 0.5", "send JoyStick AttackStop");
+                else run.Run("wait 0.5");
+            }
             run.Run("wait 3");
         }
 
@@ -84,23 +90,25 @@ namespace Tests
             }
         }
 
+        // Level 4: two shooting points (the hero walks on and turns), two waves each.
         [Fact]
         public void AStoryBattleWonPaysItsRewardsAndMovesTheProgressOn()
         {
-            using (GameRun run = Start(1))
+            using (GameRun run = Start(3))
             {
-                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "BattleField/points/point2", "wait 8");
-                Assert.Equal("波次:1/1", GameRun.Text("UI Root/LevelHUD/tips"));
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 8");
+                Assert.Equal("波次:1/4", GameRun.Text("UI Root/LevelHUD/tips"));
                 Fight(run);
                 Assert.True(GameRun.Active(Finish + "/successTitle"));
-                int coins = 300 + run.Account.Kills * 10 + run.Account.Headshots * 20;
-                Assert.Equal(3, run.Account.Kills);
+                Assert.Equal("收到战略指示，返回选关查看", GameRun.Text(Finish + "/NewUser/text"));
+                int coins = 400 + run.Account.Kills * 10 + run.Account.Headshots * 20;
+                Assert.Equal(13, run.Account.Kills);
                 Assert.Equal("金币 X" + coins, GameRun.Text(Finish + "/successAward/reward0/text"));
                 Assert.Equal(2000 + coins, run.Account.Coins);
-                Assert.Equal(2, run.Account.MainPve[0]);
+                Assert.Equal(4, run.Account.MainPve[0]);
 
                 run.Run("click " + Finish + "/success/back", "wait 1");
-                Assert.Equal("3/10", GameRun.Text(Round + "stageInfo/point"));
+                Assert.Equal("5/10", GameRun.Text(Round + "stageInfo/point"));
                 Assert.Equal((2000 + coins).ToString(), GameRun.Text("Splash(Clone)/Top/coins"));
             }
         }
@@ -181,7 +189,7 @@ namespace Tests
 
                 run.Run("click " + Survive + "infoContainer/StartFight", "wait 4");
                 Assert.Equal("波次:1/3", GameRun.Text("UI Root/LevelHUD/tips"));
-                Fight(run, 80);
+                Fight(run);
                 Assert.True(GameRun.Active(Finish + "/successTitle"));
                 int coins = Math.Min(500 * run.Account.Kills, 2500);
                 Assert.Equal("金币 X" + coins, GameRun.Text(Finish + "/successAward/reward0/text"));
