@@ -14,13 +14,12 @@ public class ChestPanel : MonoBehaviour {
     private UILabel m_Hint2;
     private UITextList m_TextList;
 
-    void Start() {
+    void Awake() {
         InitComponent();
     }
 
     /// <summary>
-    /// Components are resolved in Start, so calling this before the panel first starts leaves
-    /// m_TextList unset.
+    /// Components are resolved in Awake, when the panel is first shown.
     /// </summary>
     public void UpdateInfo(System.Collections.Generic.List<ChestLog> logs) {
         this.Clear();

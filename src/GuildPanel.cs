@@ -69,7 +69,7 @@ public class GuildPanel:MonoBehaviour {
 	public void SetOffice(YYMember member){
 		// Acts on whichever toggle in group 2 is active, so the office slots must belong to that
 		// toggle group.
-		GameObject activeGameObject = UIToggle.GetActiveToggle (2).gameObject;
+		GameObject activeGameObject = UIToggle.GetActiveToggle (2) != null ? UIToggle.GetActiveToggle (2).gameObject : null;
 		if (activeGameObject == null) {
 			return;
 		}

@@ -16,8 +16,8 @@ public class PanelManager : MonoBehaviour
 	}
 
 	void OnEnable(){
-		// Runs before Start on first activation, so GetInstance still returns null while this
-		// first Show runs.
+		// Runs before Start on first activation; set here so the first Show's replies find the panels.
+		m_Instance = this;
 		Show ();
 		// Assigns onClick rather than adding to it, so re-enabling the object does not stack
 		// handlers.

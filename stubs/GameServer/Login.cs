@@ -135,6 +135,7 @@ namespace GameServer
                 if (!a.Servers.Contains(svrid)) a.Servers.Add(svrid);
             }
             a.SettleEnergy(r.UnixNow, r.Server.Tables.Energy);
+            a.LastLogin = r.UnixNow;
             return Reply.Ok(a.ProfileJson(r.Server.Tables.Power(a), r.Server.Tables.DiscountGun(r.Now)));
         }
 

@@ -64,6 +64,8 @@ namespace GameServer
         public JsonData Body;
         /// <summary>Optional top-level "achieve" {daily: [...], achieve: [...]} that HttpHelper reads for red points.</summary>
         public JsonData Achieve;
+        /// <summary>Optional top-level "consumlist" [{id, count}]: the goods a reply hands out (GuildManager.OnGetGuildBox reads it).</summary>
+        public JsonData Consumlist;
         public string Note;
 
         public static Reply Ok(JsonData body = null)

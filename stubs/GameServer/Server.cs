@@ -15,7 +15,7 @@ using LitJson;
 
 namespace GameServer
 {
-    public sealed class Server
+    public sealed partial class Server
     {
         public const int RetOk = 0;
 
@@ -104,6 +104,7 @@ namespace GameServer
             if (stopping) return;
             stopping = true;
             try { listener.Stop(); listener.Close(); } catch (Exception) { }
+            StopChat();
             if (Thread.CurrentThread != loop) loop.Join(2000);
         }
 
@@ -298,6 +299,7 @@ namespace GameServer
                 if (Json.Str(data, "method") != null) answer["method"] = Json.Str(data, "method");
             }
             if (reply.Achieve != null) answer["achieve"] = reply.Achieve;
+            if (reply.Consumlist != null) answer["consumlist"] = reply.Consumlist;
             return answer.ToJson();
         }
 

@@ -11,6 +11,8 @@ public class UICamera : MonoBehaviour
 	public static Vector2 lastTouchPosition;
 	// The object the pointer last touched.
 	public static GameObject hoveredObject;
+	// The object the last click selected (an input keeps the focus until another object is clicked).
+	public static GameObject selectedObject;
 	static Vector3 mLastMouse;
 	static int mNotifying;
 
@@ -54,7 +56,18 @@ public class UICamera : MonoBehaviour
 		if (go == null || !go.activeInHierarchy || mNotifying > 10 || !Touchable(go)) return;
 		if (funcName == "OnClick" || funcName == "OnPress") hoveredObject = go;
 		mNotifying++;
-		try { go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver); }
+		try
+		{
+			// A touch selects what it lands on: the object selected before hears OnSelect(false).
+			if (funcName == "OnClick" && selectedObject != go)
+			{
+				GameObject before = selectedObject;
+				selectedObject = go;
+				if (before != null) before.SendMessage("OnSelect", false, SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
+			}
+			go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+		}
 		finally { mNotifying--; }
 	}
 }

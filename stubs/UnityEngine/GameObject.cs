@@ -151,9 +151,10 @@ namespace UnityEngine
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        // As in Unity, messages are not sent to inactive objects.
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            if (!Messages.Deliver(this, methodName, value, true) && options == SendMessageOptions.RequireReceiver)
+            if (!(activeInHierarchy && Messages.Deliver(this, methodName, value, true)) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
         public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -162,7 +163,7 @@ namespace UnityEngine
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
             bool any = false;
-            for (Transform t = transform; t != null; t = t.parent) any |= Messages.Deliver(t.gameObject, methodName, value, true);
+            for (Transform t = transform; t != null; t = t.parent) if (t.gameObject.activeInHierarchy) any |= Messages.Deliver(t.gameObject, methodName, value, true);
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
         public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }

@@ -580,7 +580,7 @@ namespace Fentedor.Guild{
                     guild.m_Level = int.Parse(jsonData["body"][i]["level"].ToString());
                     guild.m_Mnum = int.Parse(jsonData["body"][i]["mnum"].ToString());
                     guild.m_Name = jsonData["body"][i]["name"].ToString();
-                    guild.m_Owner = jsonData["body"][i]["owner"].ToString();
+                    guild.m_Owner = jsonData["body"][i]["oname"].ToString();
                     guild.m_Exp = float.Parse(jsonData["body"][i]["exp"].ToString());
                     guild.m_Creator = jsonData["body"][i]["oname"].ToString();
                     guild.m_Applied = int.Parse(jsonData["body"][i]["applied"].ToString());
@@ -604,8 +604,7 @@ namespace Fentedor.Guild{
 
         /// <summary>
         /// Builds a one-item list so it can reuse the guild list panel's UpdateGuildList handler.
-        /// m_Applied is forced to 0. Note that "owner_name" maps to m_Creator here but to m_Owner
-        /// in OnGetGuildInfo.
+        /// m_Applied is forced to 0.
         /// </summary>
         private void OnGetOtherGuildInfo(string data)
         {
@@ -634,7 +633,7 @@ namespace Fentedor.Guild{
                 guild.m_Level = int.Parse(jsonData["body"]["level"].ToString());
                 guild.m_Mnum = int.Parse(jsonData["body"]["mnum"].ToString());
                 guild.m_Name = jsonData["body"]["name"].ToString();
-                guild.m_Owner = jsonData["body"]["owner"].ToString();
+                guild.m_Owner = jsonData["body"]["owner_name"].ToString();
                 guild.m_Exp = float.Parse(jsonData["body"]["exp"].ToString());
                 guild.m_Creator = jsonData["body"]["owner_name"].ToString();
                 guild.m_Applied = 0;
