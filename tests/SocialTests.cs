@@ -41,7 +41,7 @@ namespace Tests
 
         static void Click(GameObject row, string path) { UICamera.Notify(row.transform.Find(path).gameObject, "OnClick", null); }
 
-        // The player founds a guild through the create form (with enough cash).
+        // The player founds a guild through the create form (a new player has the cash for it).
         static GuildInfo Found(GameRun run, string name)
         {
             run.Run(GuildBtn, "wait 0.2", "click " + G + "GuildListPanel/button/create", "wait 0.1",
@@ -87,16 +87,15 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                run.Server.NewPlayer.Cash = 500;
                 run.QuickStart();
                 run.Run(GuildBtn, "wait 0.2", "click " + G + "GuildListPanel/button/create", "wait 0.1", "click " + G + "CreatePanel/buttom/button");
                 Assert.Contains("请输入战盟名称!", run.Run("show TipsPanel(Clone)"));
-                Assert.Equal(500, run.Account.Cash);
+                Assert.Equal(50, run.Account.Cash);
                 run.Run("type " + G + "CreatePanel/center/name/input Bears", "type " + G + "CreatePanel/center/notice/input grr",
                         "click " + G + "CreatePanel/left/button", "wait 0.1", "click " + G + "FlagPanel/center/Scroll View/Grid/flag3",
                         "click " + G + "FlagPanel/buttom/confirm", "click " + G + "CreatePanel/buttom/button", "wait 0.2");
                 GuildInfo g = run.Server.Guilds.ByName("Bears");
-                Assert.Equal(300, run.Account.Cash);
+                Assert.Equal(50 - 30, run.Account.Cash);
                 Assert.Equal(run.Account.Uid, g.Owner);
                 Assert.Equal("3", g.Icon);
                 Assert.Equal(g.Gid, run.Account.Guild);
@@ -111,6 +110,7 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
+                run.Server.NewPlayer.Cash = 20;
                 run.QuickStart();
                 run.Run(GuildBtn, "wait 0.2", "click " + G + "GuildListPanel/button/create", "wait 0.1",
                         "type " + G + "CreatePanel/center/name/input Bears", "type " + G + "CreatePanel/center/notice/input grr",
@@ -120,7 +120,7 @@ namespace Tests
                 run.Run("click " + G + "CreatePanel/buttom/button", "wait 0.2");
                 Assert.Null(run.Server.Guilds.ByName("Bears"));
                 Assert.Equal(0, run.Account.Guild);
-                Assert.Equal(50, run.Account.Cash);
+                Assert.Equal(20, run.Account.Cash);
                 Assert.True(GameRun.Active(G + "CreatePanel"));
             }
         }
@@ -153,7 +153,6 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                run.Server.NewPlayer.Cash = 500;
                 Account bob = Player(run, "Bob"), carl = Player(run, "Carl");
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
@@ -178,7 +177,6 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                run.Server.NewPlayer.Cash = 500;
                 Account bob = Player(run, "Bob");
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
@@ -206,7 +204,6 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                run.Server.NewPlayer.Cash = 500;
                 Account bob = Player(run, "Bob");
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
@@ -226,7 +223,6 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                run.Server.NewPlayer.Cash = 500;
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
                 run.Run("click " + G + "MyGuildInfo/info/Notice/input", "type " + G + "MyGuildInfo/info/Notice/input meet at noon",
@@ -244,7 +240,6 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                run.Server.NewPlayer.Cash = 500;
                 run.QuickStart();
                 Found(run, "Bears");
                 run.Run("click " + G + "MyGuildInfo/Operate/chest", "wait 0.2", "click " + G + "ChestPanel/center/getchest", "wait 0.2");
@@ -280,8 +275,6 @@ namespace Tests
                 Assert.Equal(0, InitData.instance.playerDatas.m_Gid);
                 Assert.Equal("1/30", GameRun.Text(G + "GuildListPanel/Scrollviwe/Grid/Guilditem(Clone)/info/members"));
 
-                run.Server.NewPlayer.Cash = 500;
-                run.Account.Cash = InitData.instance.playerDatas.cash = 500;
                 GuildInfo g = Found(run, "Bears");
                 run.Run("click " + G + "Operate/away", "wait 0.2");
                 Assert.Equal(g.Gid, run.Account.Guild);
@@ -293,7 +286,6 @@ namespace Tests
         {
             using (var run = new GameRun())
             {
-                run.Server.NewPlayer.Cash = 500;
                 run.Server.Guilds.Create(Player(run, "Alpha"), "Wolves", "2", "howl", 0);
                 Account bob = Player(run, "Bob");
                 run.QuickStart();
