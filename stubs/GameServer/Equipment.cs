@@ -80,9 +80,7 @@ namespace GameServer
             c["count"] = count;
             JsonData list = Json.Arr();
             list.Add(c);
-            JsonData top = Json.Obj();
-            top["consumlist"] = list;
-            return top;
+            return list;
         }
 
         /// <summary>getEquipBag: the bag as [{id, no, sl}].</summary>
@@ -195,7 +193,7 @@ namespace GameServer
             a.Coins -= cost;
             e.sl = tolv;
             Reply reply = Worn(a);
-            reply.Extra = Consum("coins", -cost);
+            reply.Consumlist = Consum("coins", -cost);
             return reply;
         }
 
@@ -219,7 +217,7 @@ namespace GameServer
             JsonData body = Json.Obj();
             body["coins"] = a.Coins;
             Reply reply = Reply.Ok(body);
-            reply.Extra = Consum("coins", coins);
+            reply.Consumlist = Consum("coins", coins);
             return reply;
         }
 

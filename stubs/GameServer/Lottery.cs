@@ -114,7 +114,7 @@ namespace GameServer
                 body["chip_grp"] = chips;
                 body["eq_grp"] = gear;
                 Reply reply = Reply.Ok(body);
-                reply.Extra = Equipment.Consum(payId, -price);
+                reply.Consumlist = Equipment.Consum(payId, -price);
                 return reply;
             }
         }
