@@ -75,5 +75,16 @@ namespace GameServer
         public const int GuildNoMember = 20012;
         /// <summary>guild setTitle: not an office of guild_config.</summary>
         public const int GuildBadTitle = 20013;
+        // ---- arena (Pvp.cs) ----
+        /// <summary>singlePvp/start: no fights left today.</summary>
+        public const int PvpNoFights = 22001;
+        /// <summary>singlePvp/start: the cooldown after the last fight is running.</summary>
+        public const int PvpCooling = 22002;
+        /// <summary>singlePvp/start: the opponent no longer holds that rank.</summary>
+        public const int PvpOpponentMoved = 22003;
+        /// <summary>singlePvp/end: no started fight of that opponent and pwd.</summary>
+        public const int PvpNoSuchFight = 22004;
+        /// <summary>singlePvp/getLastRankReward: already claimed today.</summary>
+        public const int PvpRewardTaken = 22005;
     }
 }

@@ -122,6 +122,7 @@ namespace UnityEngine
                 }
             foreach (MonoBehaviour mb in ActiveBehaviours().ToList())
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Run(mb, "FixedUpdate");
+            Contacts.Step();
             foreach (MonoBehaviour mb in ActiveBehaviours().ToList())
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Run(mb, "Update");
             foreach (MonoBehaviour mb in AllBehaviours().ToList())
