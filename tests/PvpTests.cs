@@ -38,6 +38,7 @@ namespace Tests
                 run.Run("wait 0.25");
                 if (states.Count == 0 || states[states.Count - 1] != PVPController.instance.State) states.Add(PVPController.instance.State);
             }
+            run.Run("wait 0.2");  // the end request's reply
             return states;
         }
 
