@@ -491,10 +491,6 @@ public class Award : MonoBehaviour
 
         alreadyAwarded++;
 
-        // nowadays is incremented here a second time in this method, in addition to the increment
-        // above.
-        InitData.instance.playerDatas.dailyreward.nowadays++;
-
         Debug.Log("alreadyAwarded=" + alreadyAwarded);
 
         ClickItem.SetButton(null, false, Got);

@@ -75,5 +75,14 @@ namespace GameServer
         public const int GuildNoMember = 20012;
         /// <summary>guild setTitle: not an office of guild_config.</summary>
         public const int GuildBadTitle = 20013;
+        // ---- tasks area (Tasks.cs) ----
+        /// <summary>dayreward/getReward, getEgy: already claimed today (AwardDaily shows its own tip for it).</summary>
+        public const int DayRewardTaken = 11300;
+        /// <summary>achieve/getReward: the task's progress is below its target.</summary>
+        public const int TaskUnfinished = 11301;
+        /// <summary>achieve/getReward: the task's reward was claimed.</summary>
+        public const int TaskClaimed = 11302;
+        /// <summary>achieve/getReward: no task of that type and id.</summary>
+        public const int NoSuchTask = 11303;
     }
 }

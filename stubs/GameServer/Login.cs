@@ -136,6 +136,7 @@ namespace GameServer
             }
             a.SettleEnergy(r.UnixNow, r.Server.Tables.Energy);
             a.LastLogin = r.UnixNow;
+            a.SettleTasks(r.UnixNow, r.Server.Tables);
             return Reply.Ok(a.ProfileJson(r.Server.Tables.Power(a), r.Server.Tables.DiscountGun(r.Now)));
         }
 

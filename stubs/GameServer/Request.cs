@@ -66,6 +66,8 @@ namespace GameServer
         public JsonData Achieve;
         /// <summary>Optional top-level "consumlist" [{id, count}]: the goods a reply hands out (GuildManager.OnGetGuildBox reads it).</summary>
         public JsonData Consumlist;
+        /// <summary>Optional top-level "consum" {coins|cash|egy|item id: count}: what a reward reply gave (RewardShow, AwardLogic read it).</summary>
+        public JsonData Consum;
         public string Note;
 
         public static Reply Ok(JsonData body = null)

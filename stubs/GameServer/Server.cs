@@ -300,6 +300,7 @@ namespace GameServer
             }
             if (reply.Achieve != null) answer["achieve"] = reply.Achieve;
             if (reply.Consumlist != null) answer["consumlist"] = reply.Consumlist;
+            if (reply.Consum != null) answer["consum"] = reply.Consum;
             return answer.ToJson();
         }
 

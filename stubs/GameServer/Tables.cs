@@ -63,6 +63,12 @@ namespace GameServer
         public JsonData ServerInfo { get { return Load("svrinfo_config", t => JsonMapper.ToObject(t)["svrinfo"]); } }
         /// <summary>Json/pve_config: one entry per chapter.</summary>
         public JsonData Chapters { get { return Load("Json/pve_config", t => JsonMapper.ToObject(t)); } }
+        /// <summary>achieve_config: the daily tasks and the achievements.</summary>
+        public AllTask Tasks { get { return Load("achieve_config", t => JsonMapper.ToObject<AllTask>(t)); } }
+        /// <summary>dayreward_config: one entry per day of the login rewards.</summary>
+        public List<AwardBean> DayRewards { get { return Load("dayreward_config", t => JsonMapper.ToObject<List<AwardBean>>(t)); } }
+        /// <summary>client_items: every goods id with its type (1 prop, 2 gun, 3 gear, 4 gun fragment).</summary>
+        public List<GoodsItem> Goods { get { return Load("client_items", t => JsonMapper.ToObject<List<GoodsItem>>(t)); } }
 
         /// <summary>Number of chapters of the story (at least 1).</summary>
         public int ChapterCount
