@@ -86,5 +86,14 @@ namespace GameServer
         public const int PvpNoSuchFight = 22004;
         /// <summary>singlePvp/getLastRankReward: already claimed today.</summary>
         public const int PvpRewardTaken = 22005;
+        // ---- tasks area (Tasks.cs) ----
+        /// <summary>dayreward/getReward, getEgy: already claimed today (AwardDaily shows its own tip for it).</summary>
+        public const int DayRewardTaken = 11300;
+        /// <summary>achieve/getReward: the task's progress is below its target.</summary>
+        public const int TaskUnfinished = 11301;
+        /// <summary>achieve/getReward: the task's reward was claimed.</summary>
+        public const int TaskClaimed = 11302;
+        /// <summary>achieve/getReward: no task of that type and id.</summary>
+        public const int NoSuchTask = 11303;
     }
 }

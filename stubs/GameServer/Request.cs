@@ -66,7 +66,7 @@ namespace GameServer
         public JsonData Achieve;
         /// <summary>Optional top-level "consumlist" [{id, count}]: the goods a reply hands out (GuildManager.OnGetGuildBox reads it).</summary>
         public JsonData Consumlist;
-        /// <summary>Optional top-level "consum" {coins, cash}: what singlePvp/end pays (PVPController.ParseEndPVP reads it).</summary>
+        /// <summary>Optional top-level "consum" {coins|cash|egy|item id: count}: what a reply paid or gave (PVPController.ParseEndPVP, RewardShow, AwardLogic read it).</summary>
         public JsonData Consum;
         public string Note;
 
