@@ -59,7 +59,7 @@ namespace Tests
                 {
                     later.Run(GameRun.Intro, "click MainMenu/UnRegisteredPack/Load", "wait 0.1",
                               "type RorL(Clone)/Load/Account hero", "type RorL(Clone)/Load/Password wrong");
-                    Assert.Contains("密码", later.Run("click RorL(Clone)/Load/Enter", "show"));
+                    Assert.Contains("密码", later.Run("click RorL(Clone)/Load/Enter", "wait 0.1", "show"));
                     later.Run("type RorL(Clone)/Load/Password pw1", "click RorL(Clone)/Load/Enter", "wait 1");
                     Assert.Equal(run.Server.Accounts.ByLoginName("hero").OpenId, PlayerPrefs.GetString("OpenId"));
                     Assert.True(GameRun.Active("MainMenu/ServerPickPanel"));
@@ -178,14 +178,14 @@ namespace Tests
                 run.QuickStart();
                 int cash = run.Account.Cash;
                 run.Run("click Splash(Clone)/Top/Settings", "wait 0.1",
-                        "type Splash(Clone)/GamePanel/SETTINGS/name Rambo", "click Splash(Clone)/GamePanel/SETTINGS/changeName");
+                        "type Splash(Clone)/GamePanel/SETTINGS/name Rambo", "click Splash(Clone)/GamePanel/SETTINGS/changeName", "wait 0.1");
                 Assert.Equal("Rambo", run.Account.Name);
                 Assert.Equal(cash.ToString(), GameRun.Text("Splash(Clone)/Top/cash"));
                 run.Run("type Splash(Clone)/GamePanel/SETTINGS/name Rocky", "click Splash(Clone)/GamePanel/SETTINGS/changeName");
                 Assert.Equal("Rambo", run.Account.Name);
                 Assert.True(GameRun.Active("Splash(Clone)/Dialog"));
                 cash = run.Account.Cash = InitData.instance.playerDatas.cash = 500;
-                run.Run("click Splash(Clone)/GamePanel/SETTINGS/changeName");
+                run.Run("click Splash(Clone)/GamePanel/SETTINGS/changeName", "wait 0.1");
                 Assert.Equal("Rocky", run.Account.Name);
                 Assert.Equal(cash - 100, run.Account.Cash);
                 Assert.Equal((cash - 100).ToString(), GameRun.Text("Splash(Clone)/Top/cash"));

@@ -40,21 +40,69 @@ namespace GameServer
         public const int AlreadyWorn = 15009;
         public const int NoSuchProp = 15010;
         /// <summary>equip: no such gear (number) where the request says.</summary>
-        public const int NoSuchEquip = 20001;
+        public const int NoSuchEquip = 21001;
         /// <summary>equip: the story progress is below the gear's "con".</summary>
-        public const int EquipLocked = 20002;
+        public const int EquipLocked = 21002;
         /// <summary>equip/upgradeEquip: the gear is at the top level.</summary>
-        public const int EquipMaxLevel = 20003;
+        public const int EquipMaxLevel = 21003;
         /// <summary>equip/propsLottery: not enough lottery tickets.</summary>
-        public const int TicketsShort = 20004;
+        public const int TicketsShort = 21004;
+        /// <summary>chat/broadcast, chat/guildMsg: an empty message.</summary>
+        public const int ChatEmpty = 19002;
+        /// <summary>guild: the player is in no guild.</summary>
+        public const int GuildNone = 20001;
+        /// <summary>guild create/apply/accept: the player is already in a guild.</summary>
+        public const int GuildAlready = 20002;
+        /// <summary>guild create: empty name.</summary>
+        public const int GuildNameEmpty = 20003;
+        /// <summary>guild create: another guild has the name.</summary>
+        public const int GuildNameTaken = 20004;
+        /// <summary>guild: no guild of that id (or name).</summary>
+        public const int GuildNotFound = 20005;
+        /// <summary>guild apply/accept: the guild has guild_config's apply_limit members.</summary>
+        public const int GuildFull = 20006;
+        /// <summary>guild: only the captain may do that.</summary>
+        public const int GuildNoRight = 20007;
+        /// <summary>guild acceptApply/rejectApply: no such application.</summary>
+        public const int GuildNoApply = 20008;
+        /// <summary>guild quit: the captain cannot leave, only disband.</summary>
+        public const int GuildOwnerQuit = 20009;
+        /// <summary>guild getGuildBox: the chest was claimed today.</summary>
+        public const int GuildBoxTaken = 20010;
+        /// <summary>guild apply: already applied to that guild.</summary>
+        public const int GuildApplied = 20011;
+        /// <summary>guild setTitle/kick: the target is not another member of the guild.</summary>
+        public const int GuildNoMember = 20012;
+        /// <summary>guild setTitle: not an office of guild_config.</summary>
+        public const int GuildBadTitle = 20013;
+        // ---- arena (Pvp.cs) ----
+        /// <summary>singlePvp/start: no fights left today.</summary>
+        public const int PvpNoFights = 22001;
+        /// <summary>singlePvp/start: the cooldown after the last fight is running.</summary>
+        public const int PvpCooling = 22002;
+        /// <summary>singlePvp/start: the opponent no longer holds that rank.</summary>
+        public const int PvpOpponentMoved = 22003;
+        /// <summary>singlePvp/end: no started fight of that opponent and pwd.</summary>
+        public const int PvpNoSuchFight = 22004;
+        /// <summary>singlePvp/getLastRankReward: already claimed today.</summary>
+        public const int PvpRewardTaken = 22005;
+        // ---- tasks area (Tasks.cs) ----
+        /// <summary>dayreward/getReward, getEgy: already claimed today (AwardDaily shows its own tip for it).</summary>
+        public const int DayRewardTaken = 11300;
+        /// <summary>achieve/getReward: the task's progress is below its target.</summary>
+        public const int TaskUnfinished = 11301;
+        /// <summary>achieve/getReward: the task's reward was claimed.</summary>
+        public const int TaskClaimed = 11302;
+        /// <summary>achieve/getReward: no task of that type and id.</summary>
+        public const int NoSuchTask = 11303;
         // ---- battle area (Battle.cs) ----
-        public const int NoSuchLevel = 21001;
+        public const int NoSuchLevel = 23001;
         /// <summary>pve/start*, dailyfight/startGame: the level or stage is not open by the story progress yet.</summary>
-        public const int LevelLocked = 21002;
-        public const int EnergyShort = 21003;
+        public const int LevelLocked = 23002;
+        public const int EnergyShort = 23003;
         /// <summary>The end of a battle with a key that is not the open battle's (ended already, or never started).</summary>
-        public const int BattleKeyWrong = 21004;
+        public const int BattleKeyWrong = 23004;
         /// <summary>dailyfight/startGame: no attempt left today.</summary>
-        public const int ChallengeUsed = 21005;
+        public const int ChallengeUsed = 23005;
     }
 }

@@ -135,6 +135,8 @@ namespace GameServer
                 if (!a.Servers.Contains(svrid)) a.Servers.Add(svrid);
             }
             a.SettleEnergy(r.UnixNow, r.Server.Tables.Energy);
+            a.LastLogin = r.UnixNow;
+            a.SettleTasks(r.UnixNow, r.Server.Tables);
             return Reply.Ok(a.ProfileJson(r.Server.Tables.Power(a), r.Server.Tables.DiscountGun(r.Now)));
         }
 

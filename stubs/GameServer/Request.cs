@@ -64,8 +64,10 @@ namespace GameServer
         public JsonData Body;
         /// <summary>Optional top-level "achieve" {daily: [...], achieve: [...]} that HttpHelper reads for red points.</summary>
         public JsonData Achieve;
-        /// <summary>Optional more top-level members, e.g. consumlist [{id, count}] that the equip replies carry beside body.</summary>
-        public JsonData Extra;
+        /// <summary>Optional top-level "consumlist" [{id, count}]: the goods a reply hands out (GuildManager.OnGetGuildBox reads it).</summary>
+        public JsonData Consumlist;
+        /// <summary>Optional top-level "consum" {coins|cash|egy|item id: count}: what a reply paid or gave (PVPController.ParseEndPVP, RewardShow, AwardLogic read it).</summary>
+        public JsonData Consum;
         public string Note;
 
         public static Reply Ok(JsonData body = null)

@@ -122,6 +122,7 @@ namespace UnityEngine
                 }
             foreach (MonoBehaviour mb in ActiveBehaviours().ToList())
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Run(mb, "FixedUpdate");
+            Contacts.Step();
             foreach (MonoBehaviour mb in ActiveBehaviours().ToList())
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Run(mb, "Update");
             foreach (MonoBehaviour mb in AllBehaviours().ToList())
@@ -183,7 +184,7 @@ namespace UnityEngine
                 if (y is WaitForSeconds w) { co.waiting = Time.time + w.seconds; return; }
                 if (y is Coroutine c2) { if (c2.done) continue; co.waiting = c2; return; }
                 if (y is WaitForEndOfFrame) { co.waiting = y; endOfFrame.Add(co); return; }
-                if (y is WWW) continue;  // the request is already complete
+                if (y is WWW) { co.waiting = null; return; }  // complete already; resumes next frame, as a reply can't come sooner
                 co.waiting = null;
                 return;
             }
