@@ -196,8 +196,7 @@ namespace GameServer
         static Reply Drops(JsonData list)
         {
             Reply reply = Reply.Ok();
-            reply.Extra = Json.Obj();
-            reply.Extra["consumlist"] = list;
+            reply.Consumlist = list;
             return reply;
         }
 
