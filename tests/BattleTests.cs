@@ -269,5 +269,35 @@ namespace Tests
                 Assert.Equal(1, PropCount(run, 104));
             }
         }
+    
+
+        // The server checks what the client already believes: energy, progress, today's try, the key.
+        [Fact]
+        public void TheServerRefusesWhatTheRecordDoesNotAllow()
+        {
+            using (GameRun run = Start(3))
+            {
+                run.Account.Egy = 2;
+                string shown = run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.5", "show");
+                Assert.Contains("体力不足", shown);
+                Assert.DoesNotContain("[scene]", shown);
+                Assert.Equal(2, run.Account.Egy);
+
+                run.Account.Egy = 60;
+                run.Account.MainPve[0] = 1;
+                Assert.Contains("关卡尚未开启", run.Run("click " + Round + "infoContainer/StartFight", "wait 0.5", "show"));
+                Assert.Null(run.Account.BattleKey);
+
+                run.Account.MainPve[0] = 3;
+                run.Run("click " + Round + "infoContainer/StartFight", "wait 8");
+                run.Account.BattleKey = "ended";
+                Assert.Contains("战斗已结束", run.Run("click UI Root/HUD/operation/pause", "click UI Root/HUD/PausePanel/return", "wait 3", "show"));
+                Assert.Equal(0, run.Account.BattlesLost);
+
+                run.Run("click " + Finish + "/fail/back", "wait 1", "click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/gold", "wait 0.2");
+                run.Account.DailyFightTime = GameServer.Json.Unix(DateTime.Now);
+                Assert.Contains("今日挑战次数已用完", run.Run("click Splash(Clone)/GamePanel/CHALLENGE_GOLD/infoContainer/StartFight", "wait 0.5", "show"));
+            }
+        }
     }
 }

@@ -190,13 +190,29 @@ namespace GameServer
             }
             else a.BattlesLost++;
             TakeUsedProps(r, a, list);
-            return Drops(list);
+            int gunType = r.Server.Tables.Weapon(r.Int("gunid"))?.type ?? 0;
+            return Drops(r, a, list, kills, heads, win && r.Int("protect") == 1, win && mode == "main" && r.Int("allblood") == 1, win ? gunType : 0);
         }
 
-        static Reply Drops(JsonData list)
+        /// <summary>
+        /// The reply with its goods, after the tasks have counted the battle as the game does
+        /// (Guider.SettleAchieve): hostage saved (type 1), headshots (2), kills (3), no damage (4), a win
+        /// with a handgun, machine gun or special gun (5, 6, 7), and the story points (8).
+        /// </summary>
+        static Reply Drops(Request r, Account a, JsonData list, int kills, int heads, bool saved, bool flawless, int gunType)
         {
+            a.SettleTasks(r.UnixNow, r.Server.Tables);
+            if (saved) a.AddTaskProgress(1, 1);
+            a.AddTaskProgress(2, heads);
+            a.AddTaskProgress(3, kills);
+            if (flawless) a.AddTaskProgress(4, 1);
+            int[] gunTasks = { 2, 5, 3, 6, 5, 7 };
+            for (int i = 0; i < gunTasks.Length; i += 2)
+                if (gunType == gunTasks[i]) a.AddTaskProgress(gunTasks[i + 1], 1);
+            a.AddTaskProgress(Account.StoryTask, 0);
             Reply reply = Reply.Ok();
             reply.Consumlist = list;
+            reply.Achieve = a.AchieveJson();
             return reply;
         }
 
@@ -329,7 +345,7 @@ namespace GameServer
             }
             else a.BattlesLost++;
             TakeUsedProps(r, a, list);
-            return Drops(list);
+            return Drops(r, a, list, kills, 0, false, false, 0);
         }
     }
 }
