@@ -6,7 +6,7 @@
 // GameFinsh, the trial panel, caution tips and the tutorial tips) and, last, "LevelControl" with
 // SmallLevelControl, whose Awake starts the battle. The prefabs it spawns: the UFPS hero (camera with
 // the guns 1-21 under it, 21 the grenade), the sniper hero (GunHanddle with the sniper guns 21-23),
-// the enemies (one prefab per model id, ZombieAI with the animator clips whose events deal the
+// the enemies (one prefab per model id, its AI with the animator clips whose events deal the
 // damage, body and head colliders tagged Zombie and ZombieHead) and the hostage.
 using System;
 using System.Collections.Generic;
@@ -40,7 +40,7 @@ namespace GameHost
             var c = control.AddComponent<SmallLevelControl>();
             c.playerGameObject = new[] { HeroPrefab(), SniperPrefab() };
             c.enemyPrefabs = new GameObject[17];
-            for (int i = 0; i < c.enemyPrefabs.Length; i++) c.enemyPrefabs[i] = EnemyPrefab();
+            for (int i = 0; i < c.enemyPrefabs.Length; i++) c.enemyPrefabs[i] = EnemyPrefab(i + 1);
             c.hostagePrefags = new[] { HostagePrefab() };
             control.SetActive(true);
         }
@@ -356,10 +356,12 @@ namespace GameHost
             return hero;
         }
 
-        // An enemy: its AI, the walk, the damage handler (back to the pool 4-5 s after death), the
-        // animator whose attack clip deals the damage (SendDamage) and whose hit clip ends the
-        // flinch, the off-screen arrow, and the hit zones the shots find.
-        static GameObject EnemyPrefab()
+        // An enemy of a model id: its AI (the runner a dog that speeds up when hit, the fat one a
+        // zombie that changes form, the bosses reviving once), the walk, the damage handler (back to
+        // the pool 4-5 s after death), the animator whose attack clip deals the damage (SendDamage),
+        // whose hit clip ends the flinch and whose revive clip ends the change, the off-screen
+        // arrow, and the hit zones the shots find.
+        static GameObject EnemyPrefab(int model)
         {
             GameObject e = Placeholders.Prefab("Zombie");
             e.AddComponent<AudioSource>();
@@ -368,11 +370,13 @@ namespace GameHost
             damage.MinDeathDelay = 4f;
             damage.MaxDeathDelay = 5f;
             damage.render = Add<SkinnedMeshRenderer>(e, "mesh");
+            Type ai = model == 2 ? typeof(DogAI) : model == 4 ? typeof(YakuAI) : model >= 16 ? typeof(TotalHorrorAI) : typeof(ZombieAI);
             e.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
                 .AddState("IsDeath", 2f)
+                .AddState("IsRevive", 1.5f, (1.4f, ai == typeof(YakuAI) ? "Callback_Drawsort" : "Revive_End"))
                 .AddState("IsHit", 0.4f, (0.35f, "Hit_End"))
                 .AddState("IsAttack", 1f, (0.5f, "SendDamage"), (0.95f, "Attack_End"));
-            e.AddComponent<ZombieAI>();
+            e.AddComponent(ai);
             e.AddComponent<ZomIndicator>();
             HitZone(e, "body", "Zombie", new Vector3(0, 0.75f, 0), new Vector3(0.6f, 1.5f, 0.5f));
             HitZone(e, "head", "ZombieHead", new Vector3(0, 1.65f, 0), new Vector3(0.3f, 0.3f, 0.3f));
