@@ -1,10 +1,10 @@
 // The battle scenes LevelManager loads through DPLoadScreen: "LoadScreen" (an empty loading scene),
 // the story maps M_Map_<n> and sniper maps S_Map_<n>, and the challenge maps Challenge_Map (gold) and
 // Challenge_Survive (survival and boss). Each holds the map's tagged markers ("Point/PSP", ...), the
-// battle UI under "UI Root" (UIControl with its buttons, the aiming stick JoyStickController with the
-// crosshair and its fire/reload/switch/zoom buttons, the HUD labels, pause menu, result panel
-// GameFinsh, the trial panel, caution tips and the tutorial tips) and, last, "LevelControl" with
-// SmallLevelControl, whose Awake starts the battle. The prefabs it spawns: the UFPS hero (camera with
+// battle UI under "UI Root" (UIControl with its buttons, the crosshair, the HUD labels, pause menu,
+// result panel GameFinsh, the trial panel, caution tips and the tutorial tips), the aiming stick
+// "JoyStick" (JoyStickController with its fire/reload/switch/zoom buttons) and, last, "LevelControl"
+// with SmallLevelControl, whose Awake starts the battle. The prefabs it spawns: the UFPS hero (camera with
 // the guns 1-21 under it, 21 the grenade), the sniper hero (GunHanddle with the sniper guns 21-23),
 // the enemies (one prefab per model id, its AI with the animator clips whose events deal the
 // damage, body and head colliders tagged Zombie and ZombieHead) and the hostage.
