@@ -21,7 +21,6 @@ public class ChalGuiderF4_5 : BaseGuider
     public Transform MenuTransform;//菜单page
     public int step;
     public int nextStep;
-    public int curStep;
     public void Init()
     {
         // nextStep is not reset, so on a fresh instance the guide begins at step 0.

@@ -10,7 +10,6 @@ public class EquipGuiderF2_2 : BaseGuider
   public Transform packagePanel;
   public Transform MenuTransform;
   public int nextStep;
-  public int curStep;
   public int step = -1;
 
 
@@ -160,6 +159,7 @@ public abstract class BaseGuider : IGuider
   {
     TestClick.instance.HideNewUser();
     IsEnd = true;
+    GuiderData.instance.SetEnd(GName);
   }
 
   public virtual string GName

@@ -109,7 +109,6 @@ public class StageGuiderF2_2 : BaseGuider
 {
     public int step;
     public int nextStep;
-    public int curStep;
     private GameObject btn1;
     private GameObject btn3;
     public StageGuiderF2_2()

@@ -14,8 +14,6 @@ public class StageGuiderF1_1 : BaseGuider
 
     public int nextStep;
 
-    public int curStep;
-
     public void Init()
     {
         step = 0;

@@ -1,0 +1,158 @@
+// The tutorial guides: the first stage's gift-gun guide on a new account, the task guide of stage 2-2
+// handing on to the equipment guide, the challenge guide once the last stage is won; each step shows
+// its text over the highlighted button (Splash/NewUser) and a finger on the highlight moves it on; the
+// server's record keeps each guide's step and end, read at login so that a guide shows only once.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class GuideTests : IDisposable
+    {
+        // A battle leaves the menu page to open and its outcome in Guider's statics.
+        public void Dispose()
+        {
+            Guider.game = Guider.GAME_MAIN;
+            Guider.missionResult = Guider.Result.NONE;
+            Guider.isNewUser = false;
+        }
+
+        const string Guide = "Splash(Clone)/NewUser/";
+        const string Round = "Splash(Clone)/GamePanel/ROUND/";
+
+        // Each text in turn is the shown step's; a finger on the highlight (the click area forwards
+        // the highlighted button's action) does what the step asks and the guide moves on.
+        static void Follow(GameRun run, params string[] steps)
+        {
+            foreach (string text in steps)
+            {
+                Assert.True(GameRun.Active(Guide + "Sprite_GuildCutOutBg"));
+                Assert.Equal(text, GameRun.Text(Guide + "text"));
+                run.Run("click " + Guide + "Sprite_GuildCutOutBg", "wait 0.5");
+            }
+        }
+
+        // The record's "step/end" of a guide.
+        static string Saved(GameRun run, string guide)
+        {
+            LitJson.JsonData g = run.Account.Guide[guide];
+            return (int)g["step"] + "/" + (int)g["end"];
+        }
+
+        // The first chapter won, the second one cleared up to the given point, with the machine gun.
+        static GameRun InChapterTwo(int cleared)
+        {
+            var run = new GameRun();
+            run.Server.NewPlayer.ClearedPoints = 10;
+            run.Server.NewPlayer.Guns = new List<int> { 9, 21 };
+            run.QuickStart();
+            PlayerData pd = InitData.instance.playerDatas;
+            run.Account.MainPve[1] = pd.mainPve[1] = cleared;
+            run.Account.MainStage = pd.mainStage = 1;
+            pd.UpdateFbMaxInfo();
+            return run;
+        }
+
+        // Wins the next story stage and goes back to the stage select.
+        static void WinNext(GameRun run)
+        {
+            run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.2",
+                "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 1");
+            const string finish = "UI Root/HUD/GameFinsh";
+            for (int i = 0; i < 200 && !GameRun.Active(finish); i++)
+            {
+                if (GameRun.Active("UI Root/CautionTips/Panel")) run.Run("key Mouse0");
+                Vector3 eye = Camera.main.transform.position;
+                if (UnityEngine.Object.FindObjectsOfType<EnemyDameHander>().Any(z => z.m_CurrentHealth > 0 && Vector3.Distance(z.transform.position, eye) < 9))
+                    run.Run("aim Zombie(Clone)", "send JoyStick AttackStart", "wait 1.5", "send JoyStick AttackStop");
+                else run.Run("wait 0.5");
+            }
+            Assert.True(GameRun.Active(finish + "/successTitle"));
+            run.Run("wait 3", "click " + finish + "/success/back", "wait 1");
+        }
+
+        [Fact]
+        public void ANewAccountsGiftGunGuideLeadsFromTheGiftToTheFight()
+        {
+            using (var run = new GameRun())
+            {
+                run.QuickStart();
+                // the gift gun, which the stand-in's new account does not get by itself
+                run.Account.Guns.Add(new GameServer.Gun { id = 6 });
+                InitData.instance.playerDatas.guns.Add(new PlayerData.Gun { id = 6, lv = 1 });
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2");
+                Assert.Equal("AK47", GameRun.Text(Round + "GiftGun(Clone)/controls/title"));
+                Assert.Equal("0/0", Saved(run, "StageGuiderF1_1"));
+
+                run.Run("click " + Round + "GiftGun(Clone)/controls/Background/BtnTry", "wait 0.1");
+                Follow(run, "选择要更换的枪械", "点击装备按钮", "点击返回按钮");
+                Assert.Equal(6, run.Account.BattleGuns[0]);
+                Assert.Equal("开始战斗", GameRun.Text(Guide + "text"));
+                Assert.Contains("[scene] M_Map_1", run.Run("click " + Guide + "Sprite_GuildCutOutBg", "wait 1"));
+                Assert.Equal("3/1", Saved(run, "StageGuiderF1_1"));
+            }
+        }
+
+        [Fact]
+        public void AfterStageTwoTwoTheTaskGuideHandsOnToTheEquipmentGuide()
+        {
+            using (GameRun run = InChapterTwo(1))
+            {
+                WinNext(run);
+                Assert.Equal("0/0", Saved(run, "StageGuiderF2_2"));
+                Follow(run, "返回主菜单", "恭喜完成任务！进入任务奖励界面", "领取成就奖励，获得装备", "返回主菜单");
+                Assert.Equal("3/1", Saved(run, "StageGuiderF2_2"));
+                Assert.Equal("1/0", Saved(run, "EquipGuiderF2_2"));
+                Follow(run, "进入装备页面穿戴装备", "点击穿戴装备", "点击穿戴装备", "返回装备页面", "强化一次");
+                Assert.False(GameRun.Active("Splash(Clone)/NewUser"));
+                Assert.Equal("5/1", Saved(run, "EquipGuiderF2_2"));
+                Assert.Equal(411, run.Account.Equip[0, 0].id);
+                Assert.Equal(1, run.Account.Equip[0, 0].sl);
+            }
+        }
+
+        [Fact]
+        public void TheChallengeGuideShowsTheModeOnceTheLastStageIsWon()
+        {
+            using (GameRun run = InChapterTwo(9))
+            {
+                // 2-10 pays coins only here: the result screen can't show its cash reward (see report)
+                LitJson.JsonData reward = run.Server.Tables.Chapters[1]["main"][9]["reward"];
+                LitJson.JsonData coins = reward[0];
+                reward.Clear();
+                reward.Add(coins);
+                WinNext(run);
+                Assert.Equal("0/0", Saved(run, "ChalGuiderF2_10"));
+                Follow(run, "返回主界面", "挑战模式开启！更多挑战等着你");
+                Assert.True(GameRun.Active("Splash(Clone)/GamePanel/CHALLENGE"));
+                Assert.False(GameRun.Active("Splash(Clone)/NewUser"));
+                Assert.Equal("1/1", Saved(run, "ChalGuiderF2_10"));
+            }
+        }
+
+        // The record is read at login: a guide once begun (here left at its first step) is not shown
+        // again when its stage is opened after a restart.
+        [Fact]
+        public void AGuideOnceBegunIsNotShownAgainAfterARestart()
+        {
+            using (var run = new GameRun())
+            {
+                run.QuickStart();
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2");
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<GiftShowPanel>());
+                using (var again = new GameRun(run.Server, run.DataPath))
+                {
+                    again.Run(GameRun.Intro, "click MainMenu/StartGame", "wait 1", "click MainMenu/ServerPickPanel/main/Enter", "wait 1",
+                        "click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.5");
+                    Assert.True(GameRun.Active(Round + "BattleField"));
+                    Assert.Null(UnityEngine.Object.FindObjectOfType<GiftShowPanel>());
+                    Assert.False(GameRun.Active("Splash(Clone)/NewUser"));
+                    Assert.Equal("0/0", Saved(again, "StageGuiderF1_1"));
+                }
+            }
+        }
+    }
+}
