@@ -119,11 +119,6 @@ namespace Tests
         {
             using (GameRun run = InChapterTwo(9))
             {
-                // 2-10 pays coins only here: the result screen can't show its cash reward (see report)
-                LitJson.JsonData reward = run.Server.Tables.Chapters[1]["main"][9]["reward"];
-                LitJson.JsonData coins = reward[0];
-                reward.Clear();
-                reward.Add(coins);
                 WinNext(run);
                 Assert.Equal("0/0", Saved(run, "ChalGuiderF2_10"));
                 Follow(run, "返回主界面", "挑战模式开启！更多挑战等着你");
