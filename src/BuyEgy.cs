@@ -53,13 +53,13 @@ public class BuyEgy : MonoBehaviour
 
 	public void HandBuySucc()
 	{
-		// Deducts the same value × price sent as cost, and always adds 100 energy.
+		// Deducts the same value × price sent as cost, and adds the value bought.
 		InitData.instance.playerDatas.cash -=  value * InitData.instance.energy_config.price;
-		InitData.instance.playerDatas.egy +=  addNum;
+		InitData.instance.playerDatas.egy +=  value;
 		
 		EventManager.SendEvent("Value_Update");
 
-		Tips.instance.ShowTips(MyText.egy  +"+"+ addNum);
+		Tips.instance.ShowTips(MyText.egy  +"+"+ value);
 		//存储接口
 		InitData.instance.UpdatePlayerData ();
 	}

@@ -21,6 +21,7 @@ public class PropManager : BaseWear
         currentid = index;
         List<Shop.ItemInfo> vector = InitData.instance.shopinfo.typelist.prop;
         sinfo = vector[index];
+        price = disprice ? sinfo.disprice : sinfo.price;
         if (InitData.instance.playerDatas.cash < price)
         {
             ShowDialog();
@@ -34,7 +35,7 @@ public class PropManager : BaseWear
 
     public static void BuyEquip2Net(int id, bool disprice)
     {
-        if (sinfo == null)
+        if (sinfo == null || sinfo.id != id)
         {
             sinfo = WeaponUtils.getItemInfo(id);
         }

@@ -54,9 +54,6 @@ public class UpdateVersions : MonoBehaviour {
 
 		Debug.Log(needUpdate);
 
-        // Overrides the server value, so the optional-update path always runs.
-        needUpdate = 1;
-
         switch (needUpdate)
 		{
 		// 0 means none, 1 means optional and 2 means forced; other values do nothing.

@@ -45,6 +45,7 @@ public class VIPPanel : MonoBehaviour {
 
 		if(HuaweiSdk.InitSuccess) {
 			HuaweiSdk.Pay(HttpParam.HTTP_UID, "cost_4", 0);
+			StartCoroutine(CheckGetMoney());
 		}
 		else {
 			Tips.instance.ShowTips(MyText.SDK_FAIL);

@@ -145,6 +145,12 @@ namespace GameServer
                 v["sumdays"] = kv.Value.sumdays;
                 o[kv.Key] = v;
             }
+            // PlayerData.vip (VIPPanel) reads the month card at the top: t the unix time of its last claim day.
+            DateTime day;
+            Vip month = Vip["1"];
+            o["t"] = DateTime.TryParseExact(month.t, "yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out day) ? Json.Unix(day) : 0;
+            o["leftdays"] = month.leftdays;
+            o["sumdays"] = month.sumdays;
             return o;
         }
 

@@ -24,5 +24,31 @@ namespace GameServer
         public const int NameEmpty = 18002;
         /// <summary>chat/getServerInfo: no chat server yet.</summary>
         public const int ChatClosed = 19001;
+        // ---- store area (Store.cs, Payment.cs) ----
+        public const int CoinsShort = 15001;
+        /// <summary>No goods, pack or product of that id.</summary>
+        public const int NoSuchGoods = 16001;
+        /// <summary>buy/buyEgy: energy is at the top already.</summary>
+        public const int EnergyFull = 16002;
+        /// <summary>buy/buyEgy: the points bought would go over the top.</summary>
+        public const int EnergyOverTop = 16003;
+        /// <summary>weapon/buyGun: the player has the gun.</summary>
+        public const int GunOwned = 15003;
+        /// <summary>vip/getReward: no VIP days left.</summary>
+        public const int NotVip = 16004;
+        /// <summary>vip/getReward: today's diamonds are claimed.</summary>
+        public const int VipClaimed = 16005;
+        /// <summary>vip/buy: no paid VIP card waits to be collected.</summary>
+        public const int VipNotPaid = 16006;
+        /// <summary>rchGift/getFirstGift: no charge yet.</summary>
+        public const int NotCharged = 16007;
+        /// <summary>rchGift/getFirstGift: the gift is claimed.</summary>
+        public const int GiftClaimed = 16008;
+        /// <summary>applepayback: a transaction the payment platform never reported paid.</summary>
+        public const int ReceiptInvalid = 16009;
+        /// <summary>pay4399/getOrder: an order id that is not "uid_product_pfno_time" of this player.</summary>
+        public const int BadOrder = 16010;
+        /// <summary>applepayback: the transaction was credited before (IapPurchase counts it as done).</summary>
+        public const int TransactionDone = 43;
     }
 }

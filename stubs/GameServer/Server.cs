@@ -15,7 +15,7 @@ using LitJson;
 
 namespace GameServer
 {
-    public sealed class Server
+    public sealed partial class Server
     {
         public const int RetOk = 0;
 

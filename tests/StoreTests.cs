@@ -1,0 +1,254 @@
+// The store: coins, props and the discount gun, diamonds through the SDK builds' billing, energy, VIP,
+// the first-charge gift and the client update check.
+using System;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class StoreTests
+    {
+        const string Store = "Splash(Clone)/GamePanel/STORE/";
+        const string Sure = "click Splash(Clone)/Dialog/Dialog/Sure";
+
+        // A phone with the store build's plug-in, and the SDK state of a fresh start of the app.
+        sealed class Phone : IDisposable
+        {
+            public Phone(string plugin)
+            {
+                Dispose();
+                SdkDevice.Plugin = plugin;
+            }
+
+            public void Dispose()
+            {
+                SdkDevice.Reset();
+                AndroidSdk.hasInit = HuaweiSdk.hasInit = HuaweiSdk.InitSuccess = false;
+                IAP.SdkSkuDetails.m_dic.Clear();
+                IAP.SdkSkuDetails.m_dicDisplay.Clear();
+            }
+
+            // The platform's payment service: each payment is paid and reported to the server.
+            public static void Pays(GameRun run, Account a)
+            {
+                SdkDevice.Payer = product => { Payment.Paid(run.Server, a, product); return true; };
+            }
+        }
+
+        [Fact]
+        public void CoinsAreBoughtWithCashAndTooLittleCashAsksForATopUp()
+        {
+            using (var run = new GameRun())
+            {
+                run.QuickStart();
+                run.Run("click Splash(Clone)/Top/coinsAdd", "wait 0.1", "click " + Store + "store/coin/item1/buy");
+                Assert.Equal("您是否要花10钻购买金币？", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
+                run.Run(Sure, "wait 0.5");
+                Assert.Equal(12000, run.Account.Coins);
+                Assert.Equal(40, run.Account.Cash);
+                Assert.Equal("12000", GameRun.Text("Splash(Clone)/Top/coins"));
+                Assert.Equal("40", GameRun.Text("Splash(Clone)/Top/cash"));
+
+                run.Run("click " + Store + "store/coin/item4/buy", Sure, "wait 0.5");
+                Assert.Equal("钻石不够,要去购买吗?", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
+                Assert.Equal(12000, run.Account.Coins);
+                Assert.Equal("40", GameRun.Text("Splash(Clone)/Top/cash"));
+                run.Run(Sure, "wait 0.1");
+                Assert.True(GameRun.Active(Store + "store/diamonds"));
+            }
+        }
+
+        [Fact]
+        public void APropAndTheDiscountGunArePaidInTheirCurrencyAndAdded()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.NewPlayer.Coins = 10000;
+                run.Server.NewPlayer.Cash = 1000;
+                run.QuickStart();
+                run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/StoreBtn", "wait 0.1", "click " + Store + "store/promotion/bg/proitem2/buy", Sure, "wait 0.5");
+                Assert.Equal(1000 - 16, run.Account.Cash);
+                Assert.Equal(1, run.Account.Props.Find(p => p.id == 103).count);
+                Assert.Equal(1, InitData.instance.playerDatas.props.Find(p => p.id == 103).count);
+
+                Shop.ItemInfo gun = ShowPromotion.instance.promotionGun;
+                Assert.Equal(gun.name, GameRun.Text(Store + "store/promotion/gun/name"));
+                run.Run("click " + Store + "store/promotion/gun", "wait 0.1");
+                Assert.Equal(gun.disprice.ToString(), GameRun.Text(Store + "trygun/newprice/newprice"));
+                run.Run("click " + Store + "trygun/buy", Sure, "wait 0.5");
+                Assert.NotNull(run.Account.FindGun(gun.id));
+                Assert.Equal(gun.costitem == "coins" ? 10000 - gun.disprice : 10000, run.Account.Coins);
+                Assert.Equal(gun.costitem == "cash" ? 1000 - 16 - gun.disprice : 1000 - 16, run.Account.Cash);
+                Assert.Equal(run.Account.Coins.ToString(), GameRun.Text("Splash(Clone)/Top/coins"));
+                Assert.True(GameRun.Active(Store + "store"));
+            }
+        }
+
+        [Fact]
+        public void APropBeyondTheCashAsksForATopUpBeforeAnyRequest()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.NewPlayer.Cash = 9;
+                run.QuickStart();
+                run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/StoreBtn", "wait 0.1", "click " + Store + "tabs/pro", "wait 0.1",
+                        "click " + Store + "store/pro/bg/proitem0/buy", Sure, "wait 0.5");
+                Assert.Equal("钻石不够,要去购买吗?", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
+                Assert.Equal(9, run.Account.Cash);
+                Assert.Empty(run.Account.Props);
+            }
+        }
+
+        [Fact]
+        public void AnAndroidBuildLogsInThroughTheDeviceAndPaysDiamondsOnlyWhenPaid()
+        {
+            using (new Phone(SdkDevice.Android4399))
+            using (var run = new GameRun())
+            {
+                Account a = run.Server.Accounts.Add(run.Server.NewPlayer.Make(run.Server.Tables, Json.Unix(DateTime.Now)));
+                SdkDevice.OpenId = a.OpenId;
+                SdkDevice.OpenKey = a.OpenKey;
+                run.Run(GameRun.Intro, "wait 1");
+                Assert.Equal(a.OpenId, PlayerPrefs.GetString("OpenId"));
+                Assert.True(GameRun.Active("MainMenu/ServerPickPanel"));
+                run.Run("click MainMenu/ServerPickPanel/main/Enter", "wait 1");
+                Assert.True(GameRun.Active("Splash(Clone)/GamePanel/MAIN"));
+
+                run.Run("click Splash(Clone)/Top/cashAdd", "wait 0.1");
+                Assert.Equal("¥10", GameRun.Text(Store + "store/diamonds/item1/cash"));
+                run.Run("click " + Store + "store/diamonds/item1/buy", "wait 0.5");
+                Assert.Single(a.Orders);
+                Assert.Contains(AndroidDevice.Calls, c => c.method == "Pay");
+                Assert.Equal(50, a.Cash);
+                Assert.Equal("50", GameRun.Text("Splash(Clone)/Top/cash"));
+
+                Phone.Pays(run, a);
+                run.Run("click " + Store + "store/diamonds/item1/buy", "wait 0.5");
+                Assert.Equal(150, a.Cash);
+                Assert.Equal("150", GameRun.Text("Splash(Clone)/Top/cash"));
+            }
+        }
+
+        [Fact]
+        public void ThePanelBuysTheCountedEnergyForItsCost()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.NewPlayer.Egy = 55;
+                run.QuickStart();
+                const string panel = "Splash(Clone)/EgyPanelPrefab(Clone)/bg/";
+                run.Run("click Splash(Clone)/Top/energyAdd", "wait 0.1", "click " + panel + "add", "click " + panel + "add", "click " + panel + "reduce");
+                Assert.Equal("2", GameRun.Text(panel + "buynum"));
+                Assert.Equal("40", GameRun.Text(panel + "cashcost"));
+                run.Run("click " + panel + "buy", "wait 0.5");
+                Assert.Equal(57, run.Account.Egy);
+                Assert.Equal(10, run.Account.Cash);
+                Assert.Equal("57", GameRun.Text("Splash(Clone)/Top/energy"));
+                Assert.Equal("10", GameRun.Text("Splash(Clone)/Top/cash"));
+
+                run.Run("click " + panel + "add", "click " + panel + "buy");
+                Assert.Equal("钻石不够,要去购买吗?", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
+                Assert.Equal(57, run.Account.Egy);
+            }
+        }
+
+        [Fact]
+        public void TheStoreSellsOnePointOfEnergyAndNoneAtTheTop()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.NewPlayer.Egy = 59;
+                run.QuickStart();
+                run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/StoreBtn", "wait 0.1", "click " + Store + "tabs/pro", "wait 0.1");
+                Assert.Equal("20", GameRun.Text(Store + "store/pro/bg/proitem4/price"));
+                run.Run("click " + Store + "store/pro/bg/proitem4/buy", Sure, "wait 0.5");
+                Assert.Equal(60, run.Account.Egy);
+                Assert.Equal("60", GameRun.Text("Splash(Clone)/Top/energy"));
+                Assert.Equal(30, run.Account.Cash);
+
+                Assert.Contains("您的体能已满!", run.Run("wait 1.5", "click " + Store + "store/pro/bg/proitem4/buy", "show TipsPanel(Clone)"));
+                Assert.Contains("体能已满", run.Run("wait 1.5", "click Splash(Clone)/Top/energyAdd", "show TipsPanel(Clone)"));
+                Assert.Equal(30, run.Account.Cash);
+            }
+        }
+
+        [Fact]
+        public void AVipCardIsBoughtOnlyWhenPaidAndGivesItsDiamondsOnceADay()
+        {
+            using (new Phone(SdkDevice.Huawei))
+            using (var run = new GameRun())
+            {
+                run.QuickStart();
+                run.Run("click Splash(Clone)/GamePanel/MAIN/vip", "wait 0.1");
+                Assert.Equal("¥30超值", GameRun.Text("Splash(Clone)/GamePanel/VIP/price"));
+                Assert.Equal("0/0", GameRun.Text("Splash(Clone)/GamePanel/VIP/days"));
+                Assert.Contains("未完成支付", run.Run("click Splash(Clone)/GamePanel/VIP/buy", "wait 2", "show TipsPanel(Clone)"));
+                Assert.Equal(50, run.Account.Cash);
+
+                Phone.Pays(run, run.Account);
+                run.Run("wait 1.5", "click Splash(Clone)/GamePanel/VIP/buy", "wait 2");
+                Assert.Equal("30/30", GameRun.Text("Splash(Clone)/GamePanel/VIP/days"));
+                Assert.Equal(350, run.Account.Cash);
+                Assert.False(GameRun.Active("Splash(Clone)/GamePanel/VIP/buy"));
+
+                run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/vip", "wait 0.1", "click Splash(Clone)/GamePanel/VIP/get", "wait 0.5");
+                Assert.Equal(450, run.Account.Cash);
+                Assert.Equal("450", GameRun.Text("Splash(Clone)/Top/cash"));
+                Assert.Equal("29/30", GameRun.Text("Splash(Clone)/GamePanel/VIP/days"));
+                run.Run("click Splash(Clone)/GamePanel/VIP/get", "wait 0.5", "click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/vip", "wait 0.1");
+                Assert.False(GameHost.Host.Find("Splash(Clone)/GamePanel/VIP/get").GetComponent<UIButton>().isEnabled);
+                Assert.Equal(450, run.Account.Cash);
+            }
+        }
+
+        [Fact]
+        public void TheFirstChargeGiftIsClaimedOnceAfterACharge()
+        {
+            using (new Phone(SdkDevice.Huawei))
+            using (var run = new GameRun())
+            {
+                run.QuickStart();
+                const string page = "Splash(Clone)/GamePanel/FIRST_CHARGE/";
+                run.Run("click Splash(Clone)/GamePanel/MAIN/firstcharge", "wait 0.1");
+                Assert.Equal("充值", GameRun.Text(page + "charge/Label"));
+                run.Run("click " + page + "charge", "wait 0.1");
+                Assert.True(GameRun.Active(Store + "store/diamonds"));
+
+                Phone.Pays(run, run.Account);
+                run.Run("click " + Store + "store/diamonds/list/grid/cash(Clone)/BuyBtn", "wait 0.5");
+                Assert.Equal("150", GameRun.Text("Splash(Clone)/Top/cash"));
+                run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/firstcharge", "wait 0.1");
+                Assert.Equal("领取", GameRun.Text(page + "charge/Label"));
+                run.Run("click " + page + "charge", "wait 0.5");
+                Assert.Equal("已领取", GameRun.Text(page + "charge/Label"));
+                Assert.Equal(2, run.Account.FirstCharge);
+                Assert.NotNull(run.Account.FindGun(FirstCharge.GetFirstChargeId()));
+                Assert.Contains(InitData.instance.playerDatas.guns, g => g.id == FirstCharge.GetFirstChargeId());
+
+                run.Run("click " + page + "charge", "wait 0.5");
+                Assert.False(GameHost.Host.Find(page + "charge").GetComponent<UIButton>().isEnabled);
+                Assert.Equal(3, run.Account.Guns.Count);
+            }
+        }
+
+        [Fact]
+        public void TheUpdateCheckOffersANewerClientAndInsistsOnAMustUpdate()
+        {
+            using (var run = new GameRun())
+            {
+                run.QuickStart();
+                Assert.False(GameRun.Active("Splash(Clone)/Dialog/Dialog"));
+                run.Server.Release.Latest = "1.2";
+                run.Run("key A", "wait 0.2");
+                Assert.Equal("发现新版本1.2，是否更新？", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
+                run.Run("click Splash(Clone)/Dialog/Dialog/Cancel");
+                Assert.False(GameRun.Active("Splash(Clone)/Dialog/Dialog"));
+
+                run.Server.Release.Oldest = "1.2";
+                run.Run("key A", "wait 0.2", "click Splash(Clone)/Dialog/Dialog/Cancel");
+                Assert.True(GameRun.Active("Splash(Clone)/Dialog/Dialog"));
+            }
+        }
+    }
+}
