@@ -16,8 +16,6 @@ namespace UnityEngine
             AndroidDevice.Receive(className, methodName, args);
             return default(T);
         }
-        public void CallStatic(string methodName, params object[] args) { AndroidDevice.Receive(className, methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { AndroidDevice.Receive(className, methodName, args); return default(T); }
         public T GetStatic<T>(string fieldName)
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName);

@@ -12,49 +12,27 @@ namespace UnityEngine
 {
     public class Texture : Object { public int width { get; set; } = 1; public int height { get; set; } = 1; }
     public class Texture2D : Texture { public Texture2D() { } public Texture2D(int w, int h) { width = w; height = h; } }
-    public class RenderTexture : Texture { }
     public class Sprite : Object { }
     public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
-    public class Mesh : Object { }
-    public class Font : Object { }
-    public class AudioClip : Object { public float length { get; set; } = 1f; }
+    public class AudioClip : Object { }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader { get; set; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get; set; }
         public Material() { }
         public Material(Shader s) { shader = s; }
         public Material(Material m) { shader = m.shader; foreach (var p in m.props) props[p.Key] = p.Value; }
-        public void SetColor(string n, Color c) { props[n] = c; }
-        public Color GetColor(string n) { return props.TryGetValue(n, out object v) ? (Color)v : Color.white; }
         public void SetFloat(string n, float f) { props[n] = f; }
-        public float GetFloat(string n) { return props.TryGetValue(n, out object v) ? (float)v : 0f; }
-        public void SetTexture(string n, Texture t) { props[n] = t; }
-        public bool HasProperty(string n) { return true; }
     }
 
     public class Renderer : Component
     {
         Material mat;
-        public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get; set; } = { new Material() };
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
-        public int sortingOrder { get; set; }
     }
-    public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
-    public class LineRenderer : Renderer { }
-    public class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get; set; } }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public class SkinnedMeshRenderer : Renderer { }
     public class Camera : Behaviour
     {
         public static Camera main
@@ -72,18 +50,11 @@ namespace UnityEngine
         public static Camera current { get { return main; } }
         public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float orthographicSize { get; set; } = 5f;
         public bool orthographic { get; set; }
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } set { } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public RenderTexture targetTexture { get; set; }
 
         // A plain pinhole projection through the camera's transform.
         public Vector3 WorldToViewportPoint(Vector3 p)
@@ -109,55 +80,26 @@ namespace UnityEngine
         }
         public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
         public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-        public Ray ScreenPointToRay(Vector3 s)
-        {
-            Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, 1f));
-            return new Ray(transform.position, far - transform.position);
-        }
-        public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(ViewportToScreenPoint(v)); }
-        public void Render() { }
     }
 
-    public enum LightType { Spot, Directional, Point, Area }
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
-        public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public LightType type { get; set; } = LightType.Point;
     }
 
-    public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; public static bool pause { get; set; } }
+    public class AudioListener : Behaviour { }
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get; private set; }
-        public float time { get; set; }
-        public void Play() { isPlaying = clip != null; }
+        public void Play() { }
         public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
+        public void Stop() { }
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 pos) { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 pos, float volume) { }
-    }
-
-    public struct AnimatorStateInfo
-    {
-        public float normalizedTime { get; set; }
-        public float length { get; set; }
-        public int nameHash { get; set; }
-        public bool IsName(string name) { return false; }
     }
     // The animator controller asset: its states, each played while its bool parameter is true (the
     // first such state in the list wins), with the clip's length and the clip's animation events (a
@@ -198,46 +140,26 @@ namespace UnityEngine
             if (playing == s && clipTime >= s.length) { clipTime -= s.length; nextEvent = 0; }
         }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public void SetBool(string n, bool v) { parameters[n] = v; }
         public bool GetBool(string n) { return parameters.TryGetValue(n, out object v) && (bool)v; }
         public void SetFloat(string n, float v) { parameters[n] = v; }
         public void SetFloat(string n, float v, float dampTime, float deltaTime) { parameters[n] = v; }
-        public float GetFloat(string n) { return parameters.TryGetValue(n, out object v) ? (float)v : 0f; }
-        public void SetInteger(string n, int v) { parameters[n] = v; }
-        public int GetInteger(string n) { return parameters.TryGetValue(n, out object v) ? (int)v : 0; }
-        public void SetTrigger(string n) { parameters[n] = true; }
-        public void ResetTrigger(string n) { parameters.Remove(n); }
-        public void Play(string state) { }
-        public void Play(string state, int layer) { }
-        public void Play(string state, int layer, float normalizedTime) { }
-        public void CrossFade(string state, float t) { }
-        public void Rebind() { }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { normalizedTime = 1f, length = 1f }; }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public class AnimationClip : Object { public float length { get; set; } = 1f; public WrapMode wrapMode { get; set; } }
+    public class AnimationClip : Object { public float length { get; set; } = 1f; }
     public class AnimationState
     {
         public string name { get; set; }
         public AnimationClip clip { get; set; }
-        public float speed { get; set; } = 1f;
-        public float time { get; set; }
         public float length { get { return clip != null ? clip.length : 1f; } }
         public float normalizedTime { get; set; }
-        public WrapMode wrapMode { get; set; }
-        public bool enabled { get; set; }
-        public float weight { get; set; }
     }
     public class Animation : Behaviour, IEnumerable
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
         public bool isPlaying { get; private set; }
         public string playing { get; private set; }
         public AnimationState this[string name]
@@ -250,7 +172,6 @@ namespace UnityEngine
         }
         public void AddClip(AnimationClip c, string name) { this[name].clip = c; }
         public AnimationClip GetClip(string name) { return states.TryGetValue(name, out AnimationState s) ? s.clip : null; }
-        public int GetClipCount() { return states.Count; }
         public bool Play() { isPlaying = true; return true; }
         public bool Play(string name) { playing = name; isPlaying = true; return true; }
         public bool Play(string name, PlayMode mode) { return Play(name); }
@@ -258,11 +179,7 @@ namespace UnityEngine
         public void CrossFade(string name) { Play(name); }
         public void CrossFade(string name, float fade) { Play(name); }
         public void CrossFade(string name, float fade, PlayMode mode) { Play(name); }
-        public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
-        public void Stop() { isPlaying = false; }
-        public void Stop(string name) { if (playing == name) isPlaying = false; }
         public bool IsPlaying(string name) { return isPlaying && playing == name; }
-        public void Sample() { }
         public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
     }
 
@@ -270,35 +187,18 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public bool isStopped { get { return !isPlaying; } }
-        public bool isPaused { get; private set; }
-        public bool loop { get; set; }
-        public float duration { get; set; } = 1f;
-        public float startDelay { get; set; }
-        public float startSpeed { get; set; }
-        public float startSize { get; set; }
-        public float startLifetime { get; set; }
-        public Color startColor { get; set; }
-        public bool playOnAwake { get; set; }
-        public bool enableEmission { get; set; } = true;
-        public int particleCount { get { return 0; } }
-        public void Play() { isPlaying = true; isPaused = false; }
+        public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { Play(); }
         public void Stop() { isPlaying = false; }
         public void Stop(bool withChildren) { Stop(); }
-        public void Pause() { isPaused = true; }
         public void Clear() { }
-        public void Emit(int count) { }
-        public void Simulate(float t) { }
     }
 
-    public class PhysicMaterial : Object { }
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public PhysicMaterial material { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
 
         // Where the ray enters this collider's shape: its distance along the ray and the surface normal.
         internal virtual bool Intersect(Ray ray, out float t, out Vector3 normal)
@@ -329,7 +229,6 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         internal override bool Intersect(Ray ray, out float t, out Vector3 normal) { return Shapes.Capsule(ray, transform, center, radius, height, out t, out normal); }
     }
-    public class MeshCollider : Collider { }
 
     // Ray tests of the collider shapes.
     static class Shapes
@@ -403,11 +302,9 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         internal override bool Intersect(Ray ray, out float t, out Vector3 normal) { return Shapes.Capsule(ray, transform, Vector3.zero, radius, height, out t, out normal); }
-        public bool isGrounded { get { return true; } }
-        public Vector3 velocity { get; private set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public CollisionFlags Move(Vector3 motion) { transform.position += motion; velocity = motion / Time.fixedStep; return CollisionFlags.Below; }
+        public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.Below; }
         public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
     }
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
@@ -416,14 +313,10 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
         public void AddForce(Vector3 f, ForceMode mode) { if (!isKinematic) velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? f / mass : f * Time.fixedStep / mass; }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-        public void AddTorque(Vector3 t) { }
-        public void Sleep() { }
     }
 
     public struct Bounds
@@ -443,22 +336,11 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-    }
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-        public static int NameToLayer(string n) { return 0; }
-        public static int GetMask(params string[] n) { return -1; }
     }
     // No physics simulation; a ray finds the nearest active collider it passes through (boxes,
-    // spheres and capsules by their shapes, a mesh by a unit box).
+    // spheres and capsules by their shapes, any other collider by a unit box).
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
@@ -473,52 +355,34 @@ namespace UnityEngine
                 {
                     best = t;
                     found = true;
-                    hit = new RaycastHit { point = ray.GetPoint(t), normal = normal, distance = t, collider = c };
+                    hit = new RaycastHit { point = ray.GetPoint(t), collider = c };
                 }
             }
             return found;
         }
     }
-
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
     // Moves straight toward its destination at its speed each frame; no navmesh.
     public class NavMeshAgent : MonoBehaviour
     {
         Vector3 target;
         bool hasTarget, stopped;
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
         public bool updateRotation { get; set; } = true;
         public bool updatePosition { get; set; } = true;
-        public bool autoBraking { get; set; } = true;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; }
-        public int avoidancePriority { get; set; } = 50;
         public Vector3 velocity { get; set; }
-        public bool hasPath { get { return hasTarget; } }
-        public bool pathPending { get { return false; } }
-        public bool isOnNavMesh { get { return true; } }
-        public bool isStopped { get { return stopped; } set { stopped = value; } }
-        public Vector3 destination { get { return target; } set { SetDestination(value); } }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
         public float remainingDistance { get { return hasTarget ? Vector3.Distance(transform.position, target) : 0f; } }
         public bool SetDestination(Vector3 t) { target = t; hasTarget = true; return true; }
-        public void Stop() { stopped = true; velocity = Vector3.zero; }
+        public void Stop() { stopped = true; }
         public void Stop(bool stopUpdates) { Stop(); }
         public void Resume() { stopped = false; }
-        public void ResetPath() { hasTarget = false; }
-        public bool Warp(Vector3 p) { transform.position = p; return true; }
         void Update()
         {
-            if (!hasTarget || stopped || !updatePosition) { velocity = Vector3.zero; return; }
+            if (!hasTarget || stopped || !updatePosition) return;
             Vector3 pos = transform.position;
             Vector3 to = target - pos;
-            if (to.magnitude <= stoppingDistance) { velocity = Vector3.zero; return; }
+            if (to.magnitude <= stoppingDistance) return;
             Vector3 next = Vector3.MoveTowards(pos, target, speed * Time.deltaTime);
-            velocity = (next - pos) / Math.Max(Time.deltaTime, 1e-6f);
             transform.position = next;
             if (updateRotation && new Vector3(to.x, 0, to.z).sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z));
         }

@@ -14,9 +14,7 @@ namespace UnityEngine
     // Marks an outside component's stand-in (NGUI, UFPS, ...): a placeholder object, which stands for
     // layout and art, adds one when asked for it, as it adds the engine's own components.
     [AttributeUsage(AttributeTargets.Class, Inherited = false)] public sealed class StandIn : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -39,9 +37,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     // Input: keys pressed this frame and the pointer, as the host feeds them.
@@ -54,39 +50,25 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static Touch[] touches { get; set; } = new Touch[0];
         public static int touchCount { get { return touches.Length; } }
-        public static bool multiTouchEnabled { get; set; }
         public static Touch GetTouch(int i) { return touches[i]; }
 
         // The host presses a key for the next frame.
         public static void Press(KeyCode key) { down.Add(key); downFrame = Time.frameCount + 1; }
-        public static void SetAxis(string name, float value) { axes[name] = value; }
         static void Expire() { if (Time.frameCount > downFrame) down.Clear(); }
         public static bool GetKeyDown(KeyCode key) { Expire(); return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKey(KeyCode key) { Expire(); return down.Contains(key) || held.Contains(key); }
         public static bool GetKeyDown(string key) { return Enum.TryParse(key, true, out KeyCode k) && GetKeyDown(k); }
         public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
         public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
-        public static bool GetMouseButtonUp(int b) { return false; }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
-        public static bool GetButton(string name) { return false; }
-        public static bool GetButtonDown(string name) { return false; }
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi { get { return 160f; } }
         public static bool lockCursor { get; set; }
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
     public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
@@ -104,7 +86,6 @@ namespace UnityEngine
         {
             return PlayFullScreenMovie(path, bgColor, mode);
         }
-        public static void Vibrate() { }
     }
 
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
@@ -112,30 +93,20 @@ namespace UnityEngine
     {
         public int fontSize { get; set; }
         public GUIStyleState normal { get; set; } = new GUIStyleState();
-        public TextAnchor alignment { get; set; }
         public GUIStyle() { }
         public GUIStyle(GUIStyle other) { }
     }
     public class GUIStyleState { public Color textColor { get; set; } }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public class GUIContent { public string text; public GUIContent(string t) { text = t; } }
     // Immediate-mode GUI: nothing is drawn, a button is never pressed.
     public static class GUI
     {
-        public static Color color { get; set; } = Color.white;
-        public static int depth { get; set; }
         public static void Label(Rect r, string text) { }
         public static void Label(Rect r, string text, GUIStyle style) { }
         public static bool Button(Rect r, string text) { return false; }
         public static bool Button(Rect r, string text, GUIStyle style) { return false; }
         public static void DrawTexture(Rect r, Texture t) { }
         public static void DrawTexture(Rect r, Texture t, ScaleMode mode) { }
-        public static void Box(Rect r, string text) { }
-    }
-    public static class GUILayout
-    {
-        public static void Label(string text) { }
-        public static bool Button(string text) { return false; }
     }
 }
 
@@ -144,12 +115,4 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public class UnityEvent
-    {
-        readonly System.Collections.Generic.List<UnityAction> calls = new System.Collections.Generic.List<UnityAction>();
-        public void AddListener(UnityAction a) { calls.Add(a); }
-        public void RemoveListener(UnityAction a) { calls.Remove(a); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
-    }
 }

@@ -17,10 +17,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedDeltaTime { get; set; } = fixedStep;
         public static float time { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get { return Scene.FrameCount; } }
@@ -47,12 +44,10 @@ namespace UnityEngine
         }
         public static void Log(object message) { Emit(message, LogType.Log); }
         public static void Log(object message, Object context) { Emit(message, LogType.Log); }
-        public static void LogFormat(string format, params object[] args) { Emit(string.Format(format, args), LogType.Log); }
         public static void LogWarning(object message) { Emit(message, LogType.Warning); }
         public static void LogWarning(object message, Object context) { Emit(message, LogType.Warning); }
         public static void LogError(object message) { Emit(message, LogType.Error); }
         public static void LogError(object message, Object context) { Emit(message, LogType.Error); }
-        public static void LogErrorFormat(string format, params object[] args) { Emit(string.Format(format, args), LogType.Error); }
         public static void LogException(Exception e)
         {
             string stack = e.StackTrace ?? "";
@@ -60,17 +55,7 @@ namespace UnityEngine
             string where = string.Join(" < ", frames.Take(1).Concat(frames.Skip(1).Where(l => !l.StartsWith("System.") && !l.StartsWith("LitJson.")).Take(2)));
             Emit(e.GetType().Name + ": " + e.Message + " at " + where, LogType.Exception, stack);
         }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-        public static void Break() { }
-        public static bool isDebugBuild { get { return true; } }
     }
-
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
-    public enum SystemLanguage { Chinese, English, ChineseSimplified, ChineseTraditional, Unknown }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -87,26 +72,11 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static string version { get { return "1.0"; } }
-        public static string unityVersion { get { return "5.0.0"; } }
         public static int targetFrameRate { get; set; } = 30;
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.Chinese; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-        public static string loadedLevelName { get { return Scene.CurrentLevel; } }
-        public static bool isQuitting { get; private set; }
 
         public static void LoadLevel(string name) { Scene.LoadLevel(name); }
         public static void LoadLevel(int index) { Scene.LoadLevel(index == 0 ? "GameStart" : index.ToString()); }
-        public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+        public static void Quit() { Debug.Log("Application.Quit"); }
         public static void RegisterLogCallback(LogCallback handler) { if (handler != null) logCallbacks.Add(handler); }
         internal static void Report(string text, string stack, LogType type) { foreach (LogCallback cb in logCallbacks.ToList()) cb(text, stack, type); }
     }
@@ -132,8 +102,6 @@ namespace UnityEngine
         static void Set(string key, string v) { Values[key] = v; Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetString(string key, string value) { Set(key, "s" + value); }
         public static void SetInt(string key, int value) { Set(key, "i" + value); }
         public static void SetFloat(string key, float value) { Set(key, "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
@@ -214,8 +182,5 @@ namespace UnityEngine
             loaded[key] = asset;
             return asset;
         }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static void UnloadUnusedAssets() { }
     }
 }

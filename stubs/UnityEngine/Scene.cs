@@ -20,7 +20,6 @@ namespace UnityEngine
 
         // The host's part: builds the named scene's root objects.
         public static Action<string> SceneBuilder;
-        public static string CurrentLevel { get; private set; } = "";
         public static int FrameCount { get; private set; }
 
         internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
@@ -213,7 +212,6 @@ namespace UnityEngine
         }
         public static void Build(string level)
         {
-            CurrentLevel = level;
             if (SceneBuilder == null) throw new InvalidOperationException("no scene builder for " + level);
             SceneBuilder(level);
         }
@@ -260,7 +258,6 @@ namespace UnityEngine
             destroyQueue.Clear();
             endOfFrame.Clear();
             pendingLevel = null;
-            CurrentLevel = "";
             Time.timeScale = 1f;
             Resources.Unload();
         }
