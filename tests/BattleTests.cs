@@ -7,17 +7,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class BattleTests : IDisposable
+    public class BattleTests
     {
-        // A battle leaves the menu page to open and its outcome in Guider's statics; the next start of
-        // the program has them fresh.
-        public void Dispose()
-        {
-            Guider.game = Guider.GAME_MAIN;
-            Guider.missionResult = Guider.Result.NONE;
-            Guider.isNewUser = false;
-        }
-
         const string Round = "Splash(Clone)/GamePanel/ROUND/";
         const string Finish = "UI Root/HUD/GameFinsh";
 

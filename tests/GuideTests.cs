@@ -10,16 +10,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class GuideTests : IDisposable
+    public class GuideTests
     {
-        // A battle leaves the menu page to open and its outcome in Guider's statics.
-        public void Dispose()
-        {
-            Guider.game = Guider.GAME_MAIN;
-            Guider.missionResult = Guider.Result.NONE;
-            Guider.isNewUser = false;
-        }
-
         const string Guide = "Splash(Clone)/NewUser/";
         const string Round = "Splash(Clone)/GamePanel/ROUND/";
 

@@ -7,16 +7,9 @@ using Xunit;
 
 namespace Tests
 {
-    public class PvpTests : IDisposable
+    public class PvpTests
     {
         const string Page = "Splash(Clone)/GamePanel/PVP/";
-
-        // The duel's way back leaves Guider.game at 4 (the menu opens on the arena); a fresh start of
-        // the program has it at 0, the main page, as the next test expects.
-        public void Dispose()
-        {
-            Guider.game = 0;
-        }
 
         // A new player who has cleared 1-4 (where the arena opens), on the arena page.
         static GameRun Start()
