@@ -19,7 +19,6 @@ public class PvPGuiderF4_10 : BaseGuider
     }
     public Transform MenuTransform;
     public int nextStep;
-    public int curStep;
     public int step=-1;
     public void Init()
     {

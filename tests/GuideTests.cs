@@ -1,7 +1,8 @@
 // The tutorial guides: the first stage's gift-gun guide on a new account, the task guide of stage 2-2
-// handing on to the equipment guide, the challenge guide once the last stage is won; each step shows
-// its text over the highlighted button (Splash/NewUser) and a finger on the highlight moves it on; the
-// server's record keeps each guide's step and end, read at login so that a guide shows only once.
+// handing on to the equipment guide, the challenge guide once the last stage is won, the PvP guide once
+// stage 4-5 is won; each step shows its text over the highlighted button (Splash/NewUser) and a finger
+// on the highlight moves it on; the server's record keeps each guide's step and end, read at login so
+// that a guide shows only once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,16 +35,16 @@ namespace Tests
             return (int)g["step"] + "/" + (int)g["end"];
         }
 
-        // The first chapter won, the second one cleared up to the given point, with the machine gun.
-        static GameRun InChapterTwo(int cleared)
+        // The chapters before the given one won, that one cleared up to the given point, with the machine gun.
+        static GameRun InChapter(int chapter, int cleared)
         {
             var run = new GameRun();
             run.Server.NewPlayer.ClearedPoints = 10;
             run.Server.NewPlayer.Guns = new List<int> { 9, 21 };
             run.QuickStart();
             PlayerData pd = InitData.instance.playerDatas;
-            run.Account.MainPve[1] = pd.mainPve[1] = cleared;
-            run.Account.MainStage = pd.mainStage = 1;
+            for (int c = 1; c < chapter; c++) run.Account.MainPve[c] = pd.mainPve[c] = c < chapter - 1 ? 10 : cleared;
+            run.Account.MainStage = pd.mainStage = chapter - 1;
             pd.UpdateFbMaxInfo();
             return run;
         }
@@ -91,7 +92,7 @@ namespace Tests
         [Fact]
         public void AfterStageTwoTwoTheTaskGuideHandsOnToTheEquipmentGuide()
         {
-            using (GameRun run = InChapterTwo(1))
+            using (GameRun run = InChapter(2, 1))
             {
                 WinNext(run);
                 Assert.Equal("0/0", Saved(run, "StageGuiderF2_2"));
@@ -109,7 +110,7 @@ namespace Tests
         [Fact]
         public void TheChallengeGuideShowsTheModeOnceTheLastStageIsWon()
         {
-            using (GameRun run = InChapterTwo(9))
+            using (GameRun run = InChapter(2, 9))
             {
                 WinNext(run);
                 Assert.Equal("0/0", Saved(run, "ChalGuiderF2_10"));
@@ -117,6 +118,20 @@ namespace Tests
                 Assert.True(GameRun.Active("Splash(Clone)/GamePanel/CHALLENGE"));
                 Assert.False(GameRun.Active("Splash(Clone)/NewUser"));
                 Assert.Equal("1/1", Saved(run, "ChalGuiderF2_10"));
+            }
+        }
+
+        [Fact]
+        public void ThePvPGuideShowsTheModeOnceStageFourFiveIsWon()
+        {
+            using (GameRun run = InChapter(4, 4))
+            {
+                WinNext(run);
+                Assert.Equal("0/0", Saved(run, "PvPGuiderF4_5"));
+                Follow(run, "返回主界面", "对战模式开启！与人竞技乐无穷");
+                Assert.True(GameRun.Active("Splash(Clone)/GamePanel/PVP"));
+                Assert.Equal("点击挑战", GameRun.Text(Guide + "text"));
+                Assert.Equal("1/1", Saved(run, "PvPGuiderF4_5"));
             }
         }
 
