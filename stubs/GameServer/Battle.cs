@@ -227,10 +227,8 @@ namespace GameServer
 
         static JsonData Challenges(Request r, string type)
         {
-            string text = r.Server.Tables.Text("dailyfight_config");
-            if (text == null) return null;
-            JsonData cfg = JsonMapper.ToObject(text);
-            return Json.Has(cfg, type) ? cfg[type] : null;
+            JsonData cfg = r.Server.Tables.Raw("dailyfight_config");
+            return cfg != null && Json.Has(cfg, type) ? cfg[type] : null;
         }
 
         static JsonData Stage(JsonData stages, int id)

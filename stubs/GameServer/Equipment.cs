@@ -43,8 +43,7 @@ namespace GameServer
         /// <summary>equips_config: {typename, equip: [{id, star, con, proc, sellcoins, ...}], upgrade: [{lv, costcoins, ...}]}.</summary>
         public static JsonData Config(Tables t)
         {
-            string text = t.Text("equips_config");
-            return text == null ? null : JsonMapper.ToObject(text);
+            return t.Raw("equips_config");
         }
 
         /// <summary>The equips_config row of the gear id, or null.</summary>

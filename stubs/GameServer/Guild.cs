@@ -133,9 +133,8 @@ namespace GameServer
         static Config ReadConfig(Request r)
         {
             var c = new Config();
-            string text = r.Server.Tables.Text("guild_config");
-            if (text == null) return c;
-            JsonData js = JsonMapper.ToObject(text);
+            JsonData js = r.Server.Tables.Raw("guild_config");
+            if (js == null) return c;
             foreach (JsonData t in js["title"]) c.Titles.Add(Json.Int(t, "id"));
             JsonData guild = js["guild"];
             foreach (JsonData cost in guild["create_consum"])

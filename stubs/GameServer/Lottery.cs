@@ -17,16 +17,10 @@ namespace GameServer
     {
         static readonly Random Dice = new Random();
 
-        static JsonData Table(Tables t, string name)
-        {
-            string text = t.Text(name);
-            return text == null ? null : JsonMapper.ToObject(text);
-        }
-
         /// <summary>The lottery_panel_config row of the star (prices, groups, tickets), or null.</summary>
         static JsonData PanelRow(Tables t, int star)
         {
-            JsonData cfg = Table(t, "lottery_panel_config");
+            JsonData cfg = t.Raw("lottery_panel_config");
             if (cfg == null) return null;
             foreach (JsonData row in cfg["lotteryPanleJsonDataList"]) if (Json.Int(row, "equipStarts") == star) return row;
             return null;
@@ -51,7 +45,7 @@ namespace GameServer
         static List<JsonData> Wheel(Tables t, int star)
         {
             var slots = new List<JsonData>();
-            JsonData cfg = Table(t, "equips_prize_config");
+            JsonData cfg = t.Raw("equips_prize_config");
             if (cfg == null) return slots;
             foreach (JsonData item in cfg["jump_group"]["1"]["items"])
                 if (star >= 1 && star <= item["star_item"].Count) slots.Add(item["star_item"][star - 1]);
@@ -126,7 +120,7 @@ namespace GameServer
             Tables t = r.Server.Tables;
             int star = r.Int("star");
             JsonData row = PanelRow(t, star);
-            JsonData groupTable = Table(t, "lottery_group_config");
+            JsonData groupTable = t.Raw("lottery_group_config");
             if (row == null || groupTable == null) return Reply.Error(ErrorCodes.Failed, "no lottery for star " + star);
             bool coins = pay == "coins";
             int price = Json.Int(row, coins ? (times == 1 ? "coinsNumber1Times" : "coinsNumber10Times") : (times == 1 ? "diamondNumber1Times" : "diamondNumber10Times"));

@@ -34,7 +34,7 @@ namespace GameServer
 
         static PVPConfig Config(Request r)
         {
-            return JsonMapper.ToObject<PVPConfig>(r.Server.Tables.Text("spvp_config"));
+            return r.Server.Tables.Load("spvp_config", t => JsonMapper.ToObject<PVPConfig>(t));
         }
 
         /// <summary>The places held by made-up players: 1 to the last rank_end of the rank rewards.</summary>
@@ -66,7 +66,7 @@ namespace GameServer
             if (a != null) return Of(r, a);
             int places = Places(r);
             if (rank < 1 || rank > places) return null;
-            JsonData names = JsonMapper.ToObject(r.Server.Tables.Text("name_config"));
+            JsonData names = r.Server.Tables.Raw("name_config");
             JsonData family = names["family"], given = names["boy"];
             List<WeaponConfig.Weapon> guns = r.Server.Tables.Weapons.weapon.Where(w => w.type != 4).OrderBy(w => w.id).ToList();
             int below = places - rank;

@@ -11,11 +11,10 @@ namespace GameServer
 {
     public static class Store
     {
-        /// <summary>A table of the Resources folder read as T (null when missing).</summary>
-        internal static T Table<T>(Server s, string name)
+        /// <summary>A table of the Resources folder read as T, through the server's table cache (null when missing).</summary>
+        internal static T Table<T>(Server s, string name) where T : class
         {
-            string text = s.Tables.Text(name);
-            return text == null ? default(T) : JsonMapper.ToObject<T>(text);
+            return s.Tables.Load(name, t => JsonMapper.ToObject<T>(t));
         }
 
         /// <summary>vip_config's card of that key ("1" the month card, "2" the forever card), or null.</summary>

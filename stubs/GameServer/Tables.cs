@@ -39,22 +39,25 @@ namespace GameServer
         }
 
         /// <summary>A table parsed by parse, cached until the file changes; null when missing or unreadable.</summary>
-        T Load<T>(string name, Func<string, T> parse) where T : class
+        internal T Load<T>(string name, Func<string, T> parse) where T : class
         {
-            string f = PathOf(name);
+            string f = PathOf(name), key = name + "|" + typeof(T).FullName;
             lock (gate)
             {
                 if (!File.Exists(f)) return null;
                 DateTime stamp = File.GetLastWriteTimeUtc(f);
                 KeyValuePair<DateTime, object> hit;
-                if (cache.TryGetValue(name, out hit) && hit.Key == stamp) return hit.Value as T;
+                if (cache.TryGetValue(key, out hit) && hit.Key == stamp) return hit.Value as T;
                 T value = null;
                 try { value = parse(File.ReadAllText(f)); }
                 catch (Exception e) { Log("cannot read " + f + ": " + e.Message); }
-                cache[name] = new KeyValuePair<DateTime, object>(stamp, value);
+                cache[key] = new KeyValuePair<DateTime, object>(stamp, value);
                 return value;
             }
         }
+
+        /// <summary>A table as plain JSON, cached like the others; null when missing or unreadable.</summary>
+        public JsonData Raw(string name) { return Load(name, t => JsonMapper.ToObject(t)); }
 
         public WeaponConfig Weapons { get { return Load("weapon_config", t => JsonMapper.ToObject<WeaponConfig>(t)); } }
         public Shop Shop { get { return Load("shop_config", t => JsonMapper.ToObject<Shop>(t)); } }

@@ -85,7 +85,7 @@ namespace GameServer
         /// <summary>A number of the gun's weapon_config row that the game does not read (cdc, ccdc).</summary>
         static double WeaponValue(Request r, int id, string key)
         {
-            JsonData all = JsonMapper.ToObject(r.Server.Tables.Text("weapon_config"))["weapon"];
+            JsonData all = r.Server.Tables.Raw("weapon_config")["weapon"];
             for (int i = 0; i < all.Count; i++)
                 if (Json.Int(all[i], "id") == id && Json.Has(all[i], key)) return double.Parse(all[i][key].ToJson(), System.Globalization.CultureInfo.InvariantCulture);
             return 0;
@@ -94,7 +94,7 @@ namespace GameServer
         /// <summary>Cash that buys the coins at the store's rate (buycoins_config's first row), rounded up.</summary>
         static int CoinsInCash(Request r, int coins)
         {
-            JsonData rate = JsonMapper.ToObject(r.Server.Tables.Text("buycoins_config"))[0];
+            JsonData rate = r.Server.Tables.Raw("buycoins_config")[0];
             return (int)Math.Ceiling((double)coins * Json.Int(rate, "cash") / Json.Int(rate, "coins"));
         }
 

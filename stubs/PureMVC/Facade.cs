@@ -61,29 +61,13 @@ namespace PureMVC.Patterns
 
 		protected virtual void InitializeFacade()
 		{
-			InitializeModel();
 			InitializeController();
-			InitializeView();
 		}
 
 		/// <summary>
 		/// Register the facade's start-up commands here.
 		/// </summary>
 		protected virtual void InitializeController()
-		{
-		}
-
-		/// <summary>
-		/// Register the facade's start-up proxies here.
-		/// </summary>
-		protected virtual void InitializeModel()
-		{
-		}
-
-		/// <summary>
-		/// Register the facade's start-up mediators here.
-		/// </summary>
-		protected virtual void InitializeView()
 		{
 		}
 
@@ -152,14 +136,6 @@ namespace PureMVC.Patterns
 			return proxy;
 		}
 
-		public virtual bool HasProxy(string proxyName)
-		{
-			lock (m_syncRoot)
-			{
-				return m_proxyMap.ContainsKey(proxyName);
-			}
-		}
-
 		/// <summary>
 		/// Adds the mediator as a listener of each name it lists, then calls its OnRegister. A
 		/// mediator whose name is already registered is ignored.
@@ -185,15 +161,6 @@ namespace PureMVC.Patterns
 				}
 			}
 			mediator.OnRegister();
-		}
-
-		public virtual IMediator RetrieveMediator(string mediatorName)
-		{
-			lock (m_syncRoot)
-			{
-				IMediator mediator;
-				return m_mediatorMap.TryGetValue(mediatorName, out mediator) ? mediator : null;
-			}
 		}
 
 		/// <summary>

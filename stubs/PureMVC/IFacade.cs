@@ -11,10 +11,8 @@ namespace PureMVC.Interfaces
 		void RegisterProxy(IProxy proxy);
 		IProxy RetrieveProxy(string proxyName);
 		IProxy RemoveProxy(string proxyName);
-		bool HasProxy(string proxyName);
 
 		void RegisterMediator(IMediator mediator);
-		IMediator RetrieveMediator(string mediatorName);
 		IMediator RemoveMediator(string mediatorName);
 	}
 }
