@@ -31,13 +31,6 @@ namespace GameServer
             return Path.Combine(Folder, name + ".txt");
         }
 
-        /// <summary>The text of a table, or null when the file is missing.</summary>
-        public string Text(string name)
-        {
-            string f = PathOf(name);
-            return File.Exists(f) ? File.ReadAllText(f) : null;
-        }
-
         /// <summary>A table parsed by parse, cached until the file changes; null when missing or unreadable.</summary>
         internal T Load<T>(string name, Func<string, T> parse) where T : class
         {
