@@ -740,11 +740,14 @@ public class WeaponUnion:BaseWear{
 	}
 	/// <summary>
 	/// Called after a successful wear request. It writes upgradingID into the first battle slot,
-	/// either the sniper slot or the normal slot.
+	/// either the sniper slot or the normal slot; the gun it replaces moves into an empty second
+	/// slot, as the server and the other wear handlers (BaseEquip, WeaponBagPanel) do.
 	/// </summary>
 	public override void HandleWear ()
 	{
 		bool bbb = WeaponUtils.IsSnipGun(upgradingID);
+		List<int> slots = bbb ? InitData.instance.playerDatas.battleSnipeGun : InitData.instance.playerDatas.battleGuns;
+		if(slots[1] == -1) slots[1] = slots[0];
 		
 		if(!bbb){
 			InitData.instance.playerDatas.battleGuns[0]=upgradingID ;

@@ -121,6 +121,20 @@ namespace Tests
             }
         }
 
+        // The gun list's own equip button puts the gun into slot 1; the replaced gun moves into the
+        // empty slot 2 on both sides.
+        [Fact]
+        public void EquipFromTheGunListMovesTheReplacedGunIntoTheEmptySlot()
+        {
+            using (GameRun run = Start())
+            {
+                run.Run("click " + Page + "tabs/machine", "click " + Page + "shop/machine", "click " + Page + "category/buy", "wait 0.1",
+                        "click Splash(Clone)/EvolUp/close", "click " + Page + "bottom/Background/Scroll View/Grid/weapon(Clone)/EquipBtn", "wait 0.1");
+                Assert.Equal(new[] { 6, 1 }, run.Account.BattleGuns);
+                Assert.Equal(new[] { 6, 1 }, InitData.instance.playerDatas.battleGuns);
+            }
+        }
+
         [Fact]
         public void TheBagsListBuyAndWearForTheChosenSlot()
         {
