@@ -799,10 +799,10 @@ public class CharacterPanel : MonoBehaviour {
             }
         }
 
-        // Sorting uses YYEquipment.CompareTo, and the first six after sorting are treated as the
-        // best set.
+        // Sorting uses YYEquipment.CompareTo, strongest first, and the first six after sorting are
+        // the best set.
         compareEquip.Sort((YYEquipment pack1, YYEquipment pack2) => {
-            return pack1.CompareTo(pack2);
+            return pack2.CompareTo(pack1);
         });
 
         // 应该穿戴上去的装备

@@ -104,6 +104,20 @@ namespace Tests
             }
         }
 
+        // Seven candidates for six slots: the upgraded piece (atk 7) stays, one of the level 0 pieces (atk 6) is left.
+        [Fact]
+        public void OneKeyWearKeepsTheStrongestSix()
+        {
+            using (var run = Start(a => { Wear(a, 1, 0, 411, 1); foreach (int id in new[] { 411, 412, 413, 414, 415, 416 }) a.AddEquip(id); }))
+            {
+                run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/CharacterBtn", "wait 1", "click " + Hero + "changeOneKey", "wait 1");
+                Assert.Equal(1, run.Account.Equip[0, 0].sl);
+                Assert.Equal("+1", GameRun.Text(Hero + "equipmentList/Grid/item1/level"));
+                Assert.All(Enumerable.Range(0, 6), i => Assert.NotEqual(0, run.Account.Equip[0, i].id));
+                Assert.Equal(0, run.Account.EquipBag.Single().sl);
+            }
+        }
+
         [Fact]
         public void UpgradingPaysCoinsAndRaisesTheLevel()
         {
