@@ -244,7 +244,7 @@ public class PvpManager : AskBuyParent {
     public int GetBuyPrice()
     {
         int time = pvpinfo.opp.buy;
-        return time > 0 ? pvpinfo.pvpBasePrice + time * pvpinfo.pvpAddPrice : pvpinfo.pvpBasePrice;
+        return time > 0 ? pvpinfo.pvpBasePrice + (time - 1) * pvpinfo.pvpAddPrice : pvpinfo.pvpBasePrice;
     }
 
     public void SetCDTime()

@@ -48,24 +48,25 @@ namespace Tests
                 Assert.Equal("火力:2040", GameRun.Text(Page + "top/1/power"));
                 Assert.Contains("金币+5000! 钻石+100", run.Run("click " + Page + "top/1", "show " + Page + "top/1/tips"));
 
-                // Each fight bought today costs 10 cash more than the one before.
-                run.Run("click " + Page + "buy");
-                Assert.Equal("花费10钻石购买一次挑战", GameRun.Text(Page + "buyTips/price"));
-                run.Run("click " + Page + "buyTips/ok", "wait 0.5", "click " + Page + "buy");
-                Assert.Equal("花费20钻石购买一次挑战", GameRun.Text(Page + "buyTips/price"));
-                run.Run("click " + Page + "buyTips/ok", "wait 0.5");
-                Assert.Equal(20, run.Account.Cash);
-                Assert.Equal("20", GameRun.Text("Splash(Clone)/Top/cash"));
-                Assert.Equal("12/10", GameRun.Text(Page + "times"));
+                // The first and second fight bought today cost 10 cash, each further one 10 more (PvpManager.GetBuyPrice).
+                foreach (string price in new[] { "10", "10", "20" })
+                {
+                    run.Run("click " + Page + "buy");
+                    Assert.Equal("花费" + price + "钻石购买一次挑战", GameRun.Text(Page + "buyTips/price"));
+                    run.Run("click " + Page + "buyTips/ok", "wait 0.5");
+                }
+                Assert.Equal(10, run.Account.Cash);
+                Assert.Equal("10", GameRun.Text("Splash(Clone)/Top/cash"));
+                Assert.Equal("13/10", GameRun.Text(Page + "times"));
                 run.Run("click " + Page + "buy");
                 Assert.Equal("钻石不够,要去购买吗?", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
-                Assert.Equal(2, run.Account.PvpBought);
+                Assert.Equal(3, run.Account.PvpBought);
 
                 // The last rank (101, beyond the table: its last row) pays 1000 coins and 10 cash, once.
                 Assert.Equal("X1000", GameRun.Text(Page + "reward/coins/num"));
                 run.Run("click " + Page + "reward/get", "wait 2");
                 Assert.Equal(3000, run.Account.Coins);
-                Assert.Equal(30, run.Account.Cash);
+                Assert.Equal(20, run.Account.Cash);
                 Assert.Equal("3000", GameRun.Text("Splash(Clone)/Top/coins"));
                 Assert.False(GameHost.Host.Find(Page + "reward/get").GetComponent<UIButton>().isEnabled);
                 Assert.Contains("奖励已经领取", run.Run("send Splash(Clone)/GamePanel/PVP GetRankReward", "wait 0.5", "show"));

@@ -18,7 +18,7 @@ namespace GameServer
         public const int FreeFights = 10;
         /// <summary>Seconds after a fight before the next may start.</summary>
         public const int Cooldown = 600;
-        /// <summary>Cash of the first extra fight of the day; each further one costs BuyAdd more.</summary>
+        /// <summary>Cash of the first and second extra fight of the day; each further one costs BuyAdd more (PvpManager.GetBuyPrice).</summary>
         public const int BuyBase = 10;
         public const int BuyAdd = 10;
         /// <summary>How many opponents getInfo offers (PlaceOpponents' slots) and how many top players it shows.</summary>
@@ -165,13 +165,13 @@ namespace GameServer
             return Reply.Ok(body);
         }
 
-        /// <summary>buyOpp: one more fight today for BuyBase + BuyAdd per fight already bought today.</summary>
+        /// <summary>buyOpp: one more fight today for the price the game shows: BuyBase, plus BuyAdd per fight bought today after the first.</summary>
         [Handler("singlePvp", "buyOpp")]
         static Reply BuyOpp(Request r)
         {
             Account a = r.Account;
             Settle(r, a);
-            int price = BuyBase + a.PvpBought * BuyAdd;
+            int price = BuyBase + Math.Max(0, a.PvpBought - 1) * BuyAdd;
             if (a.Cash < price) return Reply.Error(ErrorCodes.CashShort, "cash " + a.Cash + " < " + price);
             a.Cash -= price;
             a.PvpBought++;
