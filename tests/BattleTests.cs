@@ -12,10 +12,11 @@ namespace Tests
         const string Round = "Splash(Clone)/GamePanel/ROUND/";
         const string Finish = "UI Root/HUD/GameFinsh";
 
-        static GameRun Start(int cleared)
+        static GameRun Start(int cleared, params int[] guns)
         {
             var run = new GameRun();
             run.Server.NewPlayer.ClearedPoints = cleared;
+            if (guns.Length > 0) run.Server.NewPlayer.Guns = guns.ToList();
             run.QuickStart();
             return run;
         }
@@ -53,13 +54,14 @@ namespace Tests
         [Fact]
         public void StageSelectShowsProgressAndFirepowerAndStartsPastTheWarnings()
         {
-            using (GameRun run = Start(4))
+            // The handgun alone (129) and the hero (10): below the 150 of stage 1-5.
+            using (GameRun run = Start(4, 1))
             {
                 string page = run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "show " + Round);
                 Assert.Contains("points/point4: [pass_pve]", page);
                 Assert.Contains("points/point5: [choose_pve]", page);
                 Assert.Contains("points/point6: [lock_pve]", page);
-                Assert.Contains("LbCurrent: [ff0000]144[-]", page);
+                Assert.Contains("LbCurrent: [ff0000]139[-]", page);
                 Assert.Contains("LbNeed: 150", page);
 
                 run.Run("click " + Round + "BattleField/points/point6");

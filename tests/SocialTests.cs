@@ -387,6 +387,8 @@ namespace Tests
                 alpha.PvpRank = 1;
                 bob.PvpRank = 2;
                 alpha.BattleGuns[0] = bob.BattleGuns[0] = -1;
+                alpha.Guns.Clear();
+                bob.Guns.Clear();
                 run.QuickStart();
                 run.Run("click Splash(Clone)/Top/Rank", "wait 0.2");
                 Assert.Equal(2, GameHost.Host.Find(Rank + "pk/Grid").transform.childCount);

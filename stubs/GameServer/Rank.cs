@@ -1,6 +1,6 @@
 // Part of the game server stand-in: the leaderboard - singlePvp/getRanklist (ShowRank) from the
-// accounts it knows: pk, the arena ranking (Account.PvpRank), and power, the players by the fire
-// power of their battle guns; the first 50 of each, and the caller's own place in both.
+// accounts it knows: pk, the arena ranking (Account.PvpRank), and power, the players by their fire
+// power (Tables.Power); the first 50 of each, and the caller's own place in both.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,6 +4,7 @@
 // version (the newest change time of the .txt files) and the zip of those files.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -90,18 +91,51 @@ namespace GameServer
             return w.weapon.Where(x => x.type == type).OrderBy(x => x.id).FirstOrDefault();
         }
 
-        /// <summary>Fire power of the battle guns (sum of Weapon.getTotalFire as the game shows it).</summary>
+        /// <summary>
+        /// Fire power as the game counts it (StageChoose.GetPlayerFire): every owned gun at its level and
+        /// tier (WeaponUtils.getParam, whole stats but aim and load) with the hero's attack added to its
+        /// own, then the hero (YYCharacter.GetTotalFire: character_config and the worn gear at its level,
+        /// as YYEquipment reads equips_config); its whole part, as the game shows it.
+        /// </summary>
         public int Power(Account a)
         {
             WeaponConfig w = Weapons;
-            if (w == null || w.gunmax == null) return 0;
-            double fire = 0;
-            foreach (int id in a.BattleGuns)
+            JsonData hero = Raw("character_config"), gear = Raw("equips_config");
+            if (w == null || w.gunmax == null || hero == null || gear == null) return 0;
+            string[] keys = { "hp", "atk", "def" };
+            int[] stats = keys.Select(k => Json.Int(hero, k)).ToArray();
+            foreach (EquipCell e in a.Equip)
             {
-                WeaponConfig.Weapon gun = id == -1 ? null : Weapon(id);
-                if (gun != null) fire += gun.getTotalFire(w.gunmax);
+                JsonData row = e == null || e.id == 0 ? null : Equipment.Row(gear, e.id);
+                if (row == null) continue;
+                int lv = Math.Min(e.sl + 1, gear["upgrade"].Count);
+                JsonData up = gear["upgrade"].Cast<JsonData>().FirstOrDefault(u => Json.Int(u, "lv") == lv);
+                for (int i = 0; i < keys.Length; i++)
+                    stats[i] += Json.Int(row, keys[i]) + (up == null ? 0 : (int)(float.Parse(row[keys[i] + "add"].ToString(), CultureInfo.InvariantCulture) * Json.Int(up, keys[i])));
             }
-            return (int)Math.Round(fire);
+            WeaponConfig.Max max = w.gunmax;
+            double fire = 0;
+            foreach (Gun g in a.Guns)
+            {
+                WeaponConfig.Weapon b = g.id > 0 ? Weapon(g.id) : null;
+                if (b == null) continue;
+                WeaponConfig.Level u = w.upgrade[g.lv - 1], v = w.evol[g.jie];
+                fire += new WeaponConfig.Weapon
+                {
+                    hp = (int)(u.hp * b.hpadd + v.hp * b.hpadd + b.hp),
+                    atk = (int)(u.atk * b.atkadd + v.atk * b.atkadd + b.atk) + stats[1],
+                    def = (int)(u.def * b.defadd + v.def * b.defadd + b.def),
+                    spd = (int)(u.spd * b.spdadd + v.spd * b.spdadd + b.spd),
+                    sta = (int)(u.sta * b.staadd + v.sta * b.staadd + b.sta),
+                    aim = u.aim * b.aimadd + v.aim * b.aimadd + b.aim,
+                    clip = (int)(u.clip * b.clipadd + v.clip * b.clipadd + b.clip),
+                    load = u.load * b.loadadd + v.load * b.loadadd + b.load,
+                    cri = (int)(u.cri * b.criadd + v.cri * b.criadd + b.cri),
+                    atk_coef = b.atk_coef,
+                    bpower = b.bpower
+                }.getTotalFire(max);
+            }
+            return (int)(fire + stats[0] * max.hppro + stats[1] * max.atkpro + stats[2] * max.defpro);
         }
 
         /// <summary>The day's discounted machine gun (shop typelist.machinegun, one a day in turn); 0 when none.</summary>
