@@ -128,11 +128,14 @@ public class PageController : MonoBehaviour {
 
 
 	
+	/// <summary>
+	/// Opens the daily favor popup on today's offer (Favor.Show); a message does not reach it while it is hidden.
+	/// </summary>
 	public void ShowDailyFavor()
 	{
-       
-    
-
+		GameObject favor = TestClick.instance.GetComponentInChildren<Favor>(true).gameObject;
+		favor.SetActive(true);
+		favor.SendMessage("Show");
 	}
 	
     // Update is called once per frame
@@ -362,7 +365,8 @@ public class PageController : MonoBehaviour {
     
     public void CloseDailyFavor()
     {
-       
+        TestClick.instance.GetComponentInChildren<Favor>(true).gameObject.SetActive(false);
+        EventManager.SendEvent("Shadow_Off", false);
     }
 
 	public void OnEqPressed(){

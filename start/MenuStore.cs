@@ -49,13 +49,14 @@ namespace GameHost
             Button(first, "charge", f, "OnFirstChargeClick");
             f.firstChargeObject = Child(first, "model");
 
-            // The daily favor popup; its Show comes by SendMessage.
+            // The daily favor popup (PageController.ShowDailyFavor/CloseDailyFavor).
             GameObject favor = Child(splash, "Favor");
             var fv = favor.AddComponent<Favor>();
             fv.gunPhoto = Add<UISprite>(favor, "gun");
             fv.waiting = Child(favor, "waiting");
             fv.price = Add<UILabel>(favor, "price");
             fv.buybtn = Button(favor, "buy", fv, "Buy").GetComponent<UIButton>();
+            Button(favor, "close", pc, "CloseDailyFavor");
             favor.SetActive(false);
 
             Add<UpdateVersions>(splash, "UpdateVersions");
