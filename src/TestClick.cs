@@ -199,6 +199,7 @@ public class TestClick : MonoBehaviour
 	
 	public void CloseBuyEgyPanel()
 	{
+		if (egyPanel != null) egyPanel.SetActive(false);
 	}
 
 	public void SetUserGuider(Transform tr,int num,string text)
