@@ -9,6 +9,8 @@ namespace GameHost
         public static int Main(string[] args)
         {
             var host = new Host(Console.Out);
+            // The store build's SDK plug-in on the device: GAME_SDK=4399, huawei or china (unset: none).
+            SdkDevice.Plugin = Environment.GetEnvironmentVariable("GAME_SDK");
             host.Boot();
             string line;
             while ((line = Console.ReadLine()) != null)

@@ -3,7 +3,8 @@
 // login, pay), the Huawei plug-in (init, prices, charge) and the Huawei China plug-in (initSdk,
 // gotoPay). Installed as the engine stand-in's AndroidDevice.Answer, it answers each call as the
 // plug-in does, through UnitySendMessage on the SDK's callback object. No payment service is here:
-// a payment is answered as not paid unless a test has set Payer.
+// a payment is answered as not paid unless a test has set Payer. The 4399 sign-in is plain: it signs
+// in the device's own account, made at its first login and kept in the app's prefs.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -15,25 +16,28 @@ public static class SdkDevice
 	public const string Huawei = "huawei";
 	public const string China = "china";
 
-	/// <summary>The plug-in of the build on the device; null = a build without SDK (the host sets Init's flag from it).</summary>
+	/// <summary>The plug-in of the build on the device (the start's GAME_SDK); null = a build without SDK (the host sets Init's flag from it).</summary>
 	public static string Plugin;
-	/// <summary>The 4399 account logged in on the device (LoginSSJJ answers it); null = nobody logs in.</summary>
-	public static string OpenId, OpenKey;
 	/// <summary>A test's payment service: product (sku, pid or product name) to paid; null = never paid.</summary>
 	public static Func<string, bool> Payer;
 	/// <summary>The toasts the device has shown.</summary>
 	public static readonly List<string> Toasts = new List<string>();
 
+	/// <summary>Answers the game's calls from now on, each answer shown in the output as "[device] call -> answer".</summary>
 	public static void Install()
 	{
-		AndroidDevice.Answer = Answer;
+		AndroidDevice.Answer = (method, args) =>
+		{
+			var answer = Answer(method, args);
+			if (answer != null) Debug.Log("[device] " + method + " -> " + answer.Value.method);
+			return answer;
+		};
 	}
 
-	/// <summary>A phone without plug-in, login or payment, and no calls recorded.</summary>
+	/// <summary>A phone without plug-in or payment, and no calls recorded.</summary>
 	public static void Reset()
 	{
 		Plugin = null;
-		OpenId = OpenKey = null;
 		Payer = null;
 		Toasts.Clear();
 		AndroidDevice.Calls.Clear();
@@ -53,10 +57,9 @@ public static class SdkDevice
 				if (Plugin == Android4399) return ("androidsdk_callback", "OnGetSkuDetail", Prices(false));
 				return null;
 			case "LoginSSJJ":
-				if (OpenId == null) return null;
 				JsonData user = new JsonData();
-				user["openid"] = OpenId;
-				user["openkey"] = OpenKey;
+				user["openid"] = Own("ssjj_openid");
+				user["openkey"] = Own("ssjj_openkey");
 				return ("androidsdk_callback", "LoginSSJJBack", user.ToJson());
 			case "initSdk":
 				return ("china_sdk", "OnLoginSuc", "");
@@ -75,6 +78,13 @@ public static class SdkDevice
 				return null;
 		}
 		return null;
+	}
+
+	/// <summary>The device's 4399 account (openid, openkey), made at its first login.</summary>
+	static string Own(string key)
+	{
+		if (!PlayerPrefs.HasKey(key)) PlayerPrefs.SetString(key, Guid.NewGuid().ToString("N"));
+		return PlayerPrefs.GetString(key);
 	}
 
 	static bool Pays(string product)

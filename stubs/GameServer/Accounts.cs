@@ -19,13 +19,14 @@ namespace GameServer
         /// <summary>A copy of the list of records, in order of creation.</summary>
         public List<Account> All { get { lock (gate) return new List<Account>(all); } }
 
-        /// <summary>Gives the record a fresh openid, openkey and uid and stores it.</summary>
-        public Account Add(Account a)
+        /// <summary>Gives the record the openid and openkey given (else fresh ones) and a uid, and stores it.</summary>
+        public Account Add(Account a, string openid = null, string openkey = null)
         {
             lock (gate)
             {
-                do a.OpenId = "o" + Token(8); while (byOpenId.ContainsKey(a.OpenId));
-                a.OpenKey = Token(16);
+                a.OpenId = openid;
+                while (a.OpenId == null || byOpenId.ContainsKey(a.OpenId)) a.OpenId = "o" + Token(8);
+                a.OpenKey = openkey ?? Token(16);
                 a.Uid = nextUid++;
                 if (string.IsNullOrEmpty(a.Name)) a.Name = a.DefaultName;
                 byOpenId[a.OpenId] = a;
@@ -33,6 +34,16 @@ namespace GameServer
                 all.Add(a);
                 return a;
             }
+        }
+
+        /// <summary>
+        /// A new record for the first login of a 4399 account: its keys come from the 4399 sign-in,
+        /// whose plain stand-in vouches for any; null when a key is empty or the openid has a record.
+        /// </summary>
+        public Account SignIn(string openid, string openkey, Func<Account> make)
+        {
+            if (openid == "" || openkey == "") return null;
+            lock (gate) return byOpenId.ContainsKey(openid) ? null : Add(make(), openid, openkey);
         }
 
         /// <summary>The record the openid names when openkey is its key; null otherwise.</summary>

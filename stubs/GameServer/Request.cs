@@ -1,6 +1,7 @@
 // Part of the game server stand-in: one API request as a handler sees it - the decoded request object
 // {cmd, method, ...}, the posted form fields (ver, uid, openid, openkey, gd_session, svrid, pfno, lan)
-// and the caller's account record (found by the form's openid and openkey; null when they name none).
+// and the caller's account record (found by the form's openid and openkey; null when they name none;
+// a 4399 build's first login opens it).
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -30,6 +31,9 @@ namespace GameServer
             Method = method;
             Now = now;
             Account = server.Accounts.Find(Field("openid"), Field("openkey"));
+            if (Account != null || Field("pfno") != "4") return;
+            Account = server.Accounts.SignIn(Field("openid"), Field("openkey"), () => server.NewPlayer.Make(server.Tables, UnixNow));
+            if (Account != null) server.WriteLog("4399 sign-in: uid " + Account.Uid + " openid " + Account.OpenId);
         }
 
         /// <summary>Seconds since 1970 (UTC), the game's time stamps (CommonUtils.getCurrentTimeStamp).</summary>
