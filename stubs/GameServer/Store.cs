@@ -158,8 +158,8 @@ namespace GameServer
     /// <summary>The client releases the update check compares with; tests may change them.</summary>
     public sealed class ClientRelease
     {
-        /// <summary>The newest client; an older one is offered the update.</summary>
-        public string Latest = "1.1";
+        /// <summary>The newest client (the setting GAME_LATEST_VERSION, else the game's own 1.1); an older one is offered the update.</summary>
+        public string Latest = Environment.GetEnvironmentVariable("GAME_LATEST_VERSION") ?? "1.1";
         /// <summary>The oldest client still served; an older one must update.</summary>
         public string Oldest = "1.0";
         /// <summary>Where the new client is downloaded.</summary>
