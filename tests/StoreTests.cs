@@ -1,6 +1,7 @@
 // The store: coins, props and the discount gun, diamonds through the SDK builds' billing, energy, VIP,
-// the first-charge gift and the client update check.
+// the first-charge gift, the daily favor offer and the client update check.
 using System;
+using Fentedor.GameNetwork;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,7 @@ namespace Tests
             public void Dispose()
             {
                 SdkDevice.Reset();
+                typeof(HttpHelper).Assembly.GetType("Fentedor.GameNetwork.HttpParam").GetField("HTTP_PFNO").SetValue(null, 1000);
                 AndroidSdk.hasInit = HuaweiSdk.hasInit = HuaweiSdk.InitSuccess = false;
                 IAP.SdkSkuDetails.m_dic.Clear();
                 IAP.SdkSkuDetails.m_dicDisplay.Clear();
@@ -101,16 +103,15 @@ namespace Tests
         }
 
         [Fact]
-        public void AnAndroidBuildLogsInThroughTheDeviceAndPaysDiamondsOnlyWhenPaid()
+        public void AnAndroidBuildSignsInItsDeviceAccountAndPaysDiamondsOnlyWhenPaid()
         {
             using (new Phone(SdkDevice.Android4399))
             using (var run = new GameRun())
             {
-                Account a = run.Server.Accounts.Add(run.Server.NewPlayer.Make(run.Server.Tables, Json.Unix(DateTime.Now)));
-                SdkDevice.OpenId = a.OpenId;
-                SdkDevice.OpenKey = a.OpenKey;
                 run.Run(GameRun.Intro, "wait 1");
-                Assert.Equal(a.OpenId, PlayerPrefs.GetString("OpenId"));
+                Account a = run.Account;
+                Assert.Equal(PlayerPrefs.GetString("ssjj_openid"), a.OpenId);
+                Assert.Equal(1, run.Server.Accounts.Count);
                 Assert.True(GameRun.Active("MainMenu/ServerPickPanel"));
                 run.Run("click MainMenu/ServerPickPanel/main/Enter", "wait 1");
                 Assert.True(GameRun.Active("Splash(Clone)/GamePanel/MAIN"));
@@ -130,6 +131,22 @@ namespace Tests
             }
         }
 
+        // The Huawei China build: its plug-in's init signs in and opens the menu; a pack paid through it stays unpaid.
+        [Fact]
+        public void TheChinaBuildOpensThroughItsPluginAndItsPaymentStaysUnpaid()
+        {
+            using (new Phone(SdkDevice.China))
+            using (var run = new GameRun())
+            {
+                run.QuickStart();
+                Assert.Contains(AndroidDevice.Calls, c => c.method == "initSdk");
+                run.Run("click Splash(Clone)/Top/cashAdd", "wait 0.1", "click " + Store + "store/diamonds/item1/buy", "wait 0.5");
+                Assert.Contains("100钻石支付失败", SdkDevice.Toasts);
+                Assert.Equal(50, run.Account.Cash);
+                Assert.Equal("50", GameRun.Text("Splash(Clone)/Top/cash"));
+            }
+        }
+
         [Fact]
         public void ThePanelBuysTheCountedEnergyForItsCost()
         {
@@ -146,9 +163,11 @@ namespace Tests
                 Assert.Equal(10, run.Account.Cash);
                 Assert.Equal("57", GameRun.Text("Splash(Clone)/Top/energy"));
                 Assert.Equal("10", GameRun.Text("Splash(Clone)/Top/cash"));
+                Assert.False(GameRun.Active("Splash(Clone)/EgyPanelPrefab(Clone)"));
 
-                run.Run("click " + panel + "add", "click " + panel + "buy");
+                run.Run("click Splash(Clone)/Top/energyAdd", "wait 0.1", "click " + panel + "buy");
                 Assert.Equal("钻石不够,要去购买吗?", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
+                Assert.False(GameRun.Active("Splash(Clone)/EgyPanelPrefab(Clone)"));
                 Assert.Equal(57, run.Account.Egy);
             }
         }
@@ -232,22 +251,57 @@ namespace Tests
             }
         }
 
+        // The server's setting GAME_LATEST_VERSION names a newer release than the game's 1.1.
         [Fact]
         public void TheUpdateCheckOffersANewerClientAndInsistsOnAMustUpdate()
         {
+            Environment.SetEnvironmentVariable("GAME_LATEST_VERSION", "1.2");
+            try
+            {
+                using (var run = new GameRun())
+                {
+                    run.QuickStart();
+                    Assert.Equal("发现新版本1.2，是否更新？", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
+                    run.Run("click Splash(Clone)/Dialog/Dialog/Cancel");
+                    Assert.False(GameRun.Active("Splash(Clone)/Dialog/Dialog"));
+
+                    run.Server.Release.Oldest = "1.2";
+                    run.Run("key A", "wait 0.2", "click Splash(Clone)/Dialog/Dialog/Cancel");
+                    Assert.True(GameRun.Active("Splash(Clone)/Dialog/Dialog"));
+                }
+            }
+            finally { Environment.SetEnvironmentVariable("GAME_LATEST_VERSION", null); }
+        }
+
+        // The daily offer opens after a challenge; short of coins it gives way to the top-up dialog and
+        // comes back when the store closes.
+        [Fact]
+        public void TheDailyFavorOpensAfterAChallengeAndSellsTodaysGunAtItsDiscount()
+        {
             using (var run = new GameRun())
             {
+                run.Server.NewPlayer.ClearedPoints = 3;
+                run.Server.NewPlayer.Coins = 500;
+                run.Server.NewPlayer.Guns = new System.Collections.Generic.List<int> { 1, 21, 7, 8, 9 };
                 run.QuickStart();
-                Assert.False(GameRun.Active("Splash(Clone)/Dialog/Dialog"));
-                run.Server.Release.Latest = "1.2";
-                run.Run("key A", "wait 0.2");
-                Assert.Equal("发现新版本1.2，是否更新？", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
-                run.Run("click Splash(Clone)/Dialog/Dialog/Cancel");
-                Assert.False(GameRun.Active("Splash(Clone)/Dialog/Dialog"));
+                const string Gold = "Splash(Clone)/GamePanel/CHALLENGE_GOLD/", Finish = "UI Root/HUD/GameFinsh";
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/gold", "wait 0.2",
+                        "click " + Gold + "infoContainer/StartFight", "wait 5", "click UI Root/HUD/operation/pause", "click UI Root/HUD/PausePanel/return", "wait 3",
+                        "click " + Finish + "/challenge/sure", "wait 2", "click Splash(Clone)/Top/Close", "click Splash(Clone)/Top/Close",
+                        "click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2");
+                Assert.True(GameRun.Active("Splash(Clone)/Favor"));
+                Assert.Equal("gun6", GameHost.Host.Find("Splash(Clone)/Favor/gun").GetComponent<UISprite>().spriteName);
+                Assert.Equal("仅售\n800金币", GameRun.Text("Splash(Clone)/Favor/price"));
 
-                run.Server.Release.Oldest = "1.2";
-                run.Run("key A", "wait 0.2", "click Splash(Clone)/Dialog/Dialog/Cancel");
-                Assert.True(GameRun.Active("Splash(Clone)/Dialog/Dialog"));
+                run.Run("click Splash(Clone)/Favor/buy");
+                Assert.False(GameRun.Active("Splash(Clone)/Favor"));
+                Assert.Equal("金币不够,要去购买吗?", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
+                run.Run(Sure, "wait 0.1", "click " + Store + "store/coin/item1/buy", Sure, "wait 0.5", "click Splash(Clone)/Top/Close");
+                Assert.True(GameRun.Active("Splash(Clone)/Favor"));
+                run.Run("click Splash(Clone)/Favor/buy", "wait 0.5");
+                Assert.NotNull(run.Account.FindGun(6));
+                Assert.Equal(10500 - 800, run.Account.Coins);
+                Assert.False(GameHost.Host.Find("Splash(Clone)/Favor/buy").GetComponent<UIButton>().isEnabled);
             }
         }
     }
