@@ -96,6 +96,7 @@ namespace Tests
                         "click " + G + "FlagPanel/buttom/confirm", "click " + G + "CreatePanel/buttom/button", "wait 0.2");
                 GuildInfo g = run.Server.Guilds.ByName("Bears");
                 Assert.Equal(50 - 30, run.Account.Cash);
+                Assert.Equal("20", GameRun.Text("Splash(Clone)/Top/cash"));
                 Assert.Equal(run.Account.Uid, g.Owner);
                 Assert.Equal("3", g.Icon);
                 Assert.Equal(g.Gid, run.Account.Guild);
@@ -244,6 +245,7 @@ namespace Tests
                 Found(run, "Bears");
                 run.Run("click " + G + "MyGuildInfo/Operate/chest", "wait 0.2", "click " + G + "ChestPanel/center/getchest", "wait 0.2");
                 Assert.Equal(2, run.Account.Props.Find(p => p.id == 101).count);
+                Assert.Equal(2, InitData.instance.playerDatas.props.Find(p => p.id == 101).count);
                 Assert.Contains("领取:血包X2", run.Run("show TipsPanel(Clone)"));
                 Assert.StartsWith(run.Account.Name + ":领取血包x2!(", GameRun.Text(G + "ChestPanel/left/msgbox/Label"));
                 Assert.False(GameRun.Active(G + "ChestPanel/center/getchest"));
@@ -288,6 +290,7 @@ namespace Tests
             {
                 run.Server.Guilds.Create(Player(run, "Alpha"), "Wolves", "2", "howl", 0);
                 Account bob = Player(run, "Bob");
+                run.Server.NewPlayer.Cash = 60;
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
                 run.Server.Guilds.Join(g, bob, 0);
@@ -298,6 +301,9 @@ namespace Tests
                 Assert.True(GameRun.Active(G + "GuildListPanel"));
                 Assert.Null(Row(G + "GuildListPanel/Scrollviwe/Grid", "Bears"));
                 Assert.NotNull(Row(G + "GuildListPanel/Scrollviwe/Grid", "Wolves"));
+                run.Run("click Splash(Clone)/Top/Close");
+                Assert.Equal(Found(run, "Lions").Gid, run.Account.Guild);
+                Assert.True(GameRun.Active(G + "MyGuildInfo"));
             }
         }
 
@@ -384,13 +390,14 @@ namespace Tests
             {
                 const string Rank = "Splash(Clone)/GamePanel/RANK/";
                 Account alpha = Player(run, "Alpha"), bob = Player(run, "Bob");
-                alpha.PvpRank = 1;
                 bob.PvpRank = 2;
                 alpha.BattleGuns[0] = bob.BattleGuns[0] = -1;
                 run.QuickStart();
                 run.Run("click Splash(Clone)/Top/Rank", "wait 0.2");
-                Assert.Equal(2, GameHost.Host.Find(Rank + "pk/Grid").transform.childCount);
-                Assert.NotNull(Row(Rank + "pk/Grid", "Bob"));
+                Transform pk = GameHost.Host.Find(Rank + "pk/Grid").transform;
+                Assert.Equal(GameServer.Rank.Listed, pk.childCount);
+                Assert.Equal("1", pk.GetChild(0).Find("rank").GetComponent<UILabel>().text);
+                Assert.Equal("2", Row(Rank + "pk/Grid", "Bob").transform.Find("rank").GetComponent<UILabel>().text);
                 Assert.Equal("未上榜", GameRun.Text(Rank + "mine/rank"));
                 int power = run.Server.Tables.Power(run.Account);
                 Assert.Equal(power.ToString(), GameRun.Text(Rank + "mine/power"));

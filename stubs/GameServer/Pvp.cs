@@ -25,7 +25,7 @@ namespace GameServer
         const int Offered = 3;
 
         /// <summary>One place of the ladder: an account or a made-up player.</summary>
-        sealed class Fighter
+        internal sealed class Fighter
         {
             public Account Account;
             public string Uid, Name;
@@ -60,7 +60,7 @@ namespace GameServer
         }
 
         /// <summary>Who holds the rank: the account there, else a made-up player inside the places, else null.</summary>
-        static Fighter At(Request r, int rank)
+        internal static Fighter At(Request r, int rank)
         {
             Account a = r.Server.Accounts.All.Find(x => x.PvpRank == rank);
             if (a != null) return Of(r, a);
@@ -82,7 +82,7 @@ namespace GameServer
         }
 
         /// <summary>An Opponent as the game maps it: uid, name, level, rank, role, power, battleGuns [{id, lv, jie}].</summary>
-        static JsonData Entry(Fighter f)
+        internal static JsonData Entry(Fighter f)
         {
             JsonData o = Json.Obj();
             o["uid"] = f.Uid;

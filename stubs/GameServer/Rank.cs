@@ -1,6 +1,7 @@
-// Part of the game server stand-in: the leaderboard - singlePvp/getRanklist (ShowRank) from the
-// accounts it knows: pk, the arena ranking (Account.PvpRank), and power, the players by the fire
-// power of their battle guns; the first 50 of each, and the caller's own place in both.
+// Part of the game server stand-in: the leaderboard - singlePvp/getRanklist (ShowRank): pk, the
+// arena's ladder (Pvp.At: the accounts by Account.PvpRank and the made-up players between them), and
+// power, the accounts by the fire power of their battle guns; the first 50 of each, and the caller's
+// own place in both.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,8 +53,7 @@ namespace GameServer
             var powers = all.ToDictionary(a => a.Uid, a => t.Power(a));
 
             JsonData pk = Json.Arr();
-            foreach (Account a in all.Where(a => a.PvpRank > 0).OrderBy(a => a.PvpRank).Take(Listed))
-                pk.Add(Entry(a, a.PvpRank, powers[a.Uid]));
+            for (int k = 1; k <= Listed && Pvp.At(r, k) != null; k++) pk.Add(Pvp.Entry(Pvp.At(r, k)));
 
             List<Account> byPower = all.OrderByDescending(a => powers[a.Uid]).ThenBy(a => a.Uid).ToList();
             JsonData power = Json.Arr();

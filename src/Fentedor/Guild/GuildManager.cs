@@ -342,6 +342,8 @@ namespace Fentedor.Guild{
                 // if "gid" is not an int in the JSON, and then the local join and refresh are
                 // skipped.
                 InitData.instance.JoinGuild((int)jsonData["body"]["gid"]);
+                InitData.instance.CosumeCash(GuildConfig.GetInstance().GetCreateConsum("cash"));
+                EventManager.SendEvent("Value_Update", false);
 
                 GetGuildInfo();
             }
@@ -370,6 +372,7 @@ namespace Fentedor.Guild{
                 PanelManager.GetInstance().HidePanel();
                 PanelManager.GetInstance().ShowPanel("GuildListPanel");
                 PanelManager.GetInstance().SetMenuVisible(false);
+                InitData.instance.QuitGuild();
 
                 GetGuildList();
             }
@@ -922,6 +925,7 @@ namespace Fentedor.Guild{
 
                     Tips.instance.ShowTips(str);
                 }
+                GoodsItemUtils.AddSvrDrop(jsonData, false);
 
                 GetGuildBoxInfo();
             }
