@@ -1,10 +1,11 @@
 // Runs the game's frames and the typed commands:
-//   click <object path>            a finger on the object (UICamera.Notify OnClick)
+//   click <object path>            a finger on the object (UICamera.Notify OnClick); in a path,
+//                                  name[n] is the n-th child of that name
 //   send <object path> <method> [arg]   an inspector-wired event (SendMessage)
 //   type <object path> <text>      sets the UIInput's value
 //   key <KeyCode>                  presses a key for the next frame
 //   wait <seconds>                 runs frames of game time
-//   show [object path]             prints the active labels' texts and sprites under the object
+//   show [object path]             prints the active labels' texts and sprites under the object, by path
 //   aim <object path>              turns the player's view toward the object (the nearest living one
 //                                  at that path) as a finger dragging the battle's aiming stick would
 //   quit
@@ -12,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace GameHost
@@ -129,9 +131,18 @@ namespace GameHost
             return go;
         }
 
-        // An object by its path from a root, active objects first.
+        // An object by its path from a root, active objects first; "name[n]" in the path is the n-th
+        // (from 1) of the children of that name.
         public static GameObject Find(string path)
         {
+            Match nth = Regex.Match(path, @"^(.+)/([^/]+)\[(\d+)\](.*)$");
+            if (nth.Success)
+            {
+                Transform t = Find(nth.Groups[1].Value)?.transform.Cast<Transform>().Where(c => c != null && c.name == nth.Groups[2].Value)
+                    .ElementAtOrDefault(int.Parse(nth.Groups[3].Value) - 1);
+                string rest = nth.Groups[4].Value.TrimStart('/');
+                return rest.Length == 0 ? t?.gameObject : t?.Find(rest)?.gameObject;
+            }
             GameObject go = GameObject.Find(path);
             if (go != null) return go;
             string[] parts = path.Split(new[] { '/' }, 2);
@@ -156,9 +167,12 @@ namespace GameHost
                 }
         }
 
+        // The path as Find reads it: one of several children of a name is written name[n].
         public static string PathOf(Transform t)
         {
-            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+            if (t.parent == null) return t.name;
+            List<Transform> same = t.parent.Cast<Transform>().Where(c => c != null && c.name == t.name).ToList();
+            return PathOf(t.parent) + "/" + t.name + (same.Count > 1 ? "[" + (same.IndexOf(t) + 1) + "]" : "");
         }
     }
 }

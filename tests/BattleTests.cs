@@ -171,14 +171,13 @@ namespace Tests
             {
                 const string Survive = "Splash(Clone)/GamePanel/CHALLENGE_SURVIVAL/";
                 run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/survive", "wait 0.2");
-                Transform tabs = GameHost.Host.Find(Survive + "right/tabs/Grid").transform;
-                Assert.Equal("3", tabs.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
-                Assert.True(tabs.GetChild(1).Find("lock").gameObject.activeSelf);
-                UICamera.Notify(tabs.GetChild(1).gameObject, "OnClick", null);
+                const string Tab = Survive + "right/tabs/Grid/tab(Clone)";
+                Assert.Equal("3", GameRun.Text(Tab + "[1]/lbCnt"));
+                Assert.True(GameRun.Active(Tab + "[3]/lock"));
+                run.Run("click " + Tab + "[3]");
                 Assert.False(GameHost.Host.Find(Survive + "infoContainer/StartFight").GetComponent<UIButton>().isEnabled);
-                UICamera.Notify(tabs.GetChild(0).gameObject, "OnClick", null);
 
-                run.Run("click " + Survive + "infoContainer/StartFight", "wait 4");
+                run.Run("click " + Tab + "[1]", "click " + Survive + "infoContainer/StartFight", "wait 4");
                 Assert.Equal("波次:1/3", GameRun.Text("UI Root/LevelHUD/tips"));
                 Fight(run);
                 Assert.True(GameRun.Active(Finish + "/successTitle"));
@@ -186,15 +185,15 @@ namespace Tests
                 Assert.Equal("金币 X" + coins, GameRun.Text(Finish + "/successAward/reward0/text"));
                 Assert.Equal(2000 + coins, run.Account.Coins);
                 run.Run("click " + Finish + "/challenge/sure", "wait 2");
-                Assert.Equal("2", GameHost.Host.Find(Survive + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+                Assert.Equal("2", GameRun.Text(Tab + "[1]/lbCnt"));
 
                 const string Boss = "Splash(Clone)/GamePanel/CHALLENGE_BOSS/";
                 run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/boss", "wait 0.2");
-                Assert.Equal("2", GameHost.Host.Find(Boss + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+                Assert.Equal("2", GameRun.Text(Boss + "right/tabs/Grid/tab(Clone)[1]/lbCnt"));
                 run.Run("click " + Boss + "infoContainer/StartFight", "wait 4");
                 Assert.Equal("00:89", GameRun.Text("UI Root/LevelHUD/time"));
                 run.Run("click UI Root/HUD/operation/pause", "click UI Root/HUD/PausePanel/return", "wait 3", "click " + Finish + "/challenge/sure", "wait 2");
-                Assert.Equal("1", GameHost.Host.Find(Boss + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+                Assert.Equal("1", GameRun.Text(Boss + "right/tabs/Grid/tab(Clone)[1]/lbCnt"));
                 Assert.Equal(1, run.Account.BattlesLost);
             }
         }
@@ -245,7 +244,12 @@ namespace Tests
                 run.Run("click " + Finish + "/fail/back", "wait 1");
                 Assert.Equal(1, InitData.instance.playerDatas.props.Single(p => p.id == 103).count);
 
-                GiveProps(run, 102, 104);
+                // grenade and ammo bought and worn from the prop bag's second and fourth rows
+                const string Slot = "click " + Round + "infoContainer/InfoBg/bgExtraEquips/bgExtraEq", Row = "click " + Round + "ExtraEqBagPanel(Clone)/View/Grid/ExtraEqItem(Clone)";
+                run.Run(Slot + "0", "wait 0.2", Row + "[2]/EquipButtons/ButtonBuy", "wait 0.2", Row + "[2]/EquipButtons/ButtonWear", "wait 0.2",
+                        Slot + "1", "wait 0.2", Row + "[4]/EquipButtons/ButtonBuy", "wait 0.2", Row + "[4]/EquipButtons/ButtonWear", "wait 0.2",
+                        "click " + Round + "ExtraEqBagPanel(Clone)/buttonBack");
+                Assert.Equal(new[] { 102, 104 }, run.Account.BattleProps);
                 run.Run("click " + Round + "infoContainer/StartFight", "wait 10", "aim Zombie(Clone)", "send JoyStick AttackStart", "wait 1", "send JoyStick AttackStop");
                 int reserve = int.Parse(GameRun.Text("UI Root/HUD/tips/reserve"));
                 run.Run("click UI Root/HUD/operation/ammo", "wait 0.1");
@@ -254,13 +258,12 @@ namespace Tests
                 Assert.Equal(21, vp_FPWeaponHandler.Instance.CurrentWeaponID);
                 run.Run("wait 1");
                 Assert.Equal(1, vp_FPWeaponHandler.Instance.CurrentWeaponID);
-                Assert.Equal("1", GameRun.Text("UI Root/HUD/operation/grenade/num"));
+                Assert.False(GameRun.Active("UI Root/HUD/operation/grenade"));
                 Fight(run);
-                Assert.Equal(1, PropCount(run, 102));
-                Assert.Equal(1, PropCount(run, 104));
+                Assert.Equal(0, PropCount(run, 102));
+                Assert.Equal(0, PropCount(run, 104));
             }
         }
-    
 
         // The server checks what the client already believes: energy, progress, today's try, the key.
         [Fact]

@@ -150,10 +150,8 @@ namespace Tests
             {
                 run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/CharacterBtn", "wait 1", "click " + Hero + "rightPanel/change", "wait 0.5",
                         "click " + Bag + "equipmentTabs/tabrecyle", "wait 0.5");
-                GameObject[] items = BagItems();
-                Assert.Equal(3, items.Length);
-                UICamera.Notify(items[0], "OnClick", null);
-                UICamera.Notify(items[1], "OnClick", null);
+                Assert.Equal(3, BagItems().Length);
+                run.Run("click " + Bag + "equipmentList/Grid/itemSale(Clone)[1]", "click " + Bag + "equipmentList/Grid/itemSale(Clone)[2]");
                 Assert.Equal("200", GameRun.Text(Bag + "saleReward/lbvalue"));
                 Assert.Contains("TipsPanel(Clone)/tip: 金币+200", run.Run("click " + Bag + "sale", "wait 0.5", "show TipsPanel(Clone)"));
                 Assert.Equal(413, run.Account.EquipBag.Single().id);

@@ -39,8 +39,6 @@ namespace Tests
                 .FirstOrDefault(t => t.GetComponentsInChildren<UILabel>().Any(l => l.text == text))?.gameObject;
         }
 
-        static void Click(GameObject row, string path) { UICamera.Notify(row.transform.Find(path).gameObject, "OnClick", null); }
-
         // The player founds a guild through the create form (a new player has the cash for it).
         static GuildInfo Found(GameRun run, string name)
         {
@@ -159,10 +157,8 @@ namespace Tests
                 As(run, bob, "{'cmd':'guild','method':'apply','gid':" + g.Gid + "}");
                 As(run, carl, "{'cmd':'guild','method':'apply','gid':" + g.Gid + "}");
                 run.Run("click " + G + "MyGuildInfo/Operate/applyList", "wait 0.2");
-                Click(Row(G + "ApplyPanel/Scrollviwe/Grid", "Bob"), "accept");
-                run.Run("wait 0.2");
-                Click(Row(G + "ApplyPanel/Scrollviwe/Grid", "Carl"), "reject");
-                run.Run("wait 0.2");
+                Assert.Equal("Bob", GameRun.Text(G + "ApplyPanel/Scrollviwe/Grid/ApplyItem(Clone)[1]/info/name"));
+                run.Run("click " + G + "ApplyPanel/Scrollviwe/Grid/ApplyItem(Clone)[1]/accept", "wait 0.2", "click " + G + "ApplyPanel/Scrollviwe/Grid/ApplyItem(Clone)[1]/reject", "wait 0.2");
                 Assert.Equal(g.Gid, bob.Guild);
                 Assert.Equal(0, carl.Guild);
                 Assert.Empty(g.Applicants);
@@ -181,15 +177,13 @@ namespace Tests
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
                 run.Server.Guilds.Join(g, bob, 0);
-                run.Run("click " + G + "menu/Member", "wait 0.2");
-                Click(Row(G + "MemberPanel/Scrollviwe/Grid", "Bob"), "tween/buttons/button0/buttonAppoint");
-                run.Run("wait 0.2");
+                const string Bob = "click " + G + "MemberPanel/Scrollviwe/Grid/MemberItem(Clone)[2]/";
+                run.Run("click " + G + "menu/Member", "wait 0.2", Bob + "tween/buttons/button0/buttonAppoint", "wait 0.2");
                 Assert.Equal(2, g.TitleOf(bob.Uid));
                 Assert.NotNull(Row(G + "MemberPanel/Scrollviwe/Grid", "副会长"));
-                Click(Row(G + "MemberPanel/Scrollviwe/Grid", "Bob"), "tween/buttons/button0/buttonFire");
-                run.Run("wait 0.2");
+                run.Run(Bob + "tween/buttons/button0/buttonFire", "wait 0.2");
                 Assert.Equal(0, g.TitleOf(bob.Uid));
-                Click(Row(G + "MemberPanel/Scrollviwe/Grid", "Bob"), "tween/buttonKick");
+                run.Run(Bob + "tween/buttonKick");
                 Assert.Equal("确定移除队员Bob?", GameRun.Text(G + "GuildOperComfirmPanel/content"));
                 Assert.Equal(g.Gid, bob.Guild);
                 run.Run("click " + G + "GuildOperComfirmPanel/btnSure", "wait 0.2");
