@@ -3,6 +3,7 @@
 //                                  name[n] is the n-th child of that name
 //   send <object path> <method> [arg]   an inspector-wired event (SendMessage)
 //   type <object path> <text>      sets the UIInput's value
+//   slide <object path> <0..1>     drags the UISlider's thumb to the value
 //   key <KeyCode>                  presses a key for the next frame
 //   wait <seconds>                 runs frames of game time
 //   show [object path]             prints the active labels' texts and sprites under the object, by path
@@ -65,6 +66,12 @@ namespace GameHost
                             string[] a = rest.Split(new[] { ' ' }, 2);
                             UIInput input = Require(a[0]).GetComponent<UIInput>();
                             input.value = a.Length > 1 ? a[1] : "";
+                            break;
+                        }
+                    case "slide":
+                        {
+                            int value = rest.LastIndexOf(' ');
+                            Require(rest.Substring(0, value)).GetComponent<UISlider>().value = float.Parse(rest.Substring(value + 1), System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         }
                     case "show": Show(rest); break;

@@ -265,6 +265,33 @@ namespace Tests
             }
         }
 
+        // A sensitivity saved on the settings page turns the view that much faster in battle, and the
+        // pause panel's slider changes it there.
+        [Fact]
+        public void TheChosenSensitivityIsSavedAndTurnsTheViewInBattle()
+        {
+            using (GameRun run = Start(1))
+            {
+                run.Run("click Splash(Clone)/Top/Settings", "wait 0.1", "slide Splash(Clone)/GamePanel/SETTINGS/rate 1", "click Splash(Clone)/GamePanel/SETTINGS/save",
+                        "click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 16");
+                Assert.Equal(1f, PlayerPrefs.GetFloat("sensitive_parcent"));
+                float fast = Turn();
+                run.Run("click UI Root/HUD/operation/pause", "wait 0.1", "slide UI Root/HUD/PausePanel/sense 0", "click UI Root/HUD/PausePanel/continue");
+                Assert.Equal(0f, PlayerPrefs.GetFloat("sensitive_parcent"));
+                Assert.Equal(3f, fast / Turn(), 3);
+            }
+        }
+
+        // How far the view turns in one frame of a small drag on the aiming stick.
+        static float Turn()
+        {
+            float before = Camera.main.transform.eulerAngles.y;
+            JoyStickController.instance.SetJoyStickMove(new Vector2(0.1f, 0f));
+            Scene.Frame();
+            JoyStickController.instance.SetJoyStickMove(Vector2.zero);
+            return Mathf.DeltaAngle(before, Camera.main.transform.eulerAngles.y);
+        }
+
         // The server checks what the client already believes: energy, progress, today's try, the key.
         [Fact]
         public void TheServerRefusesWhatTheRecordDoesNotAllow()

@@ -27,9 +27,10 @@ namespace Tests
             Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
-            // A battle leaves the menu page to open and its outcome in Guider's statics; a new start of
-            // the program has them fresh.
+            // A battle leaves the menu page to open, its stage and its outcome in Guider's statics; a new
+            // start of the program has them fresh.
             Guider.game = Guider.GAME_MAIN;
+            Guider.point = 0;
             Guider.missionResult = Guider.Result.NONE;
             Guider.isNewUser = false;
             Host = new Host(Output);
