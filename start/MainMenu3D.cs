@@ -191,7 +191,6 @@ namespace GameHost
             Button(page, "activity", pc, "OnDailyRewardPressed");
             Button(page, "vip", pc, "OnVIPPressed");
             Button(page, "firstcharge", pc, "EnterFirstCharge");
-            Button(page, "subweapon", pc, "GoToSubWeapon");
             // the mode buttons, named as functionopen_config names them
             Button(page, "battlemode/stage", pc, "OnStageSelectPressed");
             Button(page, "battlemode/snipmode", pc, "OnSnipPressed");

@@ -56,7 +56,9 @@ namespace GameHost
             f["mainContainer"] = field;
             field.AddComponent<UISprite>();
             f["lockContainer"] = Child(field, "lock");
-            foreach (string popup in new[] { "firenotenough", "MissionFailed" }) Child(field, popup).SetActive(false);
+            GameObject[] popups = Popups(field);
+            f["viewFireNotEnough"] = popups[0];
+            f["viewMissionFailed"] = popups[1];
             f["btnStartFight"] = Button(page, "infoContainer/StartFight", s, "OnStartFightingPressed").GetComponent<UIButton>();
             f["btnPrevButton"] = Button(page, "prev", s, "OnButtonPrevHandler");
             f["btnNextButton"] = Button(page, "next", s, "OnButtonNextHandler");
@@ -89,6 +91,15 @@ namespace GameHost
                 f["giftTicketsPrefab"] = GiftPrefab("GiftTickets");
             }
             foreach (var kv in f) script.GetField(kv.Key).SetValue(s, kv.Value);
+        }
+
+        // The low-firepower and mission-failed popups, hidden, at the names the scripts look them up by
+        // when their inspector fields are unset.
+        static GameObject[] Popups(GameObject parent)
+        {
+            GameObject[] popups = { Child(parent, "firenotenough"), Child(parent, "MissionFailed") };
+            foreach (GameObject popup in popups) popup.SetActive(false);
+            return popups;
         }
 
         // The two gun slots: the gun's name, icon and title, or the empty background.
@@ -160,7 +171,9 @@ namespace GameHost
             Add<UIButton>(page, "infoContainer/StartFight");
             Child(page, "right/tabs/Grid").AddComponent<UIGrid>();
             Child(page, "middle");
-            foreach (string popup in new[] { "firenotenough", "MissionFailed" }) Child(page, popup).SetActive(false);
+            GameObject[] popups = Popups(page);
+            c.viewFireNotEnough = popups[0];
+            c.viewMissionFailed = popups[1];
             GameObject tab = Placeholders.Prefab("tab");
             tab.AddComponent<UISprite>();
             foreach (string l in new[] { "lbName", "lbCnt", "lbCntStr" }) Add<UILabel>(tab, l);

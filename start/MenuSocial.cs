@@ -1,6 +1,7 @@
 // The menu scene's social pages: the guild page (PanelManager with one child per guild panel, named
-// as the code asks for them; GuildPanel on the page itself, where the info that MyGuildInfo and
-// MemberPanel pass upwards arrives), the chat page (ChatLogic and the rolling marquee) and the
+// as the code asks for them; GuildPanel on the child holding MyGuildInfo and MemberPanel, where the
+// info they pass upwards arrives, and not above OfficePanel, whose list of free members is no list
+// of offices), the chat page (ChatLogic and the rolling marquee) and the
 // leaderboard (ShowRank), GuildSys on the menu UI, and the Resources prefabs of the guild rows.
 using System;
 using UnityEngine;
@@ -43,11 +44,12 @@ namespace GameHost
         static void GuildPage(GameObject page)
         {
             var pm = page.AddComponent<PanelManager>();
-            page.AddComponent<GuildPanel>();
-            GuildInput(page, "GuildInfo/Notice/input");
+            GameObject home = Child(page, "GuildPanel");
+            home.AddComponent<GuildPanel>();
+            GuildInput(home, "GuildInfo/Notice/input");
             for (int i = 1; i <= GuildOfficeSlots; i++)
             {
-                GameObject slot = Child(page, "Official/position/item" + i);
+                GameObject slot = Child(home, "Official/position/item" + i);
                 slot.AddComponent<UIToggle>().group = 2;
                 slot.AddComponent<OfficeInfo>().m_Title = i == 1 ? 2 : 3;
                 Add<UILabel>(slot, "Label");
@@ -76,7 +78,7 @@ namespace GameHost
             grow.duration = 0.3f;
             grow.onFinished.Add(new EventDelegate(done, "HandlerTweenSuccess"));
 
-            GameObject info = Child(page, "MyGuildInfo");
+            GameObject info = Child(home, "MyGuildInfo");
             var my = info.AddComponent<MyGuildInfo>();
             GuildInput(info, "info/Notice/input");
             Add<UISprite>(info, "spFlag/icon");
@@ -101,7 +103,7 @@ namespace GameHost
             Add<UILabel>(chest, "center/chest/hint1").text = "今日可领取";
             Add<UILabel>(chest, "center/chest/hint2").text = "今日已领取";
 
-            GameObject members = Child(page, "MemberPanel");
+            GameObject members = Child(home, "MemberPanel");
             members.AddComponent<MemberPanel>();
             Add<UIGrid>(members, "Scrollviwe/Grid");
             Add<UITable>(members, "Scrollviwe/Grid");

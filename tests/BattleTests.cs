@@ -139,6 +139,9 @@ namespace Tests
                 Assert.Equal(1, run.Account.SnipePve[0]);
                 run.Run("click " + Finish + "/success/back", "wait 1");
                 Assert.Equal("2/3", GameRun.Text("Splash(Clone)/GamePanel/SNIPER_STAGE/stageInfo/point"));
+                run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/infoContainer/StartFight", "wait 0.5");
+                Assert.True(GameRun.Active("Splash(Clone)/GamePanel/SNIPER_STAGE/BattleField/firenotenough"));
+                Assert.Contains("[scene] S_Map_1", run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/BattleField/firenotenough/buttons/StillStart", "wait 1"));
             }
         }
 

@@ -97,9 +97,9 @@ namespace Tests
                 Assert.Equal(run.Account.Uid, g.Owner);
                 Assert.Equal("3", g.Icon);
                 Assert.Equal(g.Gid, run.Account.Guild);
-                Assert.Equal(run.Account.Name, GameRun.Text(G + "MyGuildInfo/info/OwnerName/Label"));
-                Assert.Equal("会长", GameRun.Text(G + "MemberPanel/Scrollviwe/Grid/MemberItem(Clone)/info/title"));
-                Assert.True(GameRun.Active(G + "MyGuildInfo/Operate/disband"));
+                Assert.Equal(run.Account.Name, GameRun.Text(G + "GuildPanel/MyGuildInfo/info/OwnerName/Label"));
+                Assert.Equal("会长", GameRun.Text(G + "GuildPanel/MemberPanel/Scrollviwe/Grid/MemberItem(Clone)/info/title"));
+                Assert.True(GameRun.Active(G + "GuildPanel/MyGuildInfo/Operate/disband"));
             }
         }
 
@@ -156,15 +156,15 @@ namespace Tests
                 GuildInfo g = Found(run, "Bears");
                 As(run, bob, "{'cmd':'guild','method':'apply','gid':" + g.Gid + "}");
                 As(run, carl, "{'cmd':'guild','method':'apply','gid':" + g.Gid + "}");
-                run.Run("click " + G + "MyGuildInfo/Operate/applyList", "wait 0.2");
+                run.Run("click " + G + "GuildPanel/MyGuildInfo/Operate/applyList", "wait 0.2");
                 Assert.Equal("Bob", GameRun.Text(G + "ApplyPanel/Scrollviwe/Grid/ApplyItem(Clone)[1]/info/name"));
                 run.Run("click " + G + "ApplyPanel/Scrollviwe/Grid/ApplyItem(Clone)[1]/accept", "wait 0.2", "click " + G + "ApplyPanel/Scrollviwe/Grid/ApplyItem(Clone)[1]/reject", "wait 0.2");
                 Assert.Equal(g.Gid, bob.Guild);
                 Assert.Equal(0, carl.Guild);
                 Assert.Empty(g.Applicants);
                 Assert.Equal(0, GameHost.Host.Find(G + "ApplyPanel/Scrollviwe/Grid").transform.childCount);
-                run.Run("click " + G + "MyGuildInfo/Operate/applyList", "wait 0.2");
-                Assert.NotNull(Row(G + "MemberPanel/Scrollviwe/Grid", "Bob"));
+                run.Run("click " + G + "GuildPanel/MyGuildInfo/Operate/applyList", "wait 0.2");
+                Assert.NotNull(Row(G + "GuildPanel/MemberPanel/Scrollviwe/Grid", "Bob"));
             }
         }
 
@@ -177,10 +177,10 @@ namespace Tests
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
                 run.Server.Guilds.Join(g, bob, 0);
-                const string Bob = "click " + G + "MemberPanel/Scrollviwe/Grid/MemberItem(Clone)[2]/";
+                const string Bob = "click " + G + "GuildPanel/MemberPanel/Scrollviwe/Grid/MemberItem(Clone)[2]/";
                 run.Run("click " + G + "menu/Member", "wait 0.2", Bob + "tween/buttons/button0/buttonAppoint", "wait 0.2");
                 Assert.Equal(2, g.TitleOf(bob.Uid));
-                Assert.NotNull(Row(G + "MemberPanel/Scrollviwe/Grid", "副会长"));
+                Assert.NotNull(Row(G + "GuildPanel/MemberPanel/Scrollviwe/Grid", "副会长"));
                 run.Run(Bob + "tween/buttons/button0/buttonFire", "wait 0.2");
                 Assert.Equal(0, g.TitleOf(bob.Uid));
                 run.Run(Bob + "tween/buttonKick");
@@ -188,27 +188,32 @@ namespace Tests
                 Assert.Equal(g.Gid, bob.Guild);
                 run.Run("click " + G + "GuildOperComfirmPanel/btnSure", "wait 0.2");
                 Assert.Equal(0, bob.Guild);
-                Assert.Null(Row(G + "MemberPanel/Scrollviwe/Grid", "Bob"));
+                Assert.Null(Row(G + "GuildPanel/MemberPanel/Scrollviwe/Grid", "Bob"));
                 Assert.DoesNotContain("[Exception]", run.Output.ToString());
             }
         }
 
         [Fact]
-        public void AnEmptyOfficeSlotAppointsThroughTheOfficePanelAndAFilledOneFires()
+        public void EmptyOfficeSlotsAppointThroughTheOfficePanelAndAFilledOneFires()
         {
             using (var run = new GameRun())
             {
-                Account bob = Player(run, "Bob");
+                Account bob = Player(run, "Bob"), carl = Player(run, "Carl");
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
                 run.Server.Guilds.Join(g, bob, 0);
-                run.Run("click " + G + "menu/Guild", "wait 0.2", "click " + G + "Official/position/item2", "wait 0.2",
-                        "click " + G + "OfficePanel/center/Scroll View/Grid/OfficeItem(Clone)", "click " + G + "OfficePanel/buttom/confirm", "wait 0.2");
+                run.Server.Guilds.Join(g, carl, 0);
+                const string Slots = G + "GuildPanel/Official/position/", Free = "click " + G + "OfficePanel/center/Scroll View/Grid/OfficeItem(Clone)";
+                run.Run("click " + G + "menu/Guild", "wait 0.2", "click " + Slots + "item2", "wait 0.2", Free + "[1]", "click " + G + "OfficePanel/buttom/confirm", "wait 0.2",
+                        "click " + Slots + "item3", "wait 0.2", Free + "[1]", "click " + G + "OfficePanel/buttom/confirm", "wait 0.2");
                 Assert.Equal(3, g.TitleOf(bob.Uid));
-                Assert.Equal("Bob", GameRun.Text(G + "Official/position/item2/Label"));
-                run.Run("click " + G + "Official/position/item2", "click " + G + "FirePanel/buttom/confirm", "wait 0.2");
+                Assert.Equal(3, g.TitleOf(carl.Uid));
+                Assert.Equal("Bob", GameRun.Text(Slots + "item2/Label"));
+                Assert.Equal("Carl", GameRun.Text(Slots + "item3/Label"));
+                run.Run("click " + Slots + "item2", "click " + G + "FirePanel/buttom/confirm", "wait 0.2");
                 Assert.Equal(0, g.TitleOf(bob.Uid));
                 Assert.False(GameRun.Active(G + "FirePanel"));
+                Assert.False(GameRun.Active(G + "OfficePanel"));
             }
         }
 
@@ -219,13 +224,13 @@ namespace Tests
             {
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
-                run.Run("click " + G + "MyGuildInfo/info/Notice/input", "type " + G + "MyGuildInfo/info/Notice/input meet at noon",
-                        "click " + G + "MyGuildInfo/spFlag", "wait 0.2");
+                run.Run("click " + G + "GuildPanel/MyGuildInfo/info/Notice/input", "type " + G + "GuildPanel/MyGuildInfo/info/Notice/input meet at noon",
+                        "click " + G + "GuildPanel/MyGuildInfo/spFlag", "wait 0.2");
                 Assert.Equal("meet at noon", g.Notice);
                 run.Run("click " + G + "FlagPanel/center/Scroll View/Grid/flag5", "click " + G + "FlagPanel/buttom/confirm", "wait 0.2");
                 Assert.Equal("5", g.Icon);
-                Assert.Equal("5", GameHost.Host.Find(G + "MyGuildInfo/spFlag/icon").GetComponent<UISprite>().spriteName);
-                Assert.Equal("meet at noon", GameRun.Text(G + "MyGuildInfo/info/Notice/input/Label"));
+                Assert.Equal("5", GameHost.Host.Find(G + "GuildPanel/MyGuildInfo/spFlag/icon").GetComponent<UISprite>().spriteName);
+                Assert.Equal("meet at noon", GameRun.Text(G + "GuildPanel/MyGuildInfo/info/Notice/input/Label"));
             }
         }
 
@@ -236,7 +241,7 @@ namespace Tests
             {
                 run.QuickStart();
                 Found(run, "Bears");
-                run.Run("click " + G + "MyGuildInfo/Operate/chest", "wait 0.2", "click " + G + "ChestPanel/center/getchest", "wait 0.2");
+                run.Run("click " + G + "GuildPanel/MyGuildInfo/Operate/chest", "wait 0.2", "click " + G + "ChestPanel/center/getchest", "wait 0.2");
                 Assert.Equal(2, run.Account.Props.Find(p => p.id == 101).count);
                 Assert.Contains("领取:血包X2", run.Run("show TipsPanel(Clone)"));
                 Assert.StartsWith(run.Account.Name + ":领取血包x2!(", GameRun.Text(G + "ChestPanel/left/msgbox/Label"));
@@ -244,7 +249,7 @@ namespace Tests
                 Assert.Equal(ErrorCodes.GuildBoxTaken, As(run, run.Account, "{'cmd':'guild','method':'getGuildBox'}"));
 
                 run.Server.Clock = () => DateTime.Now.AddDays(1);
-                run.Run("click " + G + "ChestPanel/top/close", "click " + G + "MyGuildInfo/Operate/chest", "wait 0.2");
+                run.Run("click " + G + "ChestPanel/top/close", "click " + G + "GuildPanel/MyGuildInfo/Operate/chest", "wait 0.2");
                 Assert.True(GameRun.Active(G + "ChestPanel/center/getchest"));
                 Assert.DoesNotContain("[Exception]", run.Output.ToString());
             }
@@ -262,7 +267,7 @@ namespace Tests
                 As(run, run.Account, "{'cmd':'guild','method':'apply','gid':" + wolves.Gid + "}");
                 As(run, alpha, "{'cmd':'guild','method':'acceptApply','tuid':" + run.Account.Uid + "}");
                 Until(run, () => InitData.instance.playerDatas.m_Gid == wolves.Gid);
-                run.Run(GuildBtn, "wait 0.2", "click " + G + "MyGuildInfo/Operate/away");
+                run.Run(GuildBtn, "wait 0.2", "click " + G + "GuildPanel/MyGuildInfo/Operate/away");
                 Assert.Equal(wolves.Gid, run.Account.Guild);
                 run.Run("click " + G + "GuildOperComfirmPanel/btnSure", "wait 0.2");
                 Assert.Equal(0, run.Account.Guild);
@@ -285,7 +290,7 @@ namespace Tests
                 run.QuickStart();
                 GuildInfo g = Found(run, "Bears");
                 run.Server.Guilds.Join(g, bob, 0);
-                run.Run("click " + G + "MyGuildInfo/Operate/disband", "click " + G + "DisbandPanel/buttom/confirm", "wait 0.2");
+                run.Run("click " + G + "GuildPanel/MyGuildInfo/Operate/disband", "click " + G + "DisbandPanel/buttom/confirm", "wait 0.2");
                 Assert.Null(run.Server.Guilds.Find(g.Gid));
                 Assert.Equal(0, bob.Guild);
                 Assert.Equal(0, run.Account.Guild);
