@@ -141,6 +141,9 @@ namespace Tests
                 Assert.Equal(1, run.Account.SnipePve[0]);
                 run.Run("click " + Finish + "/success/back", "wait 1");
                 Assert.Equal("2/3", GameRun.Text("Splash(Clone)/GamePanel/SNIPER_STAGE/stageInfo/point"));
+                run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/infoContainer/StartFight", "wait 0.5");
+                Assert.True(GameRun.Active("Splash(Clone)/GamePanel/SNIPER_STAGE/BattleField/firenotenough"));
+                Assert.Contains("[scene] S_Map_1", run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/BattleField/firenotenough/buttons/StillStart", "wait 1"));
             }
         }
 
@@ -173,14 +176,13 @@ namespace Tests
             {
                 const string Survive = "Splash(Clone)/GamePanel/CHALLENGE_SURVIVAL/";
                 run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/survive", "wait 0.2");
-                Transform tabs = GameHost.Host.Find(Survive + "right/tabs/Grid").transform;
-                Assert.Equal("3", tabs.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
-                Assert.True(tabs.GetChild(1).Find("lock").gameObject.activeSelf);
-                UICamera.Notify(tabs.GetChild(1).gameObject, "OnClick", null);
+                const string Tab = Survive + "right/tabs/Grid/tab(Clone)";
+                Assert.Equal("3", GameRun.Text(Tab + "[1]/lbCnt"));
+                Assert.True(GameRun.Active(Tab + "[3]/lock"));
+                run.Run("click " + Tab + "[3]");
                 Assert.False(GameHost.Host.Find(Survive + "infoContainer/StartFight").GetComponent<UIButton>().isEnabled);
-                UICamera.Notify(tabs.GetChild(0).gameObject, "OnClick", null);
 
-                run.Run("click " + Survive + "infoContainer/StartFight", "wait 4");
+                run.Run("click " + Tab + "[1]", "click " + Survive + "infoContainer/StartFight", "wait 4");
                 Assert.Equal("波次:1/3", GameRun.Text("UI Root/LevelHUD/tips"));
                 Fight(run);
                 Assert.True(GameRun.Active(Finish + "/successTitle"));
@@ -188,15 +190,15 @@ namespace Tests
                 Assert.Equal("金币 X" + coins, GameRun.Text(Finish + "/successAward/reward0/text"));
                 Assert.Equal(2000 + coins, run.Account.Coins);
                 run.Run("click " + Finish + "/challenge/sure", "wait 2");
-                Assert.Equal("2", GameHost.Host.Find(Survive + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+                Assert.Equal("2", GameRun.Text(Tab + "[1]/lbCnt"));
 
                 const string Boss = "Splash(Clone)/GamePanel/CHALLENGE_BOSS/";
                 run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/boss", "wait 0.2");
-                Assert.Equal("2", GameHost.Host.Find(Boss + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+                Assert.Equal("2", GameRun.Text(Boss + "right/tabs/Grid/tab(Clone)[1]/lbCnt"));
                 run.Run("click " + Boss + "infoContainer/StartFight", "wait 4");
                 Assert.Equal("00:89", GameRun.Text("UI Root/LevelHUD/time"));
                 run.Run("click UI Root/HUD/operation/pause", "click UI Root/HUD/PausePanel/return", "wait 3", "click " + Finish + "/challenge/sure", "wait 2");
-                Assert.Equal("1", GameHost.Host.Find(Boss + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
+                Assert.Equal("1", GameRun.Text(Boss + "right/tabs/Grid/tab(Clone)[1]/lbCnt"));
                 Assert.Equal(1, run.Account.BattlesLost);
             }
         }
@@ -247,7 +249,12 @@ namespace Tests
                 run.Run("click " + Finish + "/fail/back", "wait 1");
                 Assert.Equal(1, InitData.instance.playerDatas.props.Single(p => p.id == 103).count);
 
-                GiveProps(run, 102, 104);
+                // grenade and ammo bought and worn from the prop bag's second and fourth rows
+                const string Slot = "click " + Round + "infoContainer/InfoBg/bgExtraEquips/bgExtraEq", Row = "click " + Round + "ExtraEqBagPanel(Clone)/View/Grid/ExtraEqItem(Clone)";
+                run.Run(Slot + "0", "wait 0.2", Row + "[2]/EquipButtons/ButtonBuy", "wait 0.2", Row + "[2]/EquipButtons/ButtonWear", "wait 0.2",
+                        Slot + "1", "wait 0.2", Row + "[4]/EquipButtons/ButtonBuy", "wait 0.2", Row + "[4]/EquipButtons/ButtonWear", "wait 0.2",
+                        "click " + Round + "ExtraEqBagPanel(Clone)/buttonBack");
+                Assert.Equal(new[] { 102, 104 }, run.Account.BattleProps);
                 run.Run("click " + Round + "infoContainer/StartFight", "wait 10", "aim Zombie(Clone)", "send JoyStick AttackStart", "wait 1", "send JoyStick AttackStop");
                 int reserve = int.Parse(GameRun.Text("UI Root/HUD/tips/reserve"));
                 run.Run("click UI Root/HUD/operation/ammo", "wait 0.1");
@@ -256,13 +263,39 @@ namespace Tests
                 Assert.Equal(21, vp_FPWeaponHandler.Instance.CurrentWeaponID);
                 run.Run("wait 1");
                 Assert.Equal(1, vp_FPWeaponHandler.Instance.CurrentWeaponID);
-                Assert.Equal("1", GameRun.Text("UI Root/HUD/operation/grenade/num"));
+                Assert.False(GameRun.Active("UI Root/HUD/operation/grenade"));
                 Fight(run);
-                Assert.Equal(1, PropCount(run, 102));
-                Assert.Equal(1, PropCount(run, 104));
+                Assert.Equal(0, PropCount(run, 102));
+                Assert.Equal(0, PropCount(run, 104));
             }
         }
-    
+
+        // A sensitivity saved on the settings page turns the view that much faster in battle, and the
+        // pause panel's slider changes it there.
+        [Fact]
+        public void TheChosenSensitivityIsSavedAndTurnsTheViewInBattle()
+        {
+            using (GameRun run = Start(1))
+            {
+                run.Run("click Splash(Clone)/Top/Settings", "wait 0.1", "slide Splash(Clone)/GamePanel/SETTINGS/rate 1", "click Splash(Clone)/GamePanel/SETTINGS/save",
+                        "click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 16");
+                Assert.Equal(1f, PlayerPrefs.GetFloat("sensitive_parcent"));
+                float fast = Turn();
+                run.Run("click UI Root/HUD/operation/pause", "wait 0.1", "slide UI Root/HUD/PausePanel/sense 0", "click UI Root/HUD/PausePanel/continue");
+                Assert.Equal(0f, PlayerPrefs.GetFloat("sensitive_parcent"));
+                Assert.Equal(3f, fast / Turn(), 3);
+            }
+        }
+
+        // How far the view turns in one frame of a small drag on the aiming stick.
+        static float Turn()
+        {
+            float before = Camera.main.transform.eulerAngles.y;
+            JoyStickController.instance.SetJoyStickMove(new Vector2(0.1f, 0f));
+            Scene.Frame();
+            JoyStickController.instance.SetJoyStickMove(Vector2.zero);
+            return Mathf.DeltaAngle(before, Camera.main.transform.eulerAngles.y);
+        }
 
         // The server checks what the client already believes: energy, progress, today's try, the key.
         [Fact]
