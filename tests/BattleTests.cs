@@ -139,6 +139,7 @@ namespace Tests
                 Assert.True(GameRun.Active(Finish + "/successTitle"));
                 Assert.Equal(2, run.Account.Headshots);
                 Assert.Equal(1, run.Account.SnipePve[0]);
+                InitData.instance.playerDatas.power = 100;  // below the 160 of stage 1-2
                 run.Run("click " + Finish + "/success/back", "wait 1");
                 Assert.Equal("2/3", GameRun.Text("Splash(Clone)/GamePanel/SNIPER_STAGE/stageInfo/point"));
                 run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/infoContainer/StartFight", "wait 0.5");
