@@ -302,7 +302,7 @@ namespace Tests
                 Assert.NotNull(Row(G + "GuildListPanel/Scrollviwe/Grid", "Wolves"));
                 run.Run("click Splash(Clone)/Top/Close");
                 Assert.Equal(Found(run, "Lions").Gid, run.Account.Guild);
-                Assert.True(GameRun.Active(G + "MyGuildInfo"));
+                Assert.True(GameRun.Active(G + "GuildPanel/MyGuildInfo"));
             }
         }
 
