@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace GameHost
@@ -129,9 +130,16 @@ namespace GameHost
             return go;
         }
 
-        // An object by its path from a root, active objects first.
+        // An object by its path from a root, active objects first; "name#n" in a path is the n-th child
+        // of that name (from 1), such as a row of a grid.
         public static GameObject Find(string path)
         {
+            Match m = Regex.Match(path, @"^(.+)/([^/]+)#(\d+)(?:/(.+))?$");
+            if (m.Success)
+            {
+                Transform row = Find(m.Groups[1].Value)?.transform.Cast<Transform>().Where(c => c.name == m.Groups[2].Value).ElementAtOrDefault(int.Parse(m.Groups[3].Value) - 1);
+                return m.Groups[4].Success ? row?.Find(m.Groups[4].Value)?.gameObject : row?.gameObject;
+            }
             GameObject go = GameObject.Find(path);
             if (go != null) return go;
             string[] parts = path.Split(new[] { '/' }, 2);
