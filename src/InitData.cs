@@ -253,8 +253,23 @@ public class InitData : MonoBehaviour
         StartCoroutine(RotateJimi());
     }
 
+    /// <summary>
+    /// A wait that has run out is taken off and reported to the server (clearUpgradeTime); once the
+    /// upgrade screen is up, through it, so that it shows the part's wait ended.
+    /// </summary>
     void Update()
     {
+        PlayerData.WaitingTask w = playerDatas == null || playerDatas.waitingTasks == null ? null : playerDatas.waitingTasks.Find(t => t.timer <= CommonUtils.getCurrentTimeStamp());
+        if (w == null)
+            return;
+        playerDatas.waitingTasks.Remove(w);
+        if (UpgradeContainer.instance == null)
+        {
+            ClearCdTime(w.id, w.part);
+            return;
+        }
+        UpgradeContainer.instance.ClearCdReachTime(Id2Gun(w.id), w.part);
+        UpgradeContainer.instance.HandleCdreached(Id2Gun(w.id), w.part - 1);
     }
 
     public void UpdatePlayerData()

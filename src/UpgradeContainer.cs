@@ -70,6 +70,7 @@ public class UpgradeContainer : BaseEquip
         instance = this;
         data = InitData.instance.playerDatas;
         max = InitData.instance.wconfigs.gunmax;
+        bcontainer = buyContainer.GetComponent<BuyContainer>();
 
     }
 
@@ -77,8 +78,14 @@ public class UpgradeContainer : BaseEquip
         TestClick.instance.AddSpecialObj(mycontainer);
     }
 
+    /// <summary>
+    /// The chosen part's wait counts down on the buy container, with the button that ends it for cash.
+    /// </summary>
     void Update()
     {
+        bool waiting = currentGun != null && isOnUpgrading(currentGun, currentUpgradeIndex);
+        bcontainer.waintingBtn.SetActive(waiting);
+        bcontainer.WaitingTimer.text = waiting ? bcontainer.GetFormatTimer(leftcdTime) : string.Empty;
     }
 
 
@@ -98,6 +105,7 @@ public class UpgradeContainer : BaseEquip
         long during = CommonUtils.getCurrentTimeStamp();
 
         SetBtnColor(1);
+        OnPress(currentGun.lv, 1);
     }
 
     public void OnMuzzlePressed()
@@ -105,6 +113,7 @@ public class UpgradeContainer : BaseEquip
         long during = CommonUtils.getCurrentTimeStamp();
 
         SetBtnColor(0);
+        OnPress(currentGun.lv, 0);
 
     }
 
@@ -112,17 +121,20 @@ public class UpgradeContainer : BaseEquip
     {
         long during = CommonUtils.getCurrentTimeStamp();
         SetBtnColor(5);
+        OnPress(currentGun.lv, 5);
     }
 
     public void OnBodyPressed()
     {
         long during = CommonUtils.getCurrentTimeStamp();
         SetBtnColor(2);
+        OnPress(currentGun.lv, 2);
     }
     public void OnScopePressed()
     {
         long during = CommonUtils.getCurrentTimeStamp();
         SetBtnColor(3);
+        OnPress(currentGun.lv, 3);
     }
     public void OnClipPressed()
     {
@@ -130,6 +142,7 @@ public class UpgradeContainer : BaseEquip
         long during = CommonUtils.getCurrentTimeStamp();
 
         SetBtnColor(4);
+        OnPress(currentGun.lv, 4);
     }
 
     public void BuyAndNoWait()
@@ -140,12 +153,23 @@ public class UpgradeContainer : BaseEquip
 
 
 
+    /// <summary>
+    /// Chooses the part: its next level's stat gains are shown (none at the top level).
+    /// </summary>
     public void OnPress(int currentLevel, int partNum) {
+        int[] up = WeaponUtils.GetUpData(currentGun);
+        for (int i = 0; i < increasedData.Length; i++) increasedData[i] = up == null ? 0 : up[i];
+        UpdateBuyInfo(increasedData, partNum);
     }
 
+    /// <summary>
+    /// Whether the part's wait (waitingTasks: one-based part, timer the end in Unix seconds) still
+    /// runs; its seconds left go to leftcdTime.
+    /// </summary>
     bool isOnUpgrading(PlayerData.Gun pg, int partNum) { 
-        
-        return false;
+        PlayerData.WaitingTask w = data.waitingTasks.Find(t => t.id == pg.id && t.part == partNum + 1);
+        leftcdTime = w == null ? 0 : (int)(w.timer - CommonUtils.getCurrentTimeStamp());
+        return leftcdTime > 0;
     }
 
     /// <summary>
@@ -188,8 +212,15 @@ public class UpgradeContainer : BaseEquip
         currentUpgradeIndex = index;
     }
 
+    /// <summary>
+    /// Pays for an upgrade on the game's side: the coin price, or for cash the server's count, read
+    /// back with getAttr (the game holds no cash price).
+    /// </summary>
     public void DetectMoney(int flag) { 
-        
+        if (flag == BYGOLD)
+            InitData.instance.CosumeCoins(WeaponUtils.GetUpPrice(currentGun));
+        else
+            InitData.instance.UpdateUserAttr();
     }
 
     public float[] getPreLevelData(PlayerData.Gun gun, int partnum) {
@@ -217,6 +248,14 @@ public class UpgradeContainer : BaseEquip
 
     public void Upgrade(int upgradeIndex, float[] iData, bool addLevel)
     {
+        if (addLevel)
+        {
+            currentGun.lv++;
+            EventManager.SendEvent("Value_Update", false);
+            WeaponConfig.Weapon weapon = new WeaponConfig.Weapon();
+            WeaponUtils.GunToWeapon(currentGun, weapon);
+            ShowWeapon(weapon, currentGun);
+        }
         InitLevelIndicator(currentGun);
 
         EffectManager.instance.ShowBuyEffect();
@@ -233,7 +272,16 @@ public class UpgradeContainer : BaseEquip
         resp["id"] = gunid;
         resp["part"] = part;
         WaitingTips.Show(string.Empty);
-        HttpHelper.GetInstance().HttpReq(resp, InitData.instance.ClearCdResult);
+        HttpHelper.GetInstance().HttpReq(resp, text =>
+        {
+            // Paid: the wait ends now and the cash is the server's count.
+            if (text != null && (int)JsonMapper.ToObject(text)["ret"] == 0)
+            {
+                data.waitingTasks.RemoveAll(w => w.id == gunid && w.part == part);
+                DetectMoney(BYDIAMOND);
+            }
+            InitData.instance.ClearCdResult(text);
+        });
     }
     public void ClearCdReachTime(PlayerData.Gun gun,int part) {
 
@@ -268,12 +316,7 @@ public class UpgradeContainer : BaseEquip
 
     public void UpgradeByGold()
     {
-        InitData.instance.playerDatas.coins -= WeaponUtils.GetUpPrice(currentGun);
-        currentGun.lv++;
-        EventManager.SendEvent("Value_Update", false);
-        WeaponConfig.Weapon weapon = new WeaponConfig.Weapon();
-        WeaponUtils.GunToWeapon(currentGun, weapon);
-        ShowWeapon(weapon, currentGun);
+        DetectMoney(BYGOLD);
         Upgrade(currentUpgradeIndex, increasedData, true);
     }
 
@@ -315,6 +358,8 @@ public class UpgradeContainer : BaseEquip
         if (ret == 0)
         {
             UpgradeByGold();
+            // The waits as the server keeps them, with the one this upgrade started (as at login).
+            data.waitingTasks = JsonMapper.ToObject<List<PlayerData.WaitingTask>>(json["body"]["waitingTasks"].ToJson());
         }
         else
         {
@@ -469,6 +514,7 @@ public class UpgradeContainer : BaseEquip
         SetModel(weapon.sourceid, weapon.scale);
         hasIcon.SetActive(alreadEquiped(gun.id));
         equipBtn.SetActive(!alreadEquiped(gun.id));
+        InitLevelIndicator(gun);
     }
 
 
@@ -541,8 +587,12 @@ public class UpgradeContainer : BaseEquip
 
     }
 
+    /// <summary>
+    /// Each part's label shows its level; the record keeps one level a gun, so all show the gun's.
+    /// </summary>
     void InitLevelIndicator(PlayerData.Gun gun)
     {
+        foreach (UILabel level in levels) level.text = Language.getString("LV:") + gun.lv;
     }
     #endregion
 }

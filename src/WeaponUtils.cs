@@ -863,6 +863,10 @@ public class WeaponUtils
         gun.jie = 0;
         gun.id = sii.id;
         InitData.instance.playerDatas.guns.Add(gun);
+        if (UpgradeContainer.instance != null)
+        {
+            UpgradeContainer.instance.AddToMyWeapon(Id2Weapon(gun.id));
+        }
         // The re-roll runs after the gun is added, so the new pick excludes it.
         if (pd.dfavor != null && sii.id == pd.dfavor.weaponId && CheckDate(pd.dfavor.time))
         {

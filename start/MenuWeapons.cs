@@ -96,7 +96,9 @@ namespace GameHost
             g.progress = Bars(up);
             EquipParts(up, g);
             g.labels = Array.ConvertAll(new[] { "atk", "spd", "sta", "aim", "clip", "load", "fire" }, s => Add<UILabel>(up, "info/" + s));
-            g.bottoms = Array.ConvertAll(new[] { "muzzle", "stock", "body", "scope", "clip", "bullet" }, s => Add<UISprite>(up, "parts/" + s));
+            string[] parts = { "muzzle", "stock", "body", "scope", "clip", "bullet" };
+            g.bottoms = Array.ConvertAll(parts, s => Add<UISprite>(up, "parts/" + s));
+            g.levels = Array.ConvertAll(parts, s => Add<UILabel>(up, "parts/" + s + "/level"));
             foreach (string part in new[] { "Muzzle", "Stock", "Body", "Scope", "Clip", "Bullet" }) Button(up, "parts/" + part.ToLower(), g, "On" + part + "Pressed");
             g.mycontainer = Add<UIGrid>(up, "mine").gameObject;
             GameObject row = Placeholders.Prefab("gun");
@@ -106,7 +108,9 @@ namespace GameHost
             g.single_weapon = row;
             Button(up, "gold", g, "UpByGoldToNet");
             Button(up, "cash", g, "UpByCashToNet");
-            Button(up, "nowait", g, "BuyAndNoWait");
+            var buy = Add<BuyContainer>(up, "buy");
+            g.buyContainer = buy.gameObject;
+            buy.waintingBtn = Button(up, "nowait", g, "BuyAndNoWait");
             g.gunPhoto = Child(up, "gunPhoto");
             g.gunPhoto.SetActive(false);
             Child(page, "startpos");

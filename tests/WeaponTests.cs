@@ -10,10 +10,12 @@ namespace Tests
     public class WeaponTests
     {
         const string Page = "Splash(Clone)/GamePanel/WEAPON/";
+        const string Up = Page + "upgrade/";
 
         static GameRun Start()
         {
             var run = new GameRun();
+            run.Server.NewPlayer.ClearedPoints = 1;
             run.QuickStart();
             run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/WeaponBtn", "wait 0.1");
             return run;
@@ -63,7 +65,7 @@ namespace Tests
         }
 
         [Fact]
-        public void UpgradeRaisesLevelForCoinsAndTheWaitIsClearedForCash()
+        public void UpgradeRaisesLevelForCoinsAndTheWaitIsShownClearedForCashOrReportedWhenItRunsOut()
         {
             using (GameRun run = Start())
             {
@@ -73,18 +75,69 @@ namespace Tests
                 Assert.Equal("LV:2", GameRun.Text(Page + "model/level"));
                 Assert.Equal("400", GameRun.Text(Page + "TopRight/UpContainer/upgradePrice"));
 
-                // The upgrade screen: a coin upgrade starts the gun's wait (cdc 1 minute a level).
-                run.Run("click " + Page + "upgrade/mine/gun(Clone)", "click " + Page + "upgrade/gold", "wait 0.1");
+                // The upgrade screen: a coin upgrade starts the chosen part's wait (cdc 1 minute a
+                // level), shown while that part is chosen.
+                run.Run("click " + Up + "mine/gun(Clone)", "click " + Up + "parts/muzzle", "click " + Up + "gold", "wait 0.1");
                 Assert.Equal(3, run.Account.FindGun(1).lv);
                 Assert.Equal("1400", GameRun.Text("Splash(Clone)/Top/coins"));
-                Assert.Equal("26", GameRun.Text(Page + "upgrade/info/atk"));
-                Assert.Contains("升级等待中", run.Run("click " + Page + "upgrade/gold", "wait 0.1", "show"));
+                Assert.Equal("26", GameRun.Text(Up + "info/atk"));
+                Assert.StartsWith("0", GameRun.Text(Up + "buy/WaitingTimer"));
+                Assert.True(GameRun.Active(Up + "nowait"));
+                run.Run("click " + Up + "parts/stock", "wait 0.1");
+                Assert.False(GameRun.Active(Up + "nowait"));
+                Assert.Contains("升级等待中", run.Run("click " + Up + "parts/muzzle", "click " + Up + "gold", "wait 0.1", "show"));
                 Assert.Equal(3, run.Account.FindGun(1).lv);
 
-                Assert.Contains("您的枪升级完成了", run.Run("click " + Page + "upgrade/nowait", "wait 0.1", "show"));
+                Assert.Contains("您的枪升级完成了", run.Run("click " + Up + "nowait", "wait 0.1", "show"));
                 Assert.Equal(50 - 3, run.Account.Cash);
-                run.Run("click " + Page + "upgrade/gold", "wait 0.1");
+                Assert.Equal("47", GameRun.Text("Splash(Clone)/Top/cash"));
+                Assert.False(GameRun.Active(Up + "nowait"));
+
+                // A wait that runs out (here its end set back on both sides) is reported to the server.
+                run.Run("click " + Up + "gold", "wait 0.1");
                 Assert.Equal(4, run.Account.FindGun(1).lv);
+                run.Account.WaitingTasks.Single().timer = InitData.instance.playerDatas.waitingTasks.Single().timer -= 1000;
+                Assert.Contains("M1911升级完成了", run.Run("wait 0.1", "show"));
+                Assert.Empty(run.Account.WaitingTasks);
+            }
+        }
+
+        // Cash pays by the server's count (read back with getAttr); the chosen parts go with the
+        // requests; what the game shows agrees with the record after a restart.
+        [Fact]
+        public void ACashAndACoinUpgradeOfTheChosenPartsAgreeWithTheServerAfterARestart()
+        {
+            using (GameRun run = Start())
+            {
+                run.Run("click " + Up + "mine/gun(Clone)", "click " + Up + "parts/stock", "click " + Up + "cash", "wait 0.2",
+                        "click " + Up + "parts/scope", "click " + Up + "gold", "wait 0.1");
+                Assert.Equal(3, run.Account.FindGun(1).lv);
+                Assert.Equal(4, run.Account.WaitingTasks.Single().part);
+                Assert.Equal("LV:3", GameRun.Text(Up + "parts/stock/level"));
+                Assert.Equal(run.Account.Coins + "/" + run.Account.Cash, GameRun.Text("Splash(Clone)/Top/coins") + "/" + GameRun.Text("Splash(Clone)/Top/cash"));
+                Assert.Equal("1600/49", run.Account.Coins + "/" + run.Account.Cash);
+                using (var again = new GameRun(run.Server, run.DataPath))
+                {
+                    again.Run(GameRun.Intro, "click MainMenu/StartGame", "wait 1", "click MainMenu/ServerPickPanel/main/Enter", "wait 1",
+                        "click Splash(Clone)/GamePanel/MAIN/Bottom/WeaponBtn", "wait 0.1", "click " + Up + "mine/gun(Clone)", "click " + Up + "parts/scope", "wait 0.1");
+                    Assert.Equal("LV:3", GameRun.Text(Up + "parts/scope/level"));
+                    Assert.Equal("1600", GameRun.Text("Splash(Clone)/Top/coins"));
+                    Assert.Equal("49", GameRun.Text("Splash(Clone)/Top/cash"));
+                    Assert.True(GameRun.Active(Up + "nowait"));
+                }
+            }
+        }
+
+        [Fact]
+        public void AGunBoughtInTheSessionIsUpgradedOnTheUpgradeScreen()
+        {
+            using (GameRun run = Start())
+            {
+                run.Run("click " + Page + "shop/machine", "click " + Page + "category/buy", "wait 0.1", "click Splash(Clone)/EvolUp/close",
+                        "click " + Up + "mine/gun(Clone)#3", "click " + Up + "parts/body", "click " + Up + "gold", "wait 0.1");
+                Assert.Equal("AK47", GameRun.Text(Up + "gunName"));
+                Assert.Equal(2, run.Account.FindGun(6).lv);
+                Assert.Equal(3, run.Account.WaitingTasks.Single().part);
             }
         }
 

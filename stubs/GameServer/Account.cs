@@ -167,6 +167,21 @@ namespace GameServer
             return o;
         }
 
+        /// <summary>waitingTasks as PlayerData holds them: {id, part, timer (the wait's end, Unix seconds)}.</summary>
+        public JsonData WaitingJson()
+        {
+            JsonData waiting = Json.Arr();
+            foreach (WaitingTask w in WaitingTasks)
+            {
+                JsonData j = Json.Obj();
+                j["id"] = w.id;
+                j["part"] = w.part;
+                j["timer"] = w.timer;
+                waiting.Add(j);
+            }
+            return waiting;
+        }
+
         /// <summary>body.equip as YYCharacterModel.ReadCharacterData reads it: rows of {id, no, sl}.</summary>
         public JsonData EquipJson()
         {
@@ -264,16 +279,7 @@ namespace GameServer
             o["discount_gun"] = discountGun;
             o["doneTaskInfo"] = Tasks(DoneTaskInfo);
             o["doneAchieveInfo"] = Tasks(DoneAchieveInfo);
-            JsonData waiting = Json.Arr();
-            foreach (WaitingTask w in WaitingTasks)
-            {
-                JsonData j = Json.Obj();
-                j["id"] = w.id;
-                j["part"] = w.part;
-                j["timer"] = w.timer;
-                waiting.Add(j);
-            }
-            o["waitingTasks"] = waiting;
+            o["waitingTasks"] = WaitingJson();
             o["equip"] = EquipJson();
             return o;
         }

@@ -103,7 +103,7 @@ namespace GameServer
         /// (the upgrade screen): one level up, up to the number of upgrade rows. Coins pay
         /// WeaponUtils.GetUpPrice; cash pays the cash that buys those coins. A coin upgrade of a part
         /// starts its wait: the gun's cdc minutes per level reached; while it runs that part is not
-        /// upgraded again.
+        /// upgraded again. The reply holds the waits as the profile does (UpByGoldToNetResult reads them).
         /// </summary>
         [Handler("weapon", "upgradeGun")]
         static Reply UpgradeGun(Request r)
@@ -128,7 +128,9 @@ namespace GameServer
             int minutes = (int)(WeaponValue(r, id, "cdc") * gun.lv);
             if (part && paytype == "coins" && minutes > 0)
                 a.WaitingTasks.Add(new WaitingTask { id = id, part = r.Int("part"), timer = r.UnixNow + minutes * 60 });
-            return Reply.Ok();
+            JsonData body = Json.Obj();
+            body["waitingTasks"] = a.WaitingJson();
+            return Reply.Ok(body);
         }
 
         /// <summary>clearUpgradeTime {id, part}: the wait has run out; it is taken off the record.</summary>
