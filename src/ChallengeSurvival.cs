@@ -328,8 +328,6 @@ public class ChallengeSurvival : MonoBehaviour
     {
         Guider.ShowDailyFavor = true;
         Guider.goldRewarded = 0;
-        // Stamps the start time of the daily fight on the local player data before saving it.
-        InitData.instance.playerDatas.dailyfight.t = (int)CommonUtils.getCurrentTimeStamp();
         InitData.instance.UpdatePlayerData();
 
         StartCoroutine(loadRound());

@@ -196,6 +196,10 @@ namespace Tests
                 run.Run("click UI Root/HUD/operation/pause", "click UI Root/HUD/PausePanel/return", "wait 3", "click " + Finish + "/challenge/sure", "wait 2");
                 Assert.Equal("1", GameHost.Host.Find(Boss + "right/tabs/Grid").transform.GetChild(0).Find("lbCnt").GetComponent<UILabel>().text);
                 Assert.Equal(1, run.Account.BattlesLost);
+
+                // the day's gold challenge is still open
+                run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/gold", "wait 0.2");
+                Assert.Equal("今日剩余挑战次数:1次", GameRun.Text("Splash(Clone)/GamePanel/CHALLENGE_GOLD/right/times/Label"));
             }
         }
 
