@@ -120,6 +120,8 @@ namespace Tests
             }
         }
 
+        // The sniper's view narrows while zooming; the SVD's clip (10 in the gun table) is spent, then a
+        // shot fires nothing until its reload time (2.5 s) has passed.
         [Fact]
         public void TheSniperZoomsAndShootsHisStageClear()
         {
@@ -127,10 +129,15 @@ namespace Tests
             {
                 run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/snipmode", "wait 0.2");
                 Assert.Equal("1/3", GameRun.Text("Splash(Clone)/GamePanel/SNIPER_STAGE/stageInfo/point"));
-                run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/infoContainer/StartFight", "wait 4", "send JoyStick Zoom");
+                run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/infoContainer/StartFight", "wait 4");
+                float wide = Camera.main.fieldOfView;
+                run.Run("send JoyStick Zoom");
                 Gun gun = FPSInputControllerMobile.Instance.GetGunHandle().CurrentGun;
                 Assert.Equal(21, gun.GunID);
-                Assert.True(gun.Zooming);
+                Assert.True(Camera.main.fieldOfView < wide);
+                for (int i = 0; i < 10; i++) run.Run("send JoyStick AttackStart", "send JoyStick AttackStop");
+                Assert.DoesNotContain("攻击物体", run.Run("aim Zombie(Clone)", "send JoyStick AttackStart", "send JoyStick AttackStop"));
+                Assert.Contains("攻击物体", run.Run("wait 3", "aim Zombie(Clone)", "send JoyStick AttackStart", "send JoyStick AttackStop"));
                 for (int i = 0; i < 20 && !GameRun.Active(Finish); i++)
                     run.Run("aim Zombie(Clone)", "send JoyStick AttackStart", "send JoyStick AttackStop", "wait 0.5");
                 run.Run("wait 3");

@@ -29,13 +29,15 @@ public class GunHanddle : MonoBehaviour
         return list;
     }
 
-    /// <summary>Sets up the gun with this id from the game's gun config (its bullet's damage).</summary>
+    /// <summary>Sets up the gun with this id from the game's gun config (its clip, reload time and its bullet's damage).</summary>
     public void InitGun(int gunId, GunConfig config)
     {
         foreach (Gun gun in GetGuns())
         {
-            if (gun.GunID != gunId || gun.Bullets == null) continue;
-            AS_Bullet bullet = gun.Bullets.GetComponent<AS_Bullet>();
+            if (gun.GunID != gunId) continue;
+            gun.Clip = config.ammoCount;
+            gun.ReloadTime = config.reloadTime;
+            AS_Bullet bullet = gun.Bullets != null ? gun.Bullets.GetComponent<AS_Bullet>() : null;
             if (bullet != null) bullet.Damage = config.attackDamage;
         }
     }
