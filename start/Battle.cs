@@ -54,7 +54,7 @@ namespace GameHost
 
         // The markers of every level on this map, named as GameDataGetTool matches them (letter, level
         // number, "_", index), in one layout: the start, its shooting points (a second one faces right),
-        // two enemy spawns ahead, the hostage off to the left and the helper's spot.
+        // two enemy spawns ahead, the hostage near the last point (ahead of it) and the helper's spot.
         static void LevelMarkers(GameObject parent, bool sniper, int map)
         {
             foreach (ChapterPlayConfig chapter in InitData.chapterPlayConfigDic.Values)
@@ -72,7 +72,7 @@ namespace GameHost
                     }
                     Marker(parent, "Z" + l + "_1", "Point/ZSP", new Vector3(2, 0, 28));
                     Marker(parent, "Z" + l + "_2", "Point/ZSP", new Vector3(-2, 0, 30));
-                    Marker(parent, "H" + l + "_1", "Point/HSP", new Vector3(-4, 0, 12));
+                    Marker(parent, "H" + l + "_1", "Point/HSP", new Vector3(2, 0, 10));
                     Marker(parent, "A" + l + "_1", "Point/ASP", new Vector3(4, 0, 6));
                 }
         }

@@ -20,11 +20,11 @@ namespace Tests
             return run;
         }
 
-        // Until the result shows: once a living enemy is near, turns to it and holds the fire button
-        // for half a second (shots from afar spread wide and would use up the ammo).
-        static void Fight(GameRun run)
+        // Until the result shows (or until holds): once a living enemy is near, turns to it and holds the
+        // fire button for half a second (shots from afar spread wide and would use up the ammo).
+        static void Fight(GameRun run, Func<bool> until = null)
         {
-            for (int i = 0; i < 200 && !GameRun.Active(Finish); i++)
+            for (int i = 0; i < 200 && !GameRun.Active(Finish) && (until == null || !until()); i++)
             {
                 Vector3 eye = Camera.main.transform.position;
                 if (UnityEngine.Object.FindObjectsOfType<EnemyDameHander>().Any(z => z.m_CurrentHealth > 0 && Vector3.Distance(z.transform.position, eye) < 9))
@@ -104,19 +104,36 @@ namespace Tests
             }
         }
 
-        // Level 7: the zombies go for the hostage and nobody shoots.
+        // Level 7: the hostage waits at the last shooting point; there the zombies go for it and nobody shoots.
         [Fact]
         public void AStoryBattleIsLostWhenTheHostageDies()
         {
             using (GameRun run = Start(6))
             {
                 run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.2",
-                    "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 50");
+                    "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 8");
+                Fight(run, () => GameHost.Host.Find("Hostage(Clone)") != null);
+                run.Run("wait 50");
                 Assert.True(GameRun.Active(Finish + "/failTitle"));
                 Assert.Equal(1, run.Account.BattlesLost);
                 Assert.Equal(6, run.Account.MainPve[0]);
                 Assert.Equal(55, run.Account.Egy);
                 Assert.Contains("[scene] MainMenu3D", run.Run("click " + Finish + "/fail/back", "wait 1"));
+            }
+        }
+
+        // Level 3: the hostage kept alive at the last shooting point counts the rescue task.
+        [Fact]
+        public void AWonHostageLevelCountsTheRescueTask()
+        {
+            using (GameRun run = Start(2))
+            {
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 8");
+                Fight(run);
+                Assert.True(GameRun.Active(Finish + "/successTitle"));
+                // back on the stage page under the first-charge offer
+                run.Run("click " + Finish + "/success/back", "wait 1", "click Splash(Clone)/Top/Close", "click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/Bottom/Taskbtn", "wait 0.2");
+                Assert.Contains("成功解救人质1次(1/1)", run.Run("show Splash(Clone)/GamePanel/ACHIEVE/DailyPanel"));
             }
         }
 

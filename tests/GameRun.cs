@@ -28,11 +28,12 @@ namespace Tests
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
             // A battle leaves the menu page to open and its outcome in Guider's statics (a page its
-            // point); a new start of the program has them fresh.
+            // point) and its gun trial in GunTrialManager's; a new start of the program has them fresh.
             Guider.game = Guider.GAME_MAIN;
             Guider.missionResult = Guider.Result.NONE;
             Guider.isNewUser = false;
             Guider.point = 0;
+            typeof(GunTrialManager).GetField("currTry", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1);
             Host = new Host(Output);
             Host.Boot();
         }

@@ -122,13 +122,15 @@ namespace UnityEngine
         }
     }
     // Keeps the parameters; with a controller it plays the state they select each frame (at speed)
-    // and sends the clip's events to the object as they come; a clip starts over when it ends.
+    // and sends the clip's events to the object as they come; a clip starts over when it ends. Switched
+    // off, it drops its parameters and state, so a pooled object starts over when it is reused.
     public class Animator : MonoBehaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         RuntimeAnimatorController.State playing;
         float clipTime;
         int nextEvent;
+        void OnDisable() { parameters.Clear(); playing = null; }
         void Update()
         {
             RuntimeAnimatorController.State s = runtimeAnimatorController?.states.FirstOrDefault(st => GetBool(st.parameter));
