@@ -21,11 +21,11 @@ namespace Tests
             return run;
         }
 
-        // Until the result shows: once a living enemy is near, turns to it and holds the fire button
-        // for half a second (shots from afar spread wide and would use up the ammo).
-        static void Fight(GameRun run)
+        // Until the result shows (or until holds): once a living enemy is near, turns to it and holds the
+        // fire button for half a second (shots from afar spread wide and would use up the ammo).
+        static void Fight(GameRun run, Func<bool> until = null)
         {
-            for (int i = 0; i < 200 && !GameRun.Active(Finish); i++)
+            for (int i = 0; i < 200 && !GameRun.Active(Finish) && (until == null || !until()); i++)
             {
                 Vector3 eye = Camera.main.transform.position;
                 if (UnityEngine.Object.FindObjectsOfType<EnemyDameHander>().Any(z => z.m_CurrentHealth > 0 && Vector3.Distance(z.transform.position, eye) < 9))
@@ -106,14 +106,16 @@ namespace Tests
             }
         }
 
-        // Level 7: the zombies go for the hostage and nobody shoots.
+        // Level 7: the hostage waits at the last shooting point; there the zombies go for it and nobody shoots.
         [Fact]
         public void AStoryBattleIsLostWhenTheHostageDies()
         {
             using (GameRun run = Start(6))
             {
                 run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.2",
-                    "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 50");
+                    "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 8");
+                Fight(run, () => GameHost.Host.Find("Hostage(Clone)") != null);
+                run.Run("wait 50");
                 Assert.True(GameRun.Active(Finish + "/failTitle"));
                 Assert.Equal(1, run.Account.BattlesLost);
                 Assert.Equal(6, run.Account.MainPve[0]);
@@ -122,6 +124,23 @@ namespace Tests
             }
         }
 
+        // Level 3: the hostage kept alive at the last shooting point counts the rescue task.
+        [Fact]
+        public void AWonHostageLevelCountsTheRescueTask()
+        {
+            using (GameRun run = Start(2))
+            {
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 8");
+                Fight(run);
+                Assert.True(GameRun.Active(Finish + "/successTitle"));
+                // back on the stage page under the first-charge offer
+                run.Run("click " + Finish + "/success/back", "wait 1", "click Splash(Clone)/Top/Close", "click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/Bottom/Taskbtn", "wait 0.2");
+                Assert.Contains("成功解救人质1次(1/1)", run.Run("show Splash(Clone)/GamePanel/ACHIEVE/DailyPanel"));
+            }
+        }
+
+        // The sniper's view narrows while zooming; the SVD's clip (10 in the gun table) is spent, then a
+        // shot fires nothing until its reload time (2.5 s) has passed.
         [Fact]
         public void TheSniperZoomsAndShootsHisStageClear()
         {
@@ -129,10 +148,15 @@ namespace Tests
             {
                 run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/snipmode", "wait 0.2");
                 Assert.Equal("1/3", GameRun.Text("Splash(Clone)/GamePanel/SNIPER_STAGE/stageInfo/point"));
-                run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/infoContainer/StartFight", "wait 4", "send JoyStick Zoom");
+                run.Run("click Splash(Clone)/GamePanel/SNIPER_STAGE/infoContainer/StartFight", "wait 4");
+                float wide = Camera.main.fieldOfView;
+                run.Run("send JoyStick Zoom");
                 Gun gun = FPSInputControllerMobile.Instance.GetGunHandle().CurrentGun;
                 Assert.Equal(21, gun.GunID);
-                Assert.True(gun.Zooming);
+                Assert.True(Camera.main.fieldOfView < wide);
+                for (int i = 0; i < 10; i++) run.Run("send JoyStick AttackStart", "send JoyStick AttackStop");
+                Assert.DoesNotContain("攻击物体", run.Run("aim Zombie(Clone)", "send JoyStick AttackStart", "send JoyStick AttackStop"));
+                Assert.Contains("攻击物体", run.Run("wait 3", "aim Zombie(Clone)", "send JoyStick AttackStart", "send JoyStick AttackStop"));
                 for (int i = 0; i < 20 && !GameRun.Active(Finish); i++)
                     run.Run("aim Zombie(Clone)", "send JoyStick AttackStart", "send JoyStick AttackStop", "wait 0.5");
                 run.Run("wait 3");
@@ -201,6 +225,10 @@ namespace Tests
                 run.Run("click UI Root/HUD/operation/pause", "click UI Root/HUD/PausePanel/return", "wait 3", "click " + Finish + "/challenge/sure", "wait 2");
                 Assert.Equal("1", GameRun.Text(Boss + "right/tabs/Grid/tab(Clone)[1]/lbCnt"));
                 Assert.Equal(1, run.Account.BattlesLost);
+
+                // the day's gold challenge is still open
+                run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/gold", "wait 0.2");
+                Assert.Equal("今日剩余挑战次数:1次", GameRun.Text("Splash(Clone)/GamePanel/CHALLENGE_GOLD/right/times/Label"));
             }
         }
 
