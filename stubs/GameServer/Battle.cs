@@ -90,35 +90,6 @@ namespace GameServer
             return null;
         }
 
-        static void Give(JsonData list, string id, int count, int no = -1)
-        {
-            if (count == 0) return;
-            JsonData item = Json.Obj();
-            item["id"] = id;
-            item["count"] = count;
-            if (no >= 0) item["no"] = no;
-            list.Add(item);
-        }
-
-        /// <summary>Adds a reward to the record and to the list: coins, cash, gear (a new numbered piece) or props and fragments.</summary>
-        static void Grant(Request r, Account a, JsonData list, string id, int count)
-        {
-            if (id == "coins") a.Coins += count;
-            else if (id == "cash") a.Cash += count;
-            else
-            {
-                int gid;
-                if (!int.TryParse(id, out gid)) return;
-                if (gid / 100 == 4)
-                {
-                    for (int i = 0; i < count; i++) Give(list, id, 1, a.AddEquip(gid).no);
-                    return;
-                }
-                Equipment.AddProp(a, gid, count);
-            }
-            Give(list, id, count);
-        }
-
         /// <summary>cli_csm {"101": -n, ...}: the props used up, taken from the record (as far as it has them) and listed.</summary>
         static void TakeUsedProps(Request r, Account a, JsonData list)
         {
@@ -134,8 +105,7 @@ namespace GameServer
                 if (n <= 0 || !int.TryParse(id, out gid)) continue;
                 int taken = Math.Min(n, Equipment.PropCount(a, gid));
                 if (taken <= 0) continue;
-                Equipment.AddProp(a, gid, -taken);
-                Give(list, id, -taken);
+                Tasks.Give(r, list, id, -taken);
             }
         }
 
@@ -182,11 +152,11 @@ namespace GameServer
                 int coins = kills * Json.Int(cfg, "kcoins") + heads * Json.Int(cfg, "hcoins");
                 foreach (JsonData reward in cfg["reward"])
                     if (Json.Str(reward, "item") == "coins") coins += Json.Int(reward, "count");
-                Grant(r, a, list, "coins", coins);
+                Tasks.Give(r, list, "coins", coins);
                 foreach (JsonData reward in cfg["random"])
-                    if (reward.IsObject && Dice.Next(100) < Json.Int(reward, "pro")) Grant(r, a, list, Json.Str(reward, "id"), Json.Int(reward, "num"));
+                    if (reward.IsObject && Dice.Next(100) < Json.Int(reward, "pro")) Tasks.Give(r, list, Json.Str(reward, "id"), Json.Int(reward, "num"));
                 foreach (JsonData reward in cfg["reward"])
-                    if (Json.Str(reward, "item") != "coins") Grant(r, a, list, Json.Str(reward, "item"), Json.Int(reward, "count"));
+                    if (Json.Str(reward, "item") != "coins") Tasks.Give(r, list, Json.Str(reward, "item"), Json.Int(reward, "count"));
             }
             else a.BattlesLost++;
             TakeUsedProps(r, a, list);
@@ -339,7 +309,7 @@ namespace GameServer
                 if (type == "daily") a.DailyChallengesWon++;
                 else if (type == "survive") a.SurviveChallengesWon++;
                 else a.BossChallengesWon++;
-                Grant(r, a, list, "coins", Math.Min(kills * Json.Int(stage, "coins"), Json.Int(stage, "topcoins")));
+                Tasks.Give(r, list, "coins", Math.Min(kills * Json.Int(stage, "coins"), Json.Int(stage, "topcoins")));
             }
             else a.BattlesLost++;
             TakeUsedProps(r, a, list);

@@ -89,24 +89,32 @@ namespace GameServer
             return reply;
         }
 
-        /// <summary>
-        /// Gives count of item as the game adds a server drop (GoodsItemUtils.AddGoodItem): coins, cash,
-        /// energy, or a goods id of client_items by its type (a gun once, each piece of gear with its
-        /// number, props and fragments by count). Adds it to the reply's consum and consumlist.
-        /// </summary>
+        /// <summary>Gives count of item (energy or as Give) and adds it to the reply's consum and consumlist.</summary>
         static void Grant(Request r, Reply reply, string item, int count)
         {
-            Account a = r.Account;
             if (reply.Consum == null) reply.Consum = Json.Obj();
             if (reply.Consumlist == null) reply.Consumlist = Json.Arr();
             reply.Consum[item] = Json.Int(reply.Consum, item) + count;
+            if (item == "egy")
+            {
+                r.Account.SettleEnergy(r.UnixNow, r.Server.Tables.Energy);
+                r.Account.Egy += count;
+                reply.Consumlist.Add(Drop(item, count, -1));
+            }
+            else Give(r, reply.Consumlist, item, count);
+        }
+
+        /// <summary>
+        /// Gives count of item as the game adds a server drop (GoodsItemUtils.AddGoodItem) and lists it:
+        /// coins, cash, or a goods id of client_items by its type (a gun once, each piece of gear with
+        /// its number, props and fragments by count; a negative count takes them). Nothing for a count of 0.
+        /// </summary>
+        internal static void Give(Request r, JsonData list, string item, int count)
+        {
+            if (count == 0) return;
+            Account a = r.Account;
             if (item == "coins") a.Coins += count;
             else if (item == "cash") a.Cash += count;
-            else if (item == "egy")
-            {
-                a.SettleEnergy(r.UnixNow, r.Server.Tables.Energy);
-                a.Egy += count;
-            }
             else
             {
                 int id = int.Parse(item);
@@ -114,7 +122,7 @@ namespace GameServer
                 GoodsItem g = goods == null ? null : goods.Find(x => x.id == id);
                 if (g != null && g.type == (int)GOODS_TYPE.EQUIP)
                 {
-                    for (int i = 0; i < count; i++) reply.Consumlist.Add(Drop(item, 1, a.AddEquip(id).no));
+                    for (int i = 0; i < count; i++) list.Add(Drop(item, 1, a.AddEquip(id).no));
                     return;
                 }
                 if (g != null && g.type == (int)GOODS_TYPE.GUN)
@@ -123,7 +131,7 @@ namespace GameServer
                 }
                 else Equipment.AddProp(a, id, count);
             }
-            reply.Consumlist.Add(Drop(item, count, -1));
+            list.Add(Drop(item, count, -1));
         }
 
         static JsonData Drop(string id, int count, int no)
