@@ -1,6 +1,7 @@
 // The battles: stage select, a story battle won and one lost, the sniper stage, the three challenges,
 // a new account's first battle with the tutorial, the in-battle items, and what the server refuses.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,10 +13,12 @@ namespace Tests
         const string Round = "Splash(Clone)/GamePanel/ROUND/";
         const string Finish = "UI Root/HUD/GameFinsh";
 
+        // The story cleared up to the point, with the handgun and the sniper rifle.
         static GameRun Start(int cleared)
         {
             var run = new GameRun();
             run.Server.NewPlayer.ClearedPoints = cleared;
+            run.Server.NewPlayer.Guns = new List<int> { 1, 21 };
             run.QuickStart();
             return run;
         }
@@ -123,7 +126,7 @@ namespace Tests
         [Fact]
         public void TheSniperZoomsAndShootsHisStageClear()
         {
-            using (GameRun run = Start(2))
+            using (GameRun run = Start(15))
             {
                 run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/snipmode", "wait 0.2");
                 Assert.Equal("1/3", GameRun.Text("Splash(Clone)/GamePanel/SNIPER_STAGE/stageInfo/point"));
@@ -203,8 +206,9 @@ namespace Tests
         [Fact]
         public void ANewAccountsFirstBattleTeachesAndThenOpensTheMenu()
         {
-            using (GameRun run = Start(0))
+            using (var run = new GameRun(firstBattle: true))
             {
+                run.QuickStart();
                 Assert.Equal("关卡:1-1", GameRun.Text("UI Root/HUD/round"));
                 Assert.Equal(55, run.Account.Egy);
                 run.Run("wait 5");

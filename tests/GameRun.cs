@@ -18,11 +18,14 @@ namespace Tests
         public readonly string DataPath;
         readonly bool ownsServer;
 
-        // A first start on a fresh device; server and dataPath let a later start reuse them.
-        public GameRun(GameServer.Server server = null, string dataPath = null)
+        // A first start on a fresh device; server and dataPath let a later start reuse them. Its own
+        // server's new accounts have the first battle (stage 1-1) won, so a quick start reaches the
+        // main menu, unless firstBattle keeps them brand-new.
+        public GameRun(GameServer.Server server = null, string dataPath = null, bool firstBattle = false)
         {
             ownsServer = server == null;
             Server = server ?? GameServer.Server.Start(0, null, TextWriter.Null);
+            if (ownsServer && !firstBattle) Server.NewPlayer.ClearedPoints = 1;
             DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);

@@ -1,8 +1,8 @@
-// The tutorial guides: the first stage's gift-gun guide on a new account, the task guide of stage 2-2
-// handing on to the equipment guide, the challenge guide once the last stage is won, the PvP guide once
-// stage 4-5 is won; each step shows its text over the highlighted button (Splash/NewUser) and a finger
-// on the highlight moves it on; the server's record keeps each guide's step and end, read at login so
-// that a guide shows only once.
+// The tutorial guides: the first stage's gift-gun guide after a new account's first battle, the task
+// guide of stage 2-2 handing on to the equipment guide, the sniper guide of stage 2-5, the challenge
+// guide once the last stage is won, the PvP guide once stage 4-5 is won; each step shows its text over
+// the highlighted button (Splash/NewUser) and a finger on the highlight moves it on; the server's
+// record keeps each guide's step and end, read at login so that a guide shows only once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,17 +35,14 @@ namespace Tests
             return (int)g["step"] + "/" + (int)g["end"];
         }
 
-        // The chapters before the given one won, that one cleared up to the given point, with the machine gun.
-        static GameRun InChapter(int chapter, int cleared)
+        // The chapters before the given one won, that one cleared up to the given point, with the guns
+        // (by default the machine gun and the sniper rifle).
+        static GameRun InChapter(int chapter, int cleared, params int[] guns)
         {
             var run = new GameRun();
-            run.Server.NewPlayer.ClearedPoints = 10;
-            run.Server.NewPlayer.Guns = new List<int> { 9, 21 };
+            run.Server.NewPlayer.ClearedPoints = (chapter - 1) * 10 + cleared;
+            run.Server.NewPlayer.Guns = new List<int>(guns.Length > 0 ? guns : new[] { 9, 21 });
             run.QuickStart();
-            PlayerData pd = InitData.instance.playerDatas;
-            for (int c = 1; c < chapter; c++) run.Account.MainPve[c] = pd.mainPve[c] = c < chapter - 1 ? 10 : cleared;
-            run.Account.MainStage = pd.mainStage = chapter - 1;
-            pd.UpdateFbMaxInfo();
             return run;
         }
 
@@ -54,6 +51,12 @@ namespace Tests
         {
             run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.2",
                 "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 1");
+            Win(run);
+        }
+
+        // Fights the battle until it is won and goes back.
+        static void Win(GameRun run)
+        {
             const string finish = "UI Root/HUD/GameFinsh";
             for (int i = 0; i < 200 && !GameRun.Active(finish); i++)
             {
@@ -70,14 +73,13 @@ namespace Tests
         [Fact]
         public void ANewAccountsGiftGunGuideLeadsFromTheGiftToTheFight()
         {
-            using (var run = new GameRun())
+            using (var run = new GameRun(firstBattle: true))
             {
                 run.QuickStart();
-                // the gift gun, which the stand-in's new account does not get by itself
-                run.Account.Guns.Add(new GameServer.Gun { id = 6 });
-                InitData.instance.playerDatas.guns.Add(new PlayerData.Gun { id = 6, lv = 1 });
-                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2");
+                Win(run);
+                run.Run("click MainMenu/jimi/Continue", "wait 0.5");
                 Assert.Equal("AK47", GameRun.Text(Round + "GiftGun(Clone)/controls/title"));
+                Assert.NotNull(run.Account.FindGun(6));
                 Assert.Equal("0/0", Saved(run, "StageGuiderF1_1"));
 
                 run.Run("click " + Round + "GiftGun(Clone)/controls/Background/BtnTry", "wait 0.1");

@@ -228,7 +228,7 @@ namespace Tests
 
                 run.Run("click " + page + "charge", "wait 0.5");
                 Assert.False(GameHost.Host.Find(page + "charge").GetComponent<UIButton>().isEnabled);
-                Assert.Equal(3, run.Account.Guns.Count);
+                Assert.Equal(2, run.Account.Guns.Count);
             }
         }
 

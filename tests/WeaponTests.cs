@@ -167,8 +167,8 @@ namespace Tests
                 Assert.True(WeaponUtils.BuyWeapon(WeaponUtils.getItemInfo(22), true, () => new WeaponWearCommand().execute(0, 22)));
                 run.Run("wait 0.2");
                 Assert.Equal(500 - 240, run.Account.Cash);
-                Assert.Equal(new[] { 22, 21 }, run.Account.BattleSnipeGun);
-                Assert.Equal(new[] { 22, 21 }, InitData.instance.playerDatas.battleSnipeGun);
+                Assert.Equal(new[] { 22, -1 }, run.Account.BattleSnipeGun);
+                Assert.Equal(new[] { 22, -1 }, InitData.instance.playerDatas.battleSnipeGun);
             }
         }
 

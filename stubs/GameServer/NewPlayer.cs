@@ -12,12 +12,15 @@ namespace GameServer
         /// <summary>Energy at the start; -1 = energy_config.top.</summary>
         public int Egy = -1;
         /// <summary>
-        /// Points of chapter 1 already cleared. 1 (the default) = the first stage (the tutorial battle)
-        /// is done, so the login goes straight to the main menu; 0 = a brand-new player, whom
-        /// InitData.CheckEnterMain sends into movie 1 and the first battle.
+        /// Points of the story already cleared, chapter after chapter. 0 (the default) = a brand-new
+        /// player, whom InitData.CheckEnterMain sends into movie 1 and the first battle; 1 or more =
+        /// the login goes straight to the main menu.
         /// </summary>
-        public int ClearedPoints = 1;
-        /// <summary>Starting guns by id; null = the first handgun (type 2) and the first sniper rifle (type 4) of weapon_config.</summary>
+        public int ClearedPoints;
+        /// <summary>
+        /// Starting guns by id; null = the first handgun (type 2) of weapon_config. A sniper rifle is
+        /// bought when the sniper guide (stage 2-5) opens that mode.
+        /// </summary>
         public List<int> Guns;
 
         /// <summary>A fresh record (without openid, openkey and uid: Accounts.Add gives those).</summary>
@@ -36,17 +39,22 @@ namespace GameServer
                 a.SnipePve.Add(0);
                 a.SupportPve.Add(0);
             }
-            a.MainPve[0] = Math.Max(0, ClearedPoints);
             a.MainStage = 0;
+            // a chapter cleared to its end opens the next one, as a won last level does (Battle.End)
+            for (int i = 0, left = ClearedPoints; i < chapters && left > 0; i++)
+            {
+                int levels = tables.Chapters == null ? left : tables.Chapters[i]["main"].Count;
+                a.MainPve[i] = Math.Min(left, levels);
+                left -= levels;
+                if (left >= 0 && i + 1 < chapters) a.MainStage = i + 1;
+            }
 
             List<int> guns = Guns;
             if (guns == null)
             {
                 guns = new List<int>();
                 WeaponConfig.Weapon hand = tables.FirstOfType(2);
-                WeaponConfig.Weapon snipe = tables.FirstOfType(4);
                 if (hand != null) guns.Add(hand.id);
-                if (snipe != null) guns.Add(snipe.id);
             }
             foreach (int id in guns)
             {
