@@ -15,8 +15,6 @@ public class SnipGuiderF3_10 : BaseGuider
 
     public int nextStep;
 
-    public int curStep;
-
     public void Init()
     {
         step = 0;

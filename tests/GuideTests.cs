@@ -91,12 +91,14 @@ namespace Tests
             }
         }
 
+        // Stage 2-2 also gives the lottery tickets (its reward), which spin the prize wheel.
         [Fact]
-        public void AfterStageTwoTwoTheTaskGuideHandsOnToTheEquipmentGuide()
+        public void AfterStageTwoTwoTheTaskGuideHandsOnToTheEquipmentGuideAndTheTicketsSpinTheWheel()
         {
             using (GameRun run = InChapter(2, 1))
             {
                 WinNext(run);
+                Assert.Equal(1, GameServer.Equipment.PropCount(run.Account, 363));
                 Assert.Equal("0/0", Saved(run, "StageGuiderF2_2"));
                 Follow(run, "返回主菜单", "恭喜完成任务！进入任务奖励界面", "领取成就奖励，获得装备", "返回主菜单");
                 Assert.Equal("3/1", Saved(run, "StageGuiderF2_2"));
@@ -106,6 +108,26 @@ namespace Tests
                 Assert.Equal("5/1", Saved(run, "EquipGuiderF2_2"));
                 Assert.Equal(411, run.Account.Equip[0, 0].id);
                 Assert.Equal(1, run.Account.Equip[0, 0].sl);
+
+                run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/Bottom/tanbao", "wait 1",
+                    "click Splash(Clone)/GamePanel/LOTTERY/LotteryInfo/center/onebutton", "wait 5");
+                Assert.Equal(0, GameServer.Equipment.PropCount(run.Account, 363));
+                Assert.True(GameRun.Active("Splash(Clone)/GamePanel/LOTTERY/awardone"));
+            }
+        }
+
+        // Stage 2-5 opens the sniper mode, whose guide has the account buy its first sniper rifle.
+        [Fact]
+        public void TheSniperGuideOpensTheModeAndBuysTheFirstRifle()
+        {
+            using (GameRun run = InChapter(2, 4, 9))
+            {
+                WinNext(run);
+                Follow(run, "返回主界面", "进入狙击模式", "购买一把狙击枪", "点击购买", "点击返回按钮");
+                Assert.NotNull(run.Account.FindGun(21));
+                Assert.Equal("开始战斗", GameRun.Text(Guide + "text"));
+                Assert.Contains("[scene] S_Map_", run.Run("click " + Guide + "Sprite_GuildCutOutBg", "wait 1"));
+                Assert.Equal("4/1", Saved(run, "SnipGuiderF2_5"));
             }
         }
 
