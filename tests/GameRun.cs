@@ -30,11 +30,12 @@ namespace Tests
             Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
-            // A battle leaves the menu page to open and its outcome in Guider's statics; a new start of
-            // the program has them fresh.
+            // A battle leaves the menu page to open, its outcome and its level in Guider's statics; a new
+            // start of the program has them fresh.
             Guider.game = Guider.GAME_MAIN;
             Guider.missionResult = Guider.Result.NONE;
             Guider.isNewUser = false;
+            Guider.point = 0;
             Host = new Host(Output);
             Host.Boot();
         }
