@@ -100,32 +100,32 @@ namespace Tests
             }
         }
 
-        // Firepower as the game counts it: each gun with the hero's attack added (M1911 129, SVD 252, AK47
-        // 169) and the hero's own (10); a piece of gear adds 6 to each. The replies that change it carry it.
+        // Firepower as the game counts it: each gun with the hero's attack added (M1911 129, AK47 169)
+        // and the hero's own (10); a piece of gear adds 6 to each. The replies that change it carry it.
         [Fact]
         public void FirepowerFollowsABoughtGunAndWornGearOnTheArenaAndStagePages()
         {
             using (GameRun run = Start())
             {
                 const string Stage = "Splash(Clone)/GamePanel/ROUND/infoContainer/InfoBg/bgFireInfo/LbCurrent";
-                Assert.Equal("我的火力:391", GameRun.Text(Page + "power"));
+                Assert.Equal("我的火力:139", GameRun.Text(Page + "power"));
                 run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/Bottom/WeaponBtn", "wait 0.1",
                         "click Splash(Clone)/GamePanel/WEAPON/shop/machine", "click Splash(Clone)/GamePanel/WEAPON/category/buy", "wait 0.1",
                         "click Splash(Clone)/EvolUp/close", "click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/battlemode/pvp", "wait 1");
-                Assert.Equal("我的火力:560", GameRun.Text(Page + "power"));
+                Assert.Equal("我的火力:308", GameRun.Text(Page + "power"));
 
                 run.Account.AddEquip(411);
                 run.Run("click Splash(Clone)/Top/Close", "click Splash(Clone)/GamePanel/MAIN/Bottom/CharacterBtn", "wait 1",
                         "click Splash(Clone)/GamePanel/CHAACTER/Equip/characterPanel/equipmentList/Grid/item1", "wait 0.5",
                         "click Splash(Clone)/GamePanel/CHAACTER/Equip/packagePanel/wear", "wait 1", "click Splash(Clone)/Top/Close",
                         "click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2");
-                Assert.Equal("[ffffff]584[-]", GameRun.Text(Stage));
-                Assert.Equal(584, run.Server.Tables.Power(run.Account));
+                Assert.Equal("[ffffff]326[-]", GameRun.Text(Stage));
+                Assert.Equal(326, run.Server.Tables.Power(run.Account));
                 using (var again = new GameRun(run.Server, run.DataPath))
                 {
                     again.Run(GameRun.Intro, "click MainMenu/StartGame", "wait 1", "click MainMenu/ServerPickPanel/main/Enter", "wait 1",
                         "click Splash(Clone)/GamePanel/MAIN/battlemode/pvp", "wait 1");
-                    Assert.Equal("我的火力:584", GameRun.Text(Page + "power"));
+                    Assert.Equal("我的火力:326", GameRun.Text(Page + "power"));
                 }
             }
         }
@@ -154,7 +154,7 @@ namespace Tests
                 Assert.Equal("火力 : " + run.Server.Tables.Power(rival), GameRun.Text(Page + "roles/1/fire"));
 
                 Assert.Contains(PvPState.End, Duel(run, "1"));
-                Assert.Equal("0/65", GameRun.Text("Player/bloodLabel"));
+                Assert.Equal("0/23", GameRun.Text("Player/bloodLabel"));
                 Assert.True(GameRun.Active("Result/lose"));
                 Assert.Equal("X50", GameRun.Text("Result/lose/reward"));
                 Assert.Equal(2050, run.Account.Coins);

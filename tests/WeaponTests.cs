@@ -134,7 +134,7 @@ namespace Tests
             using (GameRun run = Start())
             {
                 run.Run("click " + Page + "shop/machine", "click " + Page + "category/buy", "wait 0.1", "click Splash(Clone)/EvolUp/close",
-                        "click " + Up + "mine/gun(Clone)[3]", "click " + Up + "parts/body", "click " + Up + "gold", "wait 0.1");
+                        "click " + Up + "mine/gun(Clone)[2]", "click " + Up + "parts/body", "click " + Up + "gold", "wait 0.1");
                 Assert.Equal("AK47", GameRun.Text(Up + "gunName"));
                 Assert.Equal(2, run.Account.FindGun(6).lv);
                 Assert.Equal(3, run.Account.WaitingTasks.Single().part);
