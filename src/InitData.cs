@@ -268,8 +268,9 @@ public class InitData : MonoBehaviour
             ClearCdTime(w.id, w.part);
             return;
         }
-        UpgradeContainer.instance.ClearCdReachTime(Id2Gun(w.id), w.part);
-        UpgradeContainer.instance.HandleCdreached(Id2Gun(w.id), w.part - 1);
+        PlayerData.Gun gun = Id2Gun(w.id);
+        UpgradeContainer.instance.ClearCdReachTime(gun, w.part);
+        UpgradeContainer.instance.HandleCdreached(gun, w.part - 1);
     }
 
     public void UpdatePlayerData()

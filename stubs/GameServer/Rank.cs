@@ -53,7 +53,12 @@ namespace GameServer
             var powers = all.ToDictionary(a => a.Uid, a => t.Power(a));
 
             JsonData pk = Json.Arr();
-            for (int k = 1; k <= Listed && Pvp.At(r, k) != null; k++) pk.Add(Pvp.Entry(Pvp.At(r, k)));
+            for (int k = 1; k <= Listed; k++)
+            {
+                Pvp.Fighter f = Pvp.At(r, k);
+                if (f == null) break;
+                pk.Add(Pvp.Entry(f));
+            }
 
             List<Account> byPower = all.OrderByDescending(a => powers[a.Uid]).ThenBy(a => a.Uid).ToList();
             JsonData power = Json.Arr();

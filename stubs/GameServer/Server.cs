@@ -279,7 +279,11 @@ namespace GameServer
                     int power = req.Account != null ? Tables.Power(req.Account) : 0;
                     Reply reply = entry.Run(req) ?? Reply.Error(1);
                     // HttpHelper takes body.power from any reply: each one after which the fire power changed carries it.
-                    if (req.Account != null && reply.Body != null && reply.Body.IsObject && Tables.Power(req.Account) != power) reply.Body["power"] = Tables.Power(req.Account);
+                    if (req.Account != null && reply.Body != null && reply.Body.IsObject)
+                    {
+                        int now = Tables.Power(req.Account);
+                        if (now != power) reply.Body["power"] = now;
+                    }
                     if (reply.Ret != RetOk) WriteLog(Key(cmd, method) + " -> ret " + reply.Ret + (reply.Note != null ? " (" + reply.Note + ")" : string.Empty));
                     return reply;
                 }
