@@ -97,6 +97,7 @@ public class UpdateVersions : MonoBehaviour {
 	private void UpdateToNewVersion()
 	{
 		Debug.Log("更新到最新版本");
+		Application.OpenURL(m_strUrl);
 	}
 	
 	private void GiveUpUpdateVersion()

@@ -50,7 +50,7 @@ public class WeaponBagItem : MonoBehaviour
 
         if (lbWeaponPrice != null)
         {
-            lbWeaponPrice.text = string.Concat(valConfig.shopInfo.price, (string.Empty));
+            lbWeaponPrice.text = string.Concat(valConfig.shopInfo.disprice, (string.Empty));
         }
         if (spWeaponPrice != null)
         {

@@ -359,8 +359,9 @@ namespace GameHost
         // An enemy of a model id: its AI (the runner a dog that speeds up when hit, the fat one a
         // zombie that changes form, the bosses reviving once), the walk, the damage handler (back to
         // the pool 4-5 s after death), the animator whose attack clip deals the damage (SendDamage),
-        // whose hit clip ends the flinch and whose revive clip ends the change, the off-screen
-        // arrow, and the hit zones the shots find.
+        // whose death clip lays the hit zones down out of the line of fire, whose hit clip ends the
+        // flinch and whose revive clip ends the change, the off-screen arrow, and the hit zones the
+        // shots find.
         static GameObject EnemyPrefab(int model)
         {
             GameObject e = Placeholders.Prefab("Zombie");
@@ -372,7 +373,7 @@ namespace GameHost
             damage.render = Add<SkinnedMeshRenderer>(e, "mesh");
             Type ai = model == 2 ? typeof(DogAI) : model == 4 ? typeof(YakuAI) : model >= 16 ? typeof(TotalHorrorAI) : typeof(ZombieAI);
             e.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
-                .AddState("IsDeath", 2f)
+                .AddState("IsDeath", 2f).Pose("body", Quaternion.Euler(-90f, 0f, 0f)).Pose("head", Quaternion.Euler(-90f, 0f, 0f))
                 .AddState("IsRevive", 1.5f, (1.4f, ai == typeof(YakuAI) ? "Callback_Drawsort" : "Revive_End"))
                 .AddState("IsHit", 0.4f, (0.35f, "Hit_End"))
                 .AddState("IsAttack", 1f, (0.5f, "SendDamage"), (0.95f, "Attack_End"));

@@ -108,6 +108,29 @@ namespace Tests
             }
         }
 
+        // A head hit is the crit (begin_config's cri: 1.5 times the attack), a body hit the attack.
+        [Fact]
+        public void AStoryHeadHitDoesTheCrit()
+        {
+            using (GameRun run = Start(3, 1))
+            {
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 8");
+                Func<EnemyDameHander> nearest = () => UnityEngine.Object.FindObjectsOfType<EnemyDameHander>().Where(z => z.m_CurrentHealth > 0)
+                    .OrderBy(z => Vector3.Distance(z.transform.position, Camera.main.transform.position)).First();
+                for (int i = 0; i < 20 && Vector3.Distance(nearest().transform.position, Camera.main.transform.position) > 4; i++) run.Run("wait 0.5");
+                EnemyDameHander zombie = nearest();
+                Func<string, float> hit = zone =>
+                {
+                    float before = zombie.m_CurrentHealth;
+                    run.Run("aim Zombie(Clone)/" + zone, "send JoyStick AttackStart", "wait 0.05", "send JoyStick AttackStop", "wait 0.5");
+                    return before - zombie.m_CurrentHealth;
+                };
+                float body = hit("body");
+                Assert.True(body > 0);
+                Assert.Equal(1.5f * body, hit("head"));
+            }
+        }
+
         // Level 7: the hostage waits at the last shooting point; there the zombies go for it and nobody shoots.
         [Fact]
         public void AStoryBattleIsLostWhenTheHostageDies()
@@ -174,12 +197,15 @@ namespace Tests
             }
         }
 
-        // The gold challenge is fought on the day's map the server gives, once a day.
+        // The gold challenge is fought on the day's map the server gives, once a day: on the odd days'
+        // map (2, 90 s) it is won firing at the nearest zombie, as the dead fall out of the line of fire.
         [Fact]
         public void TheGoldChallengeIsOncePerDayOnTheServersMap()
         {
             using (GameRun run = Start(3))
             {
+                DateTime day = DateTime.Today.AddDays((DateTime.Today - new DateTime(1970, 1, 1)).TotalDays % 2 == 0 ? 1 : 0).AddHours(12);
+                run.Server.Clock = () => day;
                 const string Gold = "Splash(Clone)/GamePanel/CHALLENGE_GOLD/";
                 run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/challangemode", "click Splash(Clone)/GamePanel/CHALLENGE/gold", "wait 0.2");
                 Assert.Equal("今日剩余挑战次数:1次", GameRun.Text(Gold + "right/times/Label"));
@@ -187,9 +213,10 @@ namespace Tests
                 DailyFightConfig map = InitData.instance.gold_fb_config.Single(c => c.mapId == run.Account.BattleLevel);
                 int left = int.Parse(GameRun.Text("UI Root/LevelHUD/time").Substring(3));
                 Assert.InRange(left, map.changeTime - 5, map.changeTime);
+                Assert.Equal(2, map.mapId);
 
-                run.Run("click UI Root/HUD/operation/pause", "click UI Root/HUD/PausePanel/return", "wait 3");
-                Assert.True(GameRun.Active(Finish + "/failTitle"));
+                Fight(run);
+                Assert.True(GameRun.Active(Finish + "/successTitle"));
                 run.Run("click " + Finish + "/challenge/sure", "wait 2");
                 Assert.Equal("今日剩余挑战次数:[ff0000]0次", GameRun.Text(Gold + "right/times/Label"));
                 Assert.False(GameHost.Host.Find(Gold + "infoContainer/StartFight").GetComponent<UIButton>().isEnabled);
@@ -242,7 +269,7 @@ namespace Tests
             {
                 run.QuickStart();
                 Assert.Equal("关卡:1-1", GameRun.Text("UI Root/HUD/round"));
-                Assert.Equal(55, run.Account.Egy);
+                Assert.Equal(60, run.Account.Egy);
                 run.Run("wait 5");
                 Assert.Equal("拖动屏幕瞄准", GameRun.Text("UI Root/Teach/tip1"));
                 run.Run("wait 5.1");
@@ -254,6 +281,7 @@ namespace Tests
                 run.Run("click MainMenu/jimi/Continue", "wait 0.5");
                 Assert.Equal("2/10", GameRun.Text(Round + "stageInfo/point"));
                 Assert.Equal(1, run.Account.MainPve[0]);
+                Assert.Equal(run.Account.Egy.ToString(), GameRun.Text("Splash(Clone)/Top/energy"));
             }
         }
 

@@ -262,6 +262,7 @@ namespace Tests
                 {
                     run.QuickStart();
                     Assert.Equal("发现新版本1.2，是否更新？", GameRun.Text("Splash(Clone)/Dialog/Dialog/Info"));
+                    Assert.Contains("[url] " + run.Server.BaseUrl + "client/latest.apk", run.Run("click Splash(Clone)/Dialog/Dialog/Sure"));
                     run.Run("click Splash(Clone)/Dialog/Dialog/Cancel");
                     Assert.False(GameRun.Active("Splash(Clone)/Dialog/Dialog"));
 

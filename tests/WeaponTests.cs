@@ -201,6 +201,7 @@ namespace Tests
                 panel.OnStart();
                 Transform grid = bag.transform.Find("View/Grid");
                 Assert.Equal(new[] { "M1911", "AK47", "M4A1" }, grid.Cast<Transform>().Select(t => t.Find("name").GetComponent<UILabel>().text));
+                Assert.Equal("800", grid.GetChild(1).Find("price").GetComponent<UILabel>().text);
                 UICamera.Notify(grid.GetChild(1).Find("EquipButtons/ButtonBuy").gameObject, "OnClick", null);
                 run.Run("wait 0.1");
                 Assert.Equal(2000 - 800, run.Account.Coins);

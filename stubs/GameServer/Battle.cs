@@ -1,9 +1,9 @@
 // Part of the game server stand-in: the battles - pve/startMain, startSnipe, endMain, endSnipe (story
 // and sniper levels of Json/pve_config) and dailyfight/getInfo, startGame, endGame (the gold, survival
-// and boss challenges of dailyfight_config). A start pays the level's energy and gives a key; the end
-// must bring that key back once. A won level moves the progress on as the game does (Guider.EndFight)
-// and pays its rewards; the ends answer the goods given and taken (props used) as the top-level
-// consumlist the game adds up (GoodsItemUtils.AddSvrDrop) and shows (GameFinsh).
+// and boss challenges of dailyfight_config). A start pays the level's energy (the first battle none)
+// and gives a key; the end must bring that key back once. A won level moves the progress on as the
+// game does (Guider.EndFight) and pays its rewards; the ends answer the goods given and taken (props
+// used) as the top-level consumlist the game adds up (GoodsItemUtils.AddSvrDrop) and shows (GameFinsh).
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -60,7 +60,7 @@ namespace GameServer
             return body;
         }
 
-        /// <summary>startMain/startSnipe {chapter, level}: an open level, paid with its energy ("egy").</summary>
+        /// <summary>startMain/startSnipe {chapter, level}: an open level, paid with its energy ("egy") but for the first battle.</summary>
         static Reply Start(Request r, string mode)
         {
             Account a = r.Account;
@@ -69,7 +69,9 @@ namespace GameServer
             int index = IndexOf(levels, level);
             if (index < 0) return Reply.Error(ErrorCodes.NoSuchLevel, mode + " " + chapter + "-" + level);
             if (!IsOpen(r, a, mode, chapter, index)) return Reply.Error(ErrorCodes.LevelLocked, mode + " " + chapter + "-" + level);
-            if (!a.SpendEnergy(Json.Int(levels[index], "egy"), r.UnixNow, r.Server.Tables.Energy))
+            // The first battle, which InitData starts for an account with nothing cleared, takes no energy in the game.
+            bool first = mode == "main" && chapter == 1 && index == 0 && a.MainPve.TrueForAll(n => n == 0);
+            if (!first && !a.SpendEnergy(Json.Int(levels[index], "egy"), r.UnixNow, r.Server.Tables.Energy))
                 return Reply.Error(ErrorCodes.EnergyShort, "egy " + a.Egy);
             return Reply.Ok(Key(a, mode, chapter, level));
         }

@@ -149,7 +149,7 @@ namespace GameServer
             if (!Version.TryParse(r.Str("client_ver") ?? string.Empty, out have)) return Reply.Error(ErrorCodes.Failed, "client_ver " + r.Str("client_ver"));
             JsonData body = Json.Obj();
             body["isNeedUpdate"] = have < Version.Parse(rel.Oldest) ? 2 : have < Version.Parse(rel.Latest) ? 1 : 0;
-            body["url"] = rel.Url;
+            body["url"] = r.Server.BaseUrl + rel.Url;
             body["info"] = rel.Info.Replace("?", rel.Latest);
             return Reply.Ok(body);
         }
@@ -162,8 +162,8 @@ namespace GameServer
         public string Latest = Environment.GetEnvironmentVariable("GAME_LATEST_VERSION") ?? "1.1";
         /// <summary>The oldest client still served; an older one must update.</summary>
         public string Oldest = "1.0";
-        /// <summary>Where the new client is downloaded.</summary>
-        public string Url = "http://127.0.0.1/client/latest.apk";
+        /// <summary>Where the new client is downloaded, under the server's address.</summary>
+        public string Url = "client/latest.apk";
         /// <summary>The update note ("?" = the newest version).</summary>
         public string Info = "发现新版本?，是否更新？";
     }

@@ -111,6 +111,8 @@ namespace UnityEngine
             public string parameter;
             public float length = 1f;
             public readonly List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
+            /// <summary>Children (by path) the clip turns, held while it plays.</summary>
+            public readonly List<KeyValuePair<string, Quaternion>> poses = new List<KeyValuePair<string, Quaternion>>();
         }
         public readonly List<State> states = new List<State>();
         public RuntimeAnimatorController AddState(string parameter, float length, params (float time, string function)[] events)
@@ -120,21 +122,42 @@ namespace UnityEngine
             states.Add(s);
             return this;
         }
+        /// <summary>The last state's clip turns the child to the rotation.</summary>
+        public RuntimeAnimatorController Pose(string child, Quaternion localRotation)
+        {
+            states[states.Count - 1].poses.Add(new KeyValuePair<string, Quaternion>(child, localRotation));
+            return this;
+        }
     }
     // Keeps the parameters; with a controller it plays the state they select each frame (at speed)
-    // and sends the clip's events to the object as they come; a clip starts over when it ends. Switched
-    // off, it drops its parameters and state, so a pooled object starts over when it is reused.
+    // and sends the clip's events to the object as they come; a clip starts over when it ends. A clip's
+    // turned children go back to their rest pose when it stops. Switched off, it drops its parameters
+    // and state, so a pooled object starts over when it is reused.
     public class Animator : MonoBehaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         RuntimeAnimatorController.State playing;
         float clipTime;
         int nextEvent;
-        void OnDisable() { parameters.Clear(); playing = null; }
+        readonly Dictionary<Transform, Quaternion> restPose = new Dictionary<Transform, Quaternion>();
+        void OnDisable() { parameters.Clear(); Play(null); }
+        void Play(RuntimeAnimatorController.State s)
+        {
+            foreach (var rest in restPose) rest.Key.localRotation = rest.Value;
+            restPose.Clear();
+            playing = s; clipTime = 0f; nextEvent = 0;
+            foreach (var pose in s?.poses ?? new List<KeyValuePair<string, Quaternion>>())
+            {
+                Transform child = transform.Find(pose.Key);
+                if (child == null) continue;
+                restPose[child] = child.localRotation;
+                child.localRotation = pose.Value;
+            }
+        }
         void Update()
         {
             RuntimeAnimatorController.State s = runtimeAnimatorController?.states.FirstOrDefault(st => GetBool(st.parameter));
-            if (s != playing) { playing = s; clipTime = 0f; nextEvent = 0; }
+            if (s != playing) Play(s);
             if (s == null) return;
             clipTime += Time.deltaTime * speed;
             while (playing == s && nextEvent < s.events.Count && s.events[nextEvent].Key <= clipTime)

@@ -77,6 +77,8 @@ namespace UnityEngine
         public static void LoadLevel(string name) { Scene.LoadLevel(name); }
         public static void LoadLevel(int index) { Scene.LoadLevel(index == 0 ? "GameStart" : index.ToString()); }
         public static void Quit() { Debug.Log("Application.Quit"); }
+        /// <summary>No browser or store here: prints the address it would open.</summary>
+        public static void OpenURL(string url) { Debug.Log("[url] " + url); }
         public static void RegisterLogCallback(LogCallback handler) { if (handler != null) logCallbacks.Add(handler); }
         internal static void Report(string text, string stack, LogType type) { foreach (LogCallback cb in logCallbacks.ToList()) cb(text, stack, type); }
     }
