@@ -146,7 +146,8 @@ namespace UnityEngine
             foreach (var rest in restPose) rest.Key.localRotation = rest.Value;
             restPose.Clear();
             playing = s; clipTime = 0f; nextEvent = 0;
-            foreach (var pose in s?.poses ?? new List<KeyValuePair<string, Quaternion>>())
+            if (s == null) return;
+            foreach (var pose in s.poses)
             {
                 Transform child = transform.Find(pose.Key);
                 if (child == null) continue;
