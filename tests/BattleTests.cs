@@ -122,7 +122,9 @@ namespace Tests
                 Func<string, float> hit = zone =>
                 {
                     float before = zombie.m_CurrentHealth;
-                    run.Run("aim Zombie(Clone)/" + zone, "send JoyStick AttackStart", "wait 0.05", "send JoyStick AttackStop", "wait 0.5");
+                    // A shot can stray past the aim by the gun's spread, so it is fired again until it hits.
+                    for (int i = 0; i < 5 && zombie.m_CurrentHealth == before; i++)
+                        run.Run("aim Zombie(Clone)/" + zone, "send JoyStick AttackStart", "wait 0.05", "send JoyStick AttackStop", "wait 0.5");
                     return before - zombie.m_CurrentHealth;
                 };
                 float body = hit("body");
