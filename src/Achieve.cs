@@ -109,7 +109,10 @@ public class Achieve : BaseTask
                 NumOfAchieve_T = JsonTools.String2Obj<List<PlayerData.TaskInfo>>(JsonMapper.ToJson(all));
             }
 
-            SetView();
+            if (NumOfAchieve_T != null && NumOfDaily_T != null)
+            {
+                SetView();
+            }
 
             if (GuiderManager.instance.HasCacheGuide("Achieve"))
             {
