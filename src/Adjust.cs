@@ -26,7 +26,7 @@ public class Adjust : MonoBehaviour
         }
         else
         {
-            root.manualHeight = Screen.height;//以Height来适应Width
+            root.manualHeight = Mathf.RoundToInt(StandardHeight);//以Height来适应Width
         }
     }
 }
