@@ -171,7 +171,7 @@ public class AndroidSdk : MonoBehaviour
 			JsonData jsonData = JsonMapper.ToObject(text);
 			// Both openid and openkey must be present; otherwise the raw response is shown to the
 			// player.
-			if ((string)jsonData["openid"] != null && (string)jsonData["openkey"] != null)
+			if (jsonData.Keys.Contains("openid") && jsonData.Keys.Contains("openkey") && jsonData["openid"] != null && jsonData["openid"].IsString && jsonData["openkey"] != null && jsonData["openkey"].IsString)
 			{
 				HttpParam.HTTP_OPENID = (string)jsonData["openid"];
 				HttpParam.HTTP_OPENKEY = (string)jsonData["openkey"];
@@ -235,8 +235,9 @@ public class AndroidSdk : MonoBehaviour
 				jsonData2["cmd"] = "pay4399";
 				jsonData2["method"] = "getOrder";
 				// The order id is uid_goods_platform_seconds, for example
-				// "123_cash1_4_1700000000". The same string is kept in mark for the SDK call, but
-				// it is built twice, so the two timestamps can differ by a second.
+				// "123_cash1_4_1700000000". The same string is kept in mark for the SDK call, and
+				// it is built twice from one timestamp, so both match.
+				long stamp = this.GetTimeStamp();
 				jsonData2["id"] = string.Concat(new object[]
 				{
 					HttpParam.HTTP_UID,
@@ -245,7 +246,7 @@ public class AndroidSdk : MonoBehaviour
 					"_",
 					HttpParam.HTTP_PFNO,
 					"_",
-					this.GetTimeStamp()
+					stamp
 				});
 				this.goodsId = id;
 				this.mark = string.Concat(new object[]
@@ -256,7 +257,7 @@ public class AndroidSdk : MonoBehaviour
 					"_",
 					HttpParam.HTTP_PFNO,
 					"_",
-					this.GetTimeStamp()
+					stamp
 				});
 				HttpHelper.GetInstance().HttpReq(jsonData2, new Action<string>(this.OrderBack));
 			}
