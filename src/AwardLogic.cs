@@ -131,7 +131,8 @@ public class AwardLogic : MonoBehaviour {
         // Clears the server flag and stores today's date so OnEnable keeps the button disabled
         // until the date changes.
         InitData.instance.playerDatas.can_get_egy = 0;
-        PlayerPrefs.SetString("lastTimeGetEgy", DateTime.Now.ToShortDateString().ToString());
+        lastTime = DateTime.Now.ToShortDateString().ToString();
+        PlayerPrefs.SetString("lastTimeGetEgy", lastTime);
         EventManager.SendEvent("Value_Update", false);
     }
 
