@@ -7,6 +7,7 @@ public abstract class BaseMove : MonoBehaviour {
 
 	protected abstract void SetEnd(ref Vector3 num);
 	Vector3 endPos = Vector3.zero;
+	bool hasEndPos = false;
 
 	void Awake(){
 		widget = GetComponent<UIWidget>();
@@ -23,7 +24,8 @@ public abstract class BaseMove : MonoBehaviour {
 	void Move(){
 		// On the first call, or once the widget has arrived, the current position becomes the
 		// target. The widget then jumps to the SetEnd offset and tweens back over 0.35s.
-		if(endPos == Vector3.zero || transform.localPosition == endPos){
+		if(!hasEndPos || transform.localPosition == endPos){
+			hasEndPos = true;
 			endPos = transform.localPosition;
 			var endTmp = endPos;
 			SetEnd(ref endTmp);
