@@ -34,8 +34,8 @@ public abstract class BaseTask : MonoBehaviour {
 	protected UILabel currentBtn;
 	protected int type;
 	/// <summary>
-	/// Builds one row per task. taskDoneInfo returns null for an unknown id, and cPTask is then
-	/// dereferenced without a check.
+	/// Builds one row per task. taskDoneInfo returns null for an unknown id, and that task's row is
+	/// then left out.
 	/// </summary>
 	protected virtual void InitView(){
 
@@ -49,6 +49,10 @@ public abstract class BaseTask : MonoBehaviour {
 			var points = tmpItem.GetComponent<RewardShow>().rewardPoints;
 			var currentAchieve = data[i];
 			var cPTask = taskDoneInfo(currentAchieve.id);
+			if(cPTask == null){
+				NGUITools.Destroy(tmpItem);
+				continue;
+			}
 			foreach(var label in labels){
 				if(label.gameObject.tag == "details"){
 					var tem = data[i].des;

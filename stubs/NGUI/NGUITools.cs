@@ -21,6 +21,15 @@ public static class NGUITools
 		return go;
 	}
 
+	// Takes a game object out of its parent at once, so a grid laid out this frame leaves it out,
+	// then destroys it.
+	public static void Destroy(Object obj)
+	{
+		GameObject go = obj as GameObject;
+		if (go != null) go.transform.parent = null;
+		Object.Destroy(obj);
+	}
+
 	// The camera that draws the layer: a UI camera first, then any other.
 	public static Camera FindCameraForLayer(int layer)
 	{
