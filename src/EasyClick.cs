@@ -42,11 +42,11 @@ public class EasyClick : ClickDelegate
 
     void OnDisable()
     {
-        // Disabling any single button removes its whole group. The group is rebuilt only from
-        // buttons that are enabled again afterwards.
+        // Disabling a button removes only that button from its group. It is added back
+        // when it is enabled again.
         if (buttons.ContainsKey(groupId))
         {
-            buttons.Remove(groupId);
+            buttons[groupId].Remove(this);
         }
     }
 

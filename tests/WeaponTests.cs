@@ -181,7 +181,12 @@ namespace Tests
         {
             using (GameRun run = Start())
             {
-                run.Run("click " + Page + "tabs/machine", "click " + Page + "shop/machine", "click " + Page + "category/buy", "wait 0.1",
+                // the rebuilt list is one radio group: choosing a row puts out the first row's light
+                string grid = Page + "bottom/Background/Scroll View/Grid";
+                run.Run("click " + Page + "tabs/machine", "wait 0.1");
+                ClickRow(grid, 1);
+                Assert.Equal(new[] { false, true }, new[] { 0, 1 }.Select(i => GameHost.Host.Find(grid).transform.GetChild(i).Find("light").gameObject.activeSelf));
+                run.Run("click " + Page + "shop/machine", "click " + Page + "category/buy", "wait 0.1",
                         "click Splash(Clone)/EvolUp/close", "click " + Page + "bottom/Background/Scroll View/Grid/weapon(Clone)/EquipBtn", "wait 0.1");
                 Assert.Equal(new[] { 6, 1 }, run.Account.BattleGuns);
                 Assert.Equal(new[] { 6, 1 }, InitData.instance.playerDatas.battleGuns);
