@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace Fentedor.DataTool
 {
@@ -37,11 +38,11 @@ namespace Fentedor.DataTool
             }
             else
             {
-                UnityEngine.Debug.LogError(" Resources.Load解析路径：" + name + "数据错误");
+                Debug.LogError(" Resources.Load解析路径：" + name + "数据错误");
             }
 
             sw.Stop();
-            UnityEngine.Debug.Log("CSV name->" + name + ",load time:" + sw.ElapsedMilliseconds + " 毫秒");
+            Debug.Log("CSV name->" + name + ",load time:" + sw.ElapsedMilliseconds + " 毫秒");
             return result;
         }
 
