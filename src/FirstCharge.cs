@@ -33,6 +33,9 @@ public class FirstCharge : MonoBehaviour {
 		// Loads the model by the shop source id of the first-charge reward gun; iconStr stays
 		// unset if no shop item matches.
 		GameObject gun = Resources.Load ("GunPic/" + iconStr) as GameObject;
+		if (gun == null) {
+			return;
+		}
 		pos = new Vector3 (-0.79f, -0.5f, 1.0f);
 		qua = Quaternion.Euler (new Vector3 (0, -90, 0)); 
 		currentModel = Instantiate (gun, pos , qua) as GameObject;
@@ -104,6 +107,9 @@ public class FirstCharge : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Spins the model 0.4 degrees per frame about its own vertical axis.
+		if (currentModel == null) {
+			return;
+		}
 		currentModel.transform.RotateAround(currentModel.transform.position, Vector3.up, 0.4f);
 	}
 	
