@@ -379,8 +379,8 @@ public class GameFinsh : MonoBehaviour {
     public bool isEgyOk()
     {
         PlayTypeCofig cofig = GetPlayConfig(Guider.chooseStage, Guider.Type, Guider.round);
-        // A strict comparison is used, so energy exactly equal to the cost counts as not enough.
-        if (InitData.instance.playerDatas.egy - cofig.consumeEnergyValue > 0)
+        // Energy exactly equal to the cost counts as enough.
+        if (InitData.instance.playerDatas.egy - cofig.consumeEnergyValue >= 0)
         {
             return true;
         }

@@ -151,6 +151,22 @@ namespace Tests
             }
         }
 
+        // Level 7 lost again: energy just equal to the level's cost is enough to play it once more.
+        [Fact]
+        public void AgainAfterALossStartsTheLevelWhenTheEnergyJustCoversIt()
+        {
+            using (GameRun run = Start(6))
+            {
+                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.2",
+                    "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 8");
+                Fight(run, () => GameHost.Host.Find("Hostage(Clone)") != null);
+                run.Run("wait 50");
+                InitData.instance.playerDatas.egy = run.Account.Egy = 5;
+                Assert.Contains("[scene] M_Map", run.Run("click " + Finish + "/fail/again", "wait 1"));
+                Assert.Equal(0, run.Account.Egy);
+            }
+        }
+
         // Level 3: the hostage kept alive at the last shooting point counts the rescue task.
         [Fact]
         public void AWonHostageLevelCountsTheRescueTask()
