@@ -39,8 +39,8 @@ public class GiftShowPanel : AskBuyParent
     public GameObject _gunPart;
 
     /// <summary>
-    /// Static, so it keeps the value from the last panel. An item whose type is neither 1 nor 2
-    /// leaves the previous mode in place.
+    /// Static, so it keeps the value from the last panel until the next Init. An item whose type
+    /// is not 2 is shown as an item.
     /// </summary>
     static int currTry = -1;
     Shop.ItemInfo sii;
@@ -63,7 +63,7 @@ public class GiftShowPanel : AskBuyParent
 		if ( item.type == 2 ) {
             //武器 
             currTry = TRY_GUN;
-        } else if ( item.type == 1 ) {
+        } else {
             //道具 
             currTry = TRY_PROP;
         }
