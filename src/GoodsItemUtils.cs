@@ -38,8 +38,7 @@ public class GoodsItemUtils
 
     /// <summary>
     /// The ids "cash", "coins" and "egy" are currency; any other id must parse as an int item id or
-    /// int.Parse throws. Guns are not followed by UpdatePlayerData here, unlike the currency and
-    /// prop paths.
+    /// int.Parse throws. Guns are saved with UpdatePlayerData inside AddWeapon rather than here.
     /// </summary>
     public static void AddGoodItem(string id, int count, int no = -1)
     {
@@ -151,6 +150,7 @@ public class GoodsItemUtils
         g.lv = 1;
         g.jie = 0;
         pd.guns.Add(g);
+        InitData.instance.UpdatePlayerData();
     }
     /// <summary>
     /// 仅处理服务器返回掉落物品，包含消耗
