@@ -132,8 +132,8 @@ public class GuiderManager : MonoBehaviour
                 if(pair.Value.IsEnd)
                 {
                     finishList.Add(pair.Value.GName);
-                    // The flag reflects only the last guide visited, so with several guides the
-                    // result depends on dictionary order.
+                    // The flag is settled after the loop from all guides, so dictionary order
+                    // does not decide the result.
                     isCache = false;
                 }
                 else
@@ -141,6 +141,7 @@ public class GuiderManager : MonoBehaviour
                     isCache = true;
                 }
             }
+            isCache = finishList.Count < gs.Count;
             foreach(var gName in finishList)
             {
                 DelGuider(gName);
@@ -173,6 +174,7 @@ public class GuiderManager : MonoBehaviour
                     isCache = true;
                 }
             }
+            isCache = finishList.Count < gs.Count;
             foreach (var gName in finishList)
             {
                 DelGuider(gName);
