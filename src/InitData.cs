@@ -194,9 +194,9 @@ public class InitData : MonoBehaviour
         PlayerData.Gun g = WeaponUtils.getGun(Guider.WeaponId);
         gunconfig.id = g.id;
         double[] param = WeaponUtils.getGunParam(g);
-        // Guider.atk here still holds its earlier value, because the character's attack is copied
-        // into it further down.
-        gunconfig.attackDamage = (float)(param[1]) + Guider.atk; //攻击
+        // The character's attack is read directly here, because it is copied into Guider.atk
+        // further down.
+        gunconfig.attackDamage = (float)(param[1]) + YYCharacterModel.GetInstance().getCurCharacter().m_curCharacterInfo.m_atk; //攻击
         // The gun parameters are read by position: 1 is damage, 3 is fire rate, 4 is hit rate, 6
         // is magazine size and 7 is reload time.
         gunconfig.hitProbability = (int)(float)param[4];//命中率
@@ -651,8 +651,6 @@ public class InitData : MonoBehaviour
                 }
                 else
                 {
-                    // Up to date: the stored version is kept when InitAllData saves it.
-                    this.newConfigVersion = Config_Version;
                     InitAllData();
                 }
 
@@ -719,7 +717,8 @@ public class InitData : MonoBehaviour
         ReadDailyFbConfig();
         ReadSurviveFbConfig();
         ReadBossFBConfig();
-        SaveConfigVersion(newConfigVersion);
+        if (newConfigVersion != null)
+            SaveConfigVersion(newConfigVersion);
         // PICKSERVER matches none of the flags in SetButtons, so all four start-up controls are
         // hidden while the server panel is up.
         SetButtons(PICKSERVER);
@@ -880,8 +879,8 @@ public class InitData : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
 
-        // On a download error the coroutine just logs and stops. InitAllData is not reached, so
-        // the server picker never opens on that path.
+        // On a download error the previous configs are kept and the server picker opens without
+        // saving a new version.
         if (www.isDone)
         {
             string wwwErrorStr = www.error;
@@ -889,6 +888,10 @@ public class InitData : MonoBehaviour
             if (isError)
             {
                 UnityEngine.Debug.Log("DownLoadZip:Error." + wwwErrorStr);
+                WaitingTips.Hide();
+                ShowTips(100004);
+                newConfigVersion = null;
+                InitAllData();
             }
             else
             {
@@ -972,6 +975,7 @@ public class InitData : MonoBehaviour
         catch (System.Exception ex)
         {
             UnityEngine.Debug.Log(ex);
+            newConfigVersion = null;
         }
         finally
         {
