@@ -363,6 +363,7 @@ public class ShowLottery : MonoBehaviour {
 		if(sprite.spriteName != "SC_d")
 		{
 			// The server side counts tabs from 1, so the tab index is offset.
+			SetBtnActive(false);
 			EquipmentHelper.OnceLotteryBuyQuan(tabIndex+1);
 		}
 		else
