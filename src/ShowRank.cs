@@ -36,7 +36,7 @@ public class ShowRank : BaseRankClick {
         jd["method"] = "getRanklist";
 
 		// The waiting tip is hidden in SetView, which runs only on a successful reply; the error
-		// paths leave it alone.
+		// paths in ParseData hide it themselves.
 		WaitingTips.Show (string.Empty);
         HttpHelper.GetInstance().HttpReq(jd, ParseData);
     }
@@ -92,6 +92,7 @@ public class ShowRank : BaseRankClick {
     {
 		// A null body is treated as a network failure and shows the tip with code 100004.
 		if (text == null) {
+			WaitingTips.Hide ();
 			CommonUtils.ShowTips(100004);
 			return;
 		}
@@ -115,6 +116,7 @@ public class ShowRank : BaseRankClick {
         }
         else
         {
+            WaitingTips.Hide ();
             CommonUtils.ShowTips(ret);
         }
     }
