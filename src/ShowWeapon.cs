@@ -117,7 +117,7 @@ public class ShowWeapon : MonoBehaviour
                 }
             }
 
-            for (; m < InitData.instance.playerDatas.guns.Count && p == InitData.instance.playerDatas.battleSnipeGun.Count; m++)
+            for (; m < InitData.instance.playerDatas.guns.Count && p == InitData.instance.playerDatas.battleSnipeGun.Count && n == InitData.instance.playerDatas.battleGuns.Count; m++)
             {
                 if (Info.id == InitData.instance.playerDatas.guns[m].id)
                 {
