@@ -281,7 +281,7 @@ public class StageChoose : MonoBehaviour
     {
         // The event also fires while the screen's parent is hidden; refreshing then is skipped,
         // and OnEnable rebuilds the state instead.
-        if (transform.parent.gameObject.activeSelf)
+        if (!_isDestroyed && transform.parent.gameObject.activeSelf)
         {
             SetCanUseGunsInMain();
             UpdateFireShow();
