@@ -142,7 +142,7 @@ public class UICrosshair : MonoBehaviour
 	//开火的准星偏移，根据当前枪的类型不同，精准度也不同，所以是动态的，开枪时的后坐力具体看游戏体验了
 	private void CrosshairOpen(int moveRange, bool shake = true)
 	{
-		int cut = (moveRange - attackFireCrosshairRange) / unitZoom / BackFree;
+		int cut = Mathf.Max(0, (moveRange - attackFireCrosshairRange) / unitZoom / BackFree);
 		moveRange = moveRange >= maxZoom? maxZoom : moveRange;
 		safeBackUp = cut * backup > maxBackUp ? maxBackUp : cut * backup;
 		TweenPosition.Begin (leftSprite.gameObject, smooth, new Vector3 (leftPosition.x - moveRange, leftPosition.y + safeBackUp, leftPosition.z));
