@@ -13,6 +13,7 @@ public class UIManager
 	public string parentName = "LotteryPanel";
     public UIManager(Transform rootTransform){
         this.rootTransform = rootTransform;
+		ParseUIPanelTypeJson ();
     }
 	private UIManager()
 	{
