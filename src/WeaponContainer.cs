@@ -62,6 +62,9 @@ public class WeaponContainer : AskBuyParent
 			return;
 		}
 		
+		buyFather.SetActive(true);
+		seeDetail.SetActive(true);
+		gunPhoto.gameObject.SetActive(true);
 		price.text = MyText.marketPrice + sii.price;
 		disprice.text = MyText.only + sii.disprice;
 		priceIcon.spriteName = sii.costitem;
