@@ -72,6 +72,7 @@ public class WeaponLvUpCommand : AskBuyParent
 			if (gun.id == EqParams.id)
 			{
 				gun.lv++;
+				EqParams.lv = gun.lv;
 			}
 		}
 		// Callers read the refreshed lv and price through this callback.
