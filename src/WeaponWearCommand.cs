@@ -13,8 +13,9 @@ public class WeaponWearCommand : BaseCommand
 	/// <param name="gid"></param>
 	public void execute(int pos,int gid)
 	{
+		this.pos = pos;
 		id = gid;
-		WearEquip2Net(0, gid, "putonGun");
+		WearEquip2Net(pos, gid, "putonGun");
 	}
 
 	/// <summary>
