@@ -93,13 +93,15 @@ public class ZomIndicator : MonoBehaviour {
         Vector3 vpPos = mainCamera.WorldToViewportPoint(transform.position);
         if (vpPos.x < 1.2 && vpPos.x > -0.2 && vpPos.z > 0)
         {
-            uiTips.gameObject.SetActive(false);
+            uiTips.gameObject.SetActive(true);
+            uiTips.enabled = false;
             inSight = true;
         }
         else
         {
             inSight = false;
             uiTips.gameObject.SetActive(true);
+            uiTips.enabled = true;
             UIControl.Instance.ShowFastTurnBtn(true);
             if (player == null) {
                 player = GameObject.FindGameObjectWithTag("Player");
