@@ -393,6 +393,9 @@ public class PackagePanel : MonoBehaviour {
 	}
 
 	public void SelectPackage(int packageLevel) {
+		totalGolds = 0;
+		UpdateSaleCoinUI();
+		equipmentsArray.Clear();
 		SetPackageLevel(packageLevel);
 		UpdatePackage();
 	}

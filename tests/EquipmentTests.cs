@@ -165,6 +165,10 @@ namespace Tests
                 run.Run("click Splash(Clone)/GamePanel/MAIN/Bottom/CharacterBtn", "wait 1", "click " + Hero + "rightPanel/change", "wait 0.5",
                         "click " + Bag + "equipmentTabs/tabrecyle", "wait 0.5");
                 Assert.Equal(3, BagItems().Length);
+                // a tick is dropped with the tier: the rebuilt rows come unticked
+                run.Run("click " + Bag + "equipmentList/Grid/itemSale(Clone)[1]", "click " + Hero + "selectPackage/package2", "wait 0.5",
+                        "click " + Hero + "selectPackage/package1", "wait 0.5");
+                Assert.Equal("0", GameRun.Text(Bag + "saleReward/lbvalue"));
                 run.Run("click " + Bag + "equipmentList/Grid/itemSale(Clone)[1]", "click " + Bag + "equipmentList/Grid/itemSale(Clone)[2]");
                 Assert.Equal("200", GameRun.Text(Bag + "saleReward/lbvalue"));
                 Assert.Contains("TipsPanel(Clone)/tip: 金币+200", run.Run("click " + Bag + "sale", "wait 0.5", "show TipsPanel(Clone)"));
