@@ -86,7 +86,7 @@ public class Achieve : BaseTask
         //http请求异常友好提示
         if (text == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

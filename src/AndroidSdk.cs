@@ -141,7 +141,7 @@ public class AndroidSdk : MonoBehaviour
 	{
 		if (null == text)
 		{
-			Tips.instance.ShowTips(100004);
+			Tips.instance.ShowTips(ErrorState.NETWORK_FAILED);
 		}
 		else
 		{
@@ -164,7 +164,7 @@ public class AndroidSdk : MonoBehaviour
 	{
 		if (null == text)
 		{
-			Tips.instance.ShowTips(100004);
+			Tips.instance.ShowTips(ErrorState.NETWORK_FAILED);
 		}
 		else
 		{
@@ -272,7 +272,7 @@ public class AndroidSdk : MonoBehaviour
 	{
 		if (null == text)
 		{
-			Tips.instance.ShowTips(100004);
+			Tips.instance.ShowTips(ErrorState.NETWORK_FAILED);
 			this.goodsId = null;
 			this.firstPay = true;
 		}

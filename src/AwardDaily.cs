@@ -174,7 +174,7 @@ public class AwardDaily : MonoBehaviour
 
 		if (text == null)
 		{
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 		}
 		else
 		{

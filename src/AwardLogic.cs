@@ -100,7 +100,7 @@ public class AwardLogic : MonoBehaviour {
         // below.
         if (text == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

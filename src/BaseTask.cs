@@ -118,7 +118,7 @@ public abstract class BaseTask : MonoBehaviour {
 	public void GetRewardResult(string text){
 		Debug.Log(text);
 		if(text == null){
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 			return;
 		}
 		JsonData jsonData = JsonMapper.ToObject(text);

@@ -21,7 +21,7 @@ public class BaseWear : AskBuyParent {
 	}
 	public void ParseWearResult(string result){
 		if (result == null) {
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 		} else {
 			JsonData jsonData = LitJson.JsonMapper.ToObject (result);
 			int ret = (int)jsonData ["ret"];

@@ -79,7 +79,7 @@ public  class BuyCoinsOrCash : AskBuyParent
         if (text == null)
         {
             WaitingTips.Hide();
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             return;
         }
         JsonData req = JsonMapper.ToObject(text);

@@ -37,7 +37,7 @@ public class BuyEgy : MonoBehaviour
 	private void BuyEgyResult(string text)
 	{
 		if (text == null) {
-			CommonUtils.ShowTips (100004);
+			CommonUtils.ShowTips (ErrorState.NETWORK_FAILED);
 		} else {
 			JsonData init_data = JsonMapper.ToObject (text);
 			int errorcode = (int)init_data ["ret"];

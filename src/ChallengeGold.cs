@@ -343,7 +343,7 @@ public class ChallengeGold : MonoBehaviour
     {
         if (result == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

@@ -304,7 +304,7 @@ public class ChallengeSurvival : MonoBehaviour
         // A null result is treated as a request failure and shows tip 100004.
         if (result == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             WaitingTips.Hide();
             return;
         }

@@ -726,7 +726,7 @@ public class ChooseRound : MonoBehaviour
     {
         if (result == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

@@ -67,7 +67,7 @@ public class EquipManager : BaseWear {
 		// A null response is treated as a network timeout; the waiting overlay is still hidden
 		// below.
 		if(text == null){
-            CommonUtils.ShowTips(100004); // 网络超时（包打印）
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED); // 网络超时（包打印）
 		}else{
 			JsonData jsonNode = JsonMapper.ToObject(text);
 			int ret = (int)jsonNode["ret"];

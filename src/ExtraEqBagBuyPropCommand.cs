@@ -55,7 +55,7 @@ public class ExtraEqBagBuyPropCommand : BaseCommand {
     public void BuyEquipResult (string text) {
         // Null response means timeout; the callback is not invoked on timeout or server error.
         if(text == null){
-            CommonUtils.ShowTips(100004); // 网络超时（包打印）
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED); // 网络超时（包打印）
         }else{
             JsonData jsonNode = JsonMapper.ToObject(text);
             int ret = (int)jsonNode["ret"];

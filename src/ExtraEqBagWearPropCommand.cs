@@ -47,7 +47,7 @@ public class ExtraEqBagWearPropCommand : BaseCommand {
     public void ParseWearResult (string result) {
         // Null means timeout; no local change and no callback.
         if(result == null){
-            CommonUtils.ShowTips(100004); // 网络超时（包打印）
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED); // 网络超时（包打印）
         }else{
             JsonData jsonNode = JsonMapper.ToObject(result);
             int ret = (int)jsonNode["ret"];

@@ -72,7 +72,7 @@ public class FirstCharge : MonoBehaviour {
 	private void firstChargeResult(string text){
 		WaitingTips.Hide ();
 		if (text == null) {
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 			
 		} else {
 			JsonData jd = LitJson.JsonMapper.ToObject (text);

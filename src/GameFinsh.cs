@@ -481,7 +481,7 @@ public class GameFinsh : MonoBehaviour {
         Debug.LogError(result);
         if (result == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

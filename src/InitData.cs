@@ -163,7 +163,7 @@ public class InitData : MonoBehaviour
     {
         // The waiting tip is hidden after either outcome.
         if (result == null)
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         else
         {
             JsonData resultObject = JsonMapper.ToObject(result);
@@ -293,7 +293,7 @@ public class InitData : MonoBehaviour
         if (text == null)
         {
             WaitingTips.Hide();
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {
@@ -491,7 +491,7 @@ public class InitData : MonoBehaviour
     {
         if (text == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {
@@ -529,7 +529,7 @@ public class InitData : MonoBehaviour
     {
         if (text == null)
         {
-            ShowTips(100004);
+            ShowTips(ErrorState.NETWORK_FAILED);
             SetButtons(RETRY);
         }
         else
@@ -582,7 +582,7 @@ public class InitData : MonoBehaviour
         if (text == null)
         {
             WaitingTips.Hide();
-            ShowTips(100004);
+            ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
 
@@ -631,7 +631,7 @@ public class InitData : MonoBehaviour
     {
         if (text == null)
         {
-            ShowTips(100004);
+            ShowTips(ErrorState.NETWORK_FAILED);
             WaitingTips.Hide();
         }
         else
@@ -889,7 +889,7 @@ public class InitData : MonoBehaviour
             {
                 UnityEngine.Debug.Log("DownLoadZip:Error." + wwwErrorStr);
                 WaitingTips.Hide();
-                ShowTips(100004);
+                ShowTips(ErrorState.NETWORK_FAILED);
                 newConfigVersion = null;
                 InitAllData();
             }
@@ -1085,7 +1085,7 @@ public class InitData : MonoBehaviour
         WaitingTips.Hide();
         if (text == null)
         {
-            ShowTips(100004);
+            ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {
@@ -1230,7 +1230,7 @@ public class InitData : MonoBehaviour
         WaitingTips.Hide();
         if (text == null)
         {
-            ShowTips(100004);
+            ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {
@@ -1336,7 +1336,7 @@ public class InitData : MonoBehaviour
     public void EnterGameFromCreateName()
     {
         if (createName.value == string.Empty)
-            ShowTips(100006);
+            ShowTips(ErrorState.ROLE_NAME_EMPTY);
         else
         {
             JsonData data = new JsonData();
@@ -1353,7 +1353,7 @@ public class InitData : MonoBehaviour
         if (text == null)
         {
             WaitingTips.Hide();
-            ShowTips(100004);
+            ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

@@ -49,7 +49,7 @@ public class PickServer : MonoBehaviour
 	public void UpdateInfo (string text)
 	{
 		if (text == null) {
-			ShowTips(100004);
+			ShowTips(ErrorState.NETWORK_FAILED);
 			retryBtn.SetActive(true);
 		} else {
 			JsonData init_data = JsonMapper.ToObject (text);

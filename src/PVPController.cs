@@ -112,7 +112,7 @@ public class PVPController : MonoBehaviour {
     }
     public void ParseEndPVP(string result) {
         if (result == null) {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             return;
         }
         JsonData data = LitJson.JsonMapper.ToObject(result);

@@ -54,7 +54,7 @@ public class PropManager : BaseWear
     {
         if (text == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

@@ -25,7 +25,7 @@ public class RewardShow : MonoBehaviour {
 
 	public void GetRewardResult(string text){
 		if (text == null) {
-			CommonUtils.ShowTips (100004);
+			CommonUtils.ShowTips (ErrorState.NETWORK_FAILED);
 			return;
 		}
 		Debug.Log (text);

@@ -78,7 +78,7 @@ public class RorLManager : LocalUtils {
         password = loadPassword.value;
         if (account == string.Empty || password == string.Empty)
         {
-            ShowTips(100000);
+            ShowTips(ErrorState.ACCOUNT_PWD_EMPTY);
             return;
         }
 
@@ -101,7 +101,7 @@ public class RorLManager : LocalUtils {
         if (text == null)
         {
             WaitingTips.Hide();
-            ShowTips(100004);
+            ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {
@@ -146,21 +146,21 @@ public class RorLManager : LocalUtils {
 
         if (account == string.Empty || password == string.Empty)
         {
-            ShowTips(100000);
+            ShowTips(ErrorState.ACCOUNT_PWD_EMPTY);
             return;
         }
 
         bool isInvaildAccount = Regex.IsMatch(account, pattern);
         if (!isInvaildAccount)
         {
-            ShowTips(100001);
+            ShowTips(ErrorState.ACCOUNT_CONTENT_ERROR);
             return;
         }
 
         bool isInvaildPassword = Regex.IsMatch(password, pattern);
         if (!isInvaildPassword)
         {
-            ShowTips(100002);
+            ShowTips(ErrorState.PWD_CONTENT_ERROR);
             return;
         }
 
@@ -168,7 +168,7 @@ public class RorLManager : LocalUtils {
 
         if (isNotSame)
         {
-            ShowTips(100003);
+            ShowTips(ErrorState.PWD_DISMATCH);
             return;
         }
 
@@ -200,7 +200,7 @@ public class RorLManager : LocalUtils {
     private void RegisterSuccess(string text)
     {
         if(text == null) {
-            ShowTips(100004);
+            ShowTips(ErrorState.NETWORK_FAILED);
         } else {
 
             JsonData body = JsonMapper.ToObject(text);

@@ -47,7 +47,7 @@ public class SettingsHandler : AskBuyParent {
 		string text = nameInput.value;
 		if(text == null || text == string.Empty)
 		{
-			CommonUtils.ShowTips (100006);
+			CommonUtils.ShowTips (ErrorState.ROLE_NAME_EMPTY);
 			return;
 		}else{
 			CreateName();
@@ -82,7 +82,7 @@ public class SettingsHandler : AskBuyParent {
 	{
 		if (text == null) 
 		{
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 		} 
 		else
 		{

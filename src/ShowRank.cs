@@ -93,7 +93,7 @@ public class ShowRank : BaseRankClick {
 		// A null body is treated as a network failure and shows the tip with code 100004.
 		if (text == null) {
 			WaitingTips.Hide ();
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 			return;
 		}
 

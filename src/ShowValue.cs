@@ -159,7 +159,7 @@ public class ShowValue : AskBuyParent
 		if(text == null)
 		{
 			WaitingTips.Hide();
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 		}else
 		{
 			JsonData resultJD = JsonMapper.ToObject(text);

@@ -990,7 +990,7 @@ public class SmallLevelControl : MonoBehaviour
 	{
 		if (result == null)
 		{
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 		}
 		else
 		{

@@ -904,7 +904,7 @@ public class SnipChoose : MonoBehaviour
         // A null result is treated as a network failure, and a generic tip is shown.
         if (result == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

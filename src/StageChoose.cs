@@ -936,7 +936,7 @@ public class StageChoose : MonoBehaviour
         // on every path.
         if (result == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

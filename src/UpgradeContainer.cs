@@ -301,7 +301,7 @@ public class UpgradeContainer : BaseEquip
     public void ClearCdReachTimeResult(string text) {
         if (text == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             return;
         }
 
@@ -348,7 +348,7 @@ public class UpgradeContainer : BaseEquip
     {
         if (text == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             return;
         }
 
@@ -386,7 +386,7 @@ public class UpgradeContainer : BaseEquip
     {
         if (text == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             return;
         }
 

@@ -69,7 +69,7 @@ public class VIPPanel : MonoBehaviour {
 		Debug.Log(text);
 		if(text == null) {
 			
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 			return;
 		}
 		JsonData jd = JsonMapper.ToObject(text);
@@ -132,7 +132,7 @@ public class VIPPanel : MonoBehaviour {
 		Debug.Log(text);
 		if(text == null) {
 			
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 			return;
 		}
 		JsonData jd = JsonMapper.ToObject(text);

@@ -47,7 +47,7 @@ public class WeaponLvUpCommand : AskBuyParent
 		// A null response is treated as a network failure.
 		if(text == null)
 		{
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 			return;
 		}
 		JsonData jos = JsonMapper.ToObject(text);

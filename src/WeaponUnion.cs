@@ -543,7 +543,7 @@ public class WeaponUnion:BaseWear{
 	/// </summary>
 	public void UpByGoldToNetResult(string text){
 		if(text == null){
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 		}
 		else{
 			JsonData j=JsonMapper.ToObject(text);
@@ -567,7 +567,7 @@ public class WeaponUnion:BaseWear{
 	
 	public void UpEvolToNetResult(string text){
 		if(text == null){
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 		}
 		else{
 			JsonData j=JsonMapper.ToObject(text);

@@ -772,7 +772,7 @@ public class WeaponUtils
         if (text == null)
         {
             WaitingTips.Hide();
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
         }
         else
         {

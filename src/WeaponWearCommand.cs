@@ -40,7 +40,7 @@ public class WeaponWearCommand : BaseCommand
 	{
 		if(result == null)
 		{
-			CommonUtils.ShowTips(100004);
+			CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
 		}
 		else
 		{

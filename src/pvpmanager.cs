@@ -124,7 +124,7 @@ public class PvpManager : AskBuyParent {
     public void ParseResult(string result){
         Debug.LogError(result);
         if(result == null){
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             WaitingTips.Hide();
             return;
         }
@@ -226,7 +226,7 @@ public class PvpManager : AskBuyParent {
     public void ParseBuyOppResult(string result)
     {
         if (result == null) {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             WaitingTips.Hide();
             return;
         }
@@ -296,7 +296,7 @@ public class PvpManager : AskBuyParent {
     {
         if (backdata == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             WaitingTips.Hide();
             return;
         }
@@ -437,7 +437,7 @@ public class PvpManager : AskBuyParent {
     {
         if (result == null)
         {
-            CommonUtils.ShowTips(100004);
+            CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             WaitingTips.Hide();
             return;
         }

@@ -133,7 +133,7 @@ namespace Fentedor.GameNetwork
                     action(null);
                 }
                 Debug.LogError("[HttpHelper]：请求数据出错！");
-                CommonUtils.ShowTips(100004);
+                CommonUtils.ShowTips(ErrorState.NETWORK_FAILED);
             }
         }
         #endregion
