@@ -375,7 +375,7 @@ public class ChallengeGold : MonoBehaviour
     public void Proceed2Chall(int mapid)
     {
         Guider.point = Guider.chooseStage = InitData.instance.gold_fb_config.FindIndex(c => c.mapId == mapid);
-        Guider.game = 18;
+        Guider.game = PageController.CHALLENGE_GOLD;
         Guider.ShowDailyFavor = true;
         Guider.goldRewarded = 0;
         // Writing the current time here uses up today's try, so the next OnEnable shows 0 chances

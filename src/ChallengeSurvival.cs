@@ -230,7 +230,7 @@ public class ChallengeSurvival : MonoBehaviour
 
     protected virtual void HandleStartBattle(GameObject go)
     {
-        Guider.game = 19;
+        Guider.game = PageController.CHALLENGE_SURVIVAL;
         this.StartBattle(Guider.BattleType.CHALLENGE_SURVIAL);
     }
     #endregion

@@ -42,7 +42,7 @@ public class ChatLogic : MonoBehaviour {
     }
 
 	public void SetVisible(){
-		PageController.instance.EnterPage(6, true);
+		PageController.instance.EnterPage(PageController.CHAT, true);
 	}
     public void ShowChatPanel(bool show) {
         if (null != ChatPanel) {

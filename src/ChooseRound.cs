@@ -289,13 +289,13 @@ public class ChooseRound : MonoBehaviour
     {
         CloseFireNotEnough();
         CloseMissionFail();
-        PageController.instance.EnterPage(1, true);
+        PageController.instance.EnterPage(PageController.WEAPON, true);
     }
     public void GetEquip()
     {
         CloseFireNotEnough();
         CloseMissionFail();
-        PageController.instance.EnterPage(3, true);
+        PageController.instance.EnterPage(PageController.CHAACTER, true);
     }
     public void Upgrade1()
     {

@@ -31,7 +31,7 @@ public class EgyPanel : MonoBehaviour
         if (isBattle)
         {
             // In battle the store is reached through Guider.game instead of the page controller.
-            Guider.game = 7;
+            Guider.game = PageController.STORE;
         }
         else
         {

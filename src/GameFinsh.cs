@@ -187,12 +187,12 @@ public class GameFinsh : MonoBehaviour {
 
     public void toWuqi()
     {
-        Guider.game = 1;
+        Guider.game = PageController.WEAPON;
         OnButtonBack();
     }
     public void toZhuangbei()
     {
-        Guider.game = 3;
+        Guider.game = PageController.CHAACTER;
         OnButtonBack();
     }
 
@@ -368,10 +368,10 @@ public class GameFinsh : MonoBehaviour {
         switch (method)
         {
             case "startSnipe":
-                Guider.game = 13;                
+                Guider.game = PageController.SNIPER_STAGE;                
                 break;
             case "startMain":
-                Guider.game = 2;
+                Guider.game = PageController.ROUND;
                 break;
         }
     }

@@ -254,7 +254,7 @@ public class GunTrialManager : AskBuyParent{
             if (show && id == FirstCharge.GetFirstChargeId())
             {
                 show = false;
-                PageController.instance.EnterPage(16, true);
+                PageController.instance.EnterPage(PageController.FIRST_CHARGE, true);
             }
         }
     }

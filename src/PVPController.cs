@@ -105,7 +105,7 @@ public class PVPController : MonoBehaviour {
         Fentedor.GameNetwork.HttpHelper.GetInstance().HttpReq(send, ParseEndPVP);
     }
     public void Back2Menu() {
-        Guider.game = 4;
+        Guider.game = PageController.PVP;
         DataManager.playerData = null;
         DataManager.opponentData = null;
         Application.LoadLevel("MainMenu3D");

@@ -65,7 +65,7 @@ public class PlaceOpponents : MonoBehaviour
             roles[i].Rank = oppos[i].rank;
             roles[i].Fire = oppos[i].power;
         }
-		if (PageController.Cpage != 4) // 4 pvp page
+		if (PageController.Cpage != PageController.PVP)
 			HideRoles();
     }
 }

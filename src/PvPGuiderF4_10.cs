@@ -46,13 +46,13 @@ public class PvPGuiderF4_10 : BaseGuider
                     DebugCustom.Log(GName + "...step..." + nextStep);
                     // On page 2 it asks the player to go back first. On page 0 it skips straight
                     // to step 1. On any other page it does nothing and stays at step 0.
-                    if (PageController.Cpage == 2)
+                    if (PageController.Cpage == PageController.ROUND)
                     {
                         TestClick.instance.ForceGuideBack(Language.getString("返回主界面"));
                         curStep = nextStep;
                         nextStep = (step + 1);
                     }
-                    else if(PageController.Cpage == 0)
+                    else if(PageController.Cpage == PageController.MAIN)
                     {
                         curStep = nextStep;
                         nextStep = (step + 1);

@@ -548,14 +548,14 @@ public class SnipChoose : MonoBehaviour
 	{
 		CloseFireNotEnough();
 		CloseMissionFail();
-		PageController.instance.EnterPage(1, true);
+		PageController.instance.EnterPage(PageController.WEAPON, true);
 	}
 	
 	public void GetEquip(GameObject go)
 	{
 		CloseFireNotEnough();
 		CloseMissionFail();
-		PageController.instance.EnterPage(3, true);
+		PageController.instance.EnterPage(PageController.CHAACTER, true);
 	}
 
     /// <summary>
@@ -843,10 +843,10 @@ public class SnipChoose : MonoBehaviour
 		switch (method)
 		{
 			case "startSnipe":
-				Guider.game = 13;
+				Guider.game = PageController.SNIPER_STAGE;
 				break;
 			case "startMain":
-				Guider.game = 2;
+				Guider.game = PageController.ROUND;
 				break;
 		}
 	}
@@ -1441,7 +1441,7 @@ public class SnipChoose : MonoBehaviour
 	private void ResetPanel(int weaponId)
 	{
 		HideShowLeftInfo(false);
-		PageController.instance.EnterPage(1, true);
+		PageController.instance.EnterPage(PageController.WEAPON, true);
 	}
 
 	private void HandlerWearSuccess()

@@ -75,7 +75,7 @@ public class UpdateVersions : MonoBehaviour {
 	
 	private void ChooseUpdate()
 	{
-		if (PageController.Cpage == 0)
+		if (PageController.Cpage == PageController.MAIN)
 		{
             DialogManager.Instance.ShowDialog(m_strDesc, UpdateToNewVersion, GiveUpUpdateVersion);
 		}
@@ -88,7 +88,7 @@ public class UpdateVersions : MonoBehaviour {
 	{
 		m_bIsMust = true;
 		// The dialog is only shown when PageController.Cpage is 0.
-		if (PageController.Cpage == 0)
+		if (PageController.Cpage == PageController.MAIN)
 		{
             DialogManager.Instance.ShowDialog(m_strDesc, UpdateToNewVersion, GiveUpUpdateVersion);
 		}

@@ -299,7 +299,7 @@ public class WeaponUnion:BaseWear{
 	}
 	void GotoSubPage(ClickObj obj){
 			SubWeapon._gunid = obj.item.id;
-			PageController.instance.EnterPage(15,true);
+			PageController.instance.EnterPage(PageController.SUB_WEAPON,true);
 		
 	}
 	
@@ -705,7 +705,7 @@ public class WeaponUnion:BaseWear{
 		
 	}
 	public void BuyGunUseOther(){
-		PageController.instance.EnterPage(7,true);
+		PageController.instance.EnterPage(PageController.STORE,true);
 	}
 	public void BuyGunUseSuiPian(){
 		this.BuyGun(true);

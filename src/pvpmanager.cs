@@ -170,7 +170,7 @@ public class PvpManager : AskBuyParent {
 
 
     void ShowSetName() {
-        if (PageController.Cpage == 4)
+        if (PageController.Cpage == PageController.PVP)
             ShowSetNameDialog();
     }
     private void OnEnable() {
@@ -194,7 +194,7 @@ public class PvpManager : AskBuyParent {
     }
     public void GotoSetName() {
         CloseSetName();
-        PageController.instance.EnterPage(11, true);
+        PageController.instance.EnterPage(PageController.SETTINGS, true);
     }
 
     public void BuyPVPTime() {
