@@ -443,7 +443,7 @@ public class ChooseRound : MonoBehaviour
                 }
                 SetView(kindsInEachPage[stage], chooseRoundineachPage[stage]);
                 if(LightManager.instance!=null)
-                LightManager.instance.ShowLight(0);
+                LightManager.instance.ShowLight(LightManager.MAINLINE);
                
             }
             else if (kindsInEachPage[stage] == Guider.BattleType.SNIPER)
@@ -459,13 +459,13 @@ public class ChooseRound : MonoBehaviour
                 }
                 SetView(kindsInEachPage[stage], snipRoundineachPage[stage]);
                 if(LightManager.instance!=null)
-                LightManager.instance.ShowLight(2);
+                LightManager.instance.ShowLight(LightManager.SNIPINGLINE);
             }
             else if (kindsInEachPage[stage] == Guider.BattleType.CHALLENGE)
             { 
                 SetView(kindsInEachPage[stage],0);
                 if(LightManager.instance !=null)
-                LightManager.instance.ShowLight(1);
+                LightManager.instance.ShowLight(LightManager.CHALLENGELINE);
             }
 
         }
@@ -516,18 +516,18 @@ public class ChooseRound : MonoBehaviour
             chooseRoundineachPage[currentPage] = round;
         }
         SetView(kindsInEachPage[currentPage], chooseRoundineachPage[currentPage]);
-        LightManager.instance.ShowLight(0);
+        LightManager.instance.ShowLight(LightManager.MAINLINE);
     }
     public void OnChallengePressed()
     {
-        LightManager.instance.ShowLight(1);
+        LightManager.instance.ShowLight(LightManager.CHALLENGELINE);
         kindsInEachPage[currentPage] = Guider.BattleType.CHALLENGE;
         SetView(kindsInEachPage[currentPage], 0);
     }
 
     public void OnSnipePressed()
     {
-        LightManager.instance.ShowLight(2);
+        LightManager.instance.ShowLight(LightManager.SNIPINGLINE);
         kindsInEachPage[currentPage] = Guider.BattleType.SNIPER;
         if (snipRoundineachPage[currentPage] == -1)
         {

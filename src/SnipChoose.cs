@@ -691,7 +691,7 @@ public class SnipChoose : MonoBehaviour
 				}
 				if (LightManager.instance != null)
 				{
-					LightManager.instance.ShowLight(0);
+					LightManager.instance.ShowLight(LightManager.MAINLINE);
 				}
 				List<int> valueList = SetPointsView(page);
 				UpdateTogglePointByList(valueList);

@@ -712,7 +712,7 @@ public class StageChoose : MonoBehaviour
 
                 if (LightManager.instance != null)
                 {
-                    LightManager.instance.ShowLight(0);
+                    LightManager.instance.ShowLight(LightManager.MAINLINE);
                 }
 
                 List<int> vals = SetPointsView(page);
@@ -722,14 +722,14 @@ public class StageChoose : MonoBehaviour
             {
                 if (LightManager.instance != null)
                 {
-                    LightManager.instance.ShowLight(2);
+                    LightManager.instance.ShowLight(LightManager.SNIPINGLINE);
                 }
             }
             else if (kindsInEachPage[page] == Guider.BattleType.CHALLENGE)
             {
                 if (LightManager.instance != null)
                 {
-                    LightManager.instance.ShowLight(1);
+                    LightManager.instance.ShowLight(LightManager.CHALLENGELINE);
                 }
             }
         }
@@ -766,7 +766,7 @@ public class StageChoose : MonoBehaviour
 
     public void OnChallengePressed()
     {
-        LightManager.instance.ShowLight(1);
+        LightManager.instance.ShowLight(LightManager.CHALLENGELINE);
         kindsInEachPage[currentPage] = Guider.BattleType.CHALLENGE;
     }
 
