@@ -52,8 +52,8 @@ public class AndroidSdk : MonoBehaviour
 	public void InitSdk()
 	{
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("InitSdk", new object[0]);
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("InitSdk");
 	}
 	
 	/// <summary>
@@ -77,8 +77,8 @@ public class AndroidSdk : MonoBehaviour
 	public static void getSkuDetail()
 	{
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("getSkuDetail", new object[0]);
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("getSkuDetail");
 	}
 	
 	/// <summary>
@@ -87,15 +87,15 @@ public class AndroidSdk : MonoBehaviour
 	/// </summary>
 	public void OnGetSkuDetail(string jsonData)
 	{
-		JsonData jsonData2 = JsonMapper.ToObject(jsonData);
-		for (int i = 0; i < jsonData2.Count; i++)
+		JsonData details = JsonMapper.ToObject(jsonData);
+		for (int i = 0; i < details.Count; i++)
 		{
-			JsonData jsonData3 = jsonData2[i];
+			JsonData item = details[i];
 			SkuDetail detail = new SkuDetail
 			{
-				sku = (string)jsonData3["sku"],
-				identifier = (string)jsonData3["identifier"],
-				display_price = (string)jsonData3["display_price"]
+				sku = (string)item["sku"],
+				identifier = (string)item["identifier"],
+				display_price = (string)item["display_price"]
 			};
 			SdkSkuDetails.SetSkuDetail(detail);
 		}
@@ -104,25 +104,22 @@ public class AndroidSdk : MonoBehaviour
 		if (HttpParam.HTTP_PFNO == 3)
 		{
 			AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-			@static.Call("loginWeChat", new object[0]);
+			AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+			activity.Call("loginWeChat");
 		}
 		else if (HttpParam.HTTP_PFNO == 4)
 		{
-			AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject static2 = androidJavaClass2.GetStatic<AndroidJavaObject>("currentActivity");
-			static2.Call("LoginSSJJ", new object[0]);
+			AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+			activity.Call("LoginSSJJ");
 		}
 	}
 	
 	public void ShowToast(string str)
 	{
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("showToast", new object[]
-		{
-			str
-		});
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("showToast", str);
 	}
 	
 	public void LoginWeChatBack(string strCode)
@@ -131,7 +128,7 @@ public class AndroidSdk : MonoBehaviour
 		jsonData["cmd"] = "uidManage";
 		jsonData["method"] = "getOpenid";
 		jsonData["code"] = strCode;
-		HttpHelper.GetInstance().HttpReq(jsonData, new Action<string>(this.GetOpenidBack));
+		HttpHelper.GetInstance().HttpReq(jsonData, this.GetOpenidBack);
 	}
 	
 	/// <summary>
@@ -146,8 +143,8 @@ public class AndroidSdk : MonoBehaviour
 		else
 		{
 			JsonData jsonData = JsonMapper.ToObject(text);
-			int num = (int)jsonData["ret"];
-			if (num == 0)
+			int ret = (int)jsonData["ret"];
+			if (ret == 0)
 			{
 				// Credentials are persisted before the menu is enabled and a server is picked.
 				HttpParam.HTTP_OPENID = (string)jsonData["body"]["openid"];
@@ -227,39 +224,21 @@ public class AndroidSdk : MonoBehaviour
 				jsonData["method"] = "getOrder";
 				jsonData["id"] = id;
 				this.goodsId = id;
-				HttpHelper.GetInstance().HttpReq(jsonData, new Action<string>(this.OrderBack));
+				HttpHelper.GetInstance().HttpReq(jsonData, this.OrderBack);
 			}
 			else if (HttpParam.HTTP_PFNO == 4)
 			{
-				JsonData jsonData2 = new JsonData();
-				jsonData2["cmd"] = "pay4399";
-				jsonData2["method"] = "getOrder";
+				JsonData jsonData = new JsonData();
+				jsonData["cmd"] = "pay4399";
+				jsonData["method"] = "getOrder";
 				// The order id is uid_goods_platform_seconds, for example
 				// "123_cash1_4_1700000000". The same string is kept in mark for the SDK call, and
 				// it is built twice from one timestamp, so both match.
 				long stamp = this.GetTimeStamp();
-				jsonData2["id"] = string.Concat(new object[]
-				{
-					HttpParam.HTTP_UID,
-					"_",
-					id,
-					"_",
-					HttpParam.HTTP_PFNO,
-					"_",
-					stamp
-				});
+				jsonData["id"] = HttpParam.HTTP_UID + "_" + id + "_" + HttpParam.HTTP_PFNO + "_" + stamp;
 				this.goodsId = id;
-				this.mark = string.Concat(new object[]
-				{
-					HttpParam.HTTP_UID,
-					"_",
-					id,
-					"_",
-					HttpParam.HTTP_PFNO,
-					"_",
-					stamp
-				});
-				HttpHelper.GetInstance().HttpReq(jsonData2, new Action<string>(this.OrderBack));
+				this.mark = HttpParam.HTTP_UID + "_" + id + "_" + HttpParam.HTTP_PFNO + "_" + stamp;
+				HttpHelper.GetInstance().HttpReq(jsonData, this.OrderBack);
 			}
 		}
 	}
@@ -279,43 +258,37 @@ public class AndroidSdk : MonoBehaviour
 		else
 		{
 			JsonData jsonData = JsonMapper.ToObject(text);
-			int num = (int)jsonData["ret"];
-			if (num == 0)
+			int ret = (int)jsonData["ret"];
+			if (ret == 0)
 			{
 				if (HttpParam.HTTP_PFNO == 3)
 				{
-					JsonData jsonData2 = new JsonData();
-					jsonData2["id"] = this.goodsId;
-					jsonData2["order"] = text;
+					JsonData order = new JsonData();
+					order["id"] = this.goodsId;
+					order["order"] = text;
 					AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-					AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-					@static.Call("WXPay", new object[]
-					{
-						jsonData2.ToJson()
-					});
+					AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+					activity.Call("WXPay", order.ToJson());
 				}
 				else if (HttpParam.HTTP_PFNO == 4)
 				{
-					JsonData jsonData3 = new JsonData();
-					jsonData3["uid"] = HttpParam.HTTP_UID;
-					jsonData3["skuId"] = this.goodsId;
+					JsonData order = new JsonData();
+					order["uid"] = HttpParam.HTTP_UID;
+					order["skuId"] = this.goodsId;
 					// Throws if no SKU detail was loaded for goodsId, because GetSkuDetail returns
 					// null for an unknown id.
-					jsonData3["price"] = SdkSkuDetails.GetSkuDetail(this.goodsId).display_price;
-					jsonData3["productName"] = this.FindProductName(this.goodsId);
-					jsonData3["serverId"] = HttpParam.HTTP_SERVERID;
-					jsonData3["mark"] = this.mark;
-					AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-					AndroidJavaObject static2 = androidJavaClass2.GetStatic<AndroidJavaObject>("currentActivity");
-					static2.Call("Pay", new object[]
-					{
-						jsonData3.ToJson()
-					});
+					order["price"] = SdkSkuDetails.GetSkuDetail(this.goodsId).display_price;
+					order["productName"] = this.FindProductName(this.goodsId);
+					order["serverId"] = HttpParam.HTTP_SERVERID;
+					order["mark"] = this.mark;
+					AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+					AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+					activity.Call("Pay", order.ToJson());
 				}
 			}
 			else
 			{
-				Tips.instance.ShowTips(num);
+				Tips.instance.ShowTips(ret);
 				this.goodsId = null;
 				this.firstPay = true;
 			}
@@ -341,18 +314,15 @@ public class AndroidSdk : MonoBehaviour
 	public void ReportGameEvent(string eventname)
 	{
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("reportEvent", new object[]
-		{
-			eventname
-		});
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("reportEvent", eventname);
 	}
 	
 	public void hideBottomUIMenu()
 	{
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("hideBottomUIMenu", new object[0]);
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("hideBottomUIMenu");
 	}
 	
 	public long GetTimeStamp()

@@ -54,22 +54,22 @@ public class HuaweiSdk : MonoBehaviour
 	public void InitSdk()
 	{
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("InitSdk", new object[0]);
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("InitSdk");
 	}
 	
 	public static void getSkuDetail()
 	{
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("getSkuDetail", new object[0]);
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("getSkuDetail");
 	}
 	
 	public static void ShowExitAd()
 	{
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("showAdOnExit", new object[0]);
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("showAdOnExit");
 	}
 	
 	/// <summary>
@@ -84,18 +84,15 @@ public class HuaweiSdk : MonoBehaviour
 		jsonData["sku"] = sku;
 		jsonData["notifyUrl"] = "http://payapi.example/pay/payNotify.php";
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("charge", new object[]
-		{
-			jsonData.ToJson()
-		});
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("charge", jsonData.ToJson());
 	}
 	
 	public static void CheckOrder()
 	{
 		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		@static.Call("checkOmissiveOrder", new object[0]);
+		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		activity.Call("checkOmissiveOrder");
 	}
 	
 	/// <summary>
@@ -126,12 +123,12 @@ public class HuaweiSdk : MonoBehaviour
 		// The map is replaced on each call. A repeated productId within one response throws from
 		// Add.
 		HuaweiSdk.cashData = new Dictionary<string, string>();
-		JsonData jsonData2 = JsonMapper.ToObject(jsonData);
-		for (int i = 0; i < jsonData2.Count; i++)
+		JsonData details = JsonMapper.ToObject(jsonData);
+		for (int i = 0; i < details.Count; i++)
 		{
-			JsonData jsonData3 = jsonData2[i];
-			string key = (string)jsonData3["productId"];
-			string value = (string)jsonData3["price"];
+			JsonData item = details[i];
+			string key = (string)item["productId"];
+			string value = (string)item["price"];
 			HuaweiSdk.cashData.Add(key, value);
 		}
 		// Set only after every price is stored, so readers can treat true as meaning the price map
