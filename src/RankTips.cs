@@ -10,16 +10,7 @@ public class RankTips : BaseTips
 	/// </summary>
 	public void ShowTips(PVPConfig.MoneyReward pmr)
 	{
-		this.Reward.text = string.Concat(new object[]
-		{
-			MyText.gold,
-			"+",
-			pmr.coins,
-			"! ",
-			MyText.cash,
-			"+",
-			pmr.cash
-		});
+		this.Reward.text = MyText.gold + "+" + pmr.coins + "! " + MyText.cash + "+" + pmr.cash;
 		base.gameObject.ActivateMenu(null, iTween.EaseType.punch);
 	}
 }
