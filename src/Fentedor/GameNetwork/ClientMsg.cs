@@ -13,7 +13,7 @@ namespace Fentedor.GameNetwork
             m_ClientMsg = new JsonData();
             m_ClientMsg["openid"] = string.Empty;
             m_ClientMsg["openkey"] = string.Empty;
-            m_ClientMsg["ver"] = (int)1;
+            m_ClientMsg["ver"] = 1;
             m_ClientMsg["type"] = 0;
             m_ClientMsg["uid"] = InitData.instance.playerDatas.m_Uid.ToString();
             m_ClientMsg["cmd"] = "clientMsg";
