@@ -132,15 +132,9 @@ public class GuiderManager : MonoBehaviour
                 if(pair.Value.IsEnd)
                 {
                     finishList.Add(pair.Value.GName);
-                    // The flag is settled after the loop from all guides, so dictionary order
-                    // does not decide the result.
-                    isCache = false;
-                }
-                else
-                {
-                    isCache = true;
                 }
             }
+            // Settled from all guides, so dictionary order does not decide the result.
             isCache = finishList.Count < gs.Count;
             foreach(var gName in finishList)
             {
@@ -167,11 +161,6 @@ public class GuiderManager : MonoBehaviour
                 if (pair.Value.IsEnd)
                 {
                     finishList.Add(pair.Value.GName);
-                    isCache = false;
-                }
-                else
-                {
-                    isCache = true;
                 }
             }
             isCache = finishList.Count < gs.Count;
