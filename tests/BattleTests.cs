@@ -37,6 +37,16 @@ namespace Tests
             run.Run("wait 3");
         }
 
+        // Level 7 played to its loss: the hostage waits at the last shooting point; there the zombies go
+        // for it and nobody shoots.
+        static void LoseAtTheHostage(GameRun run)
+        {
+            run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.2",
+                "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 8");
+            Fight(run, () => GameHost.Host.Find("Hostage(Clone)") != null);
+            run.Run("wait 50");
+        }
+
         // Props on both sides, worn in the two battle prop slots.
         static void GiveProps(GameRun run, params int[] ids)
         {
@@ -133,16 +143,12 @@ namespace Tests
             }
         }
 
-        // Level 7: the hostage waits at the last shooting point; there the zombies go for it and nobody shoots.
         [Fact]
         public void AStoryBattleIsLostWhenTheHostageDies()
         {
             using (GameRun run = Start(6))
             {
-                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.2",
-                    "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 8");
-                Fight(run, () => GameHost.Host.Find("Hostage(Clone)") != null);
-                run.Run("wait 50");
+                LoseAtTheHostage(run);
                 Assert.True(GameRun.Active(Finish + "/failTitle"));
                 Assert.Equal(1, run.Account.BattlesLost);
                 Assert.Equal(6, run.Account.MainPve[0]);
@@ -151,16 +157,13 @@ namespace Tests
             }
         }
 
-        // Level 7 lost again: energy just equal to the level's cost is enough to play it once more.
+        // Energy just equal to the level's cost is enough to play it once more.
         [Fact]
         public void AgainAfterALossStartsTheLevelWhenTheEnergyJustCoversIt()
         {
             using (GameRun run = Start(6))
             {
-                run.Run("click Splash(Clone)/GamePanel/MAIN/battlemode/stage", "wait 0.2", "click " + Round + "infoContainer/StartFight", "wait 0.2",
-                    "click " + Round + "BattleField/firenotenough/buttons/StillStart", "wait 8");
-                Fight(run, () => GameHost.Host.Find("Hostage(Clone)") != null);
-                run.Run("wait 50");
+                LoseAtTheHostage(run);
                 InitData.instance.playerDatas.egy = run.Account.Egy = 5;
                 Assert.Contains("[scene] M_Map", run.Run("click " + Finish + "/fail/again", "wait 1"));
                 Assert.Equal(0, run.Account.Egy);

@@ -187,7 +187,7 @@ namespace Tests
                 ClickRow(grid, 1);
                 Assert.Equal(new[] { false, true }, new[] { 0, 1 }.Select(i => GameHost.Host.Find(grid).transform.GetChild(i).Find("light").gameObject.activeSelf));
                 run.Run("click " + Page + "shop/machine", "click " + Page + "category/buy", "wait 0.1",
-                        "click Splash(Clone)/EvolUp/close", "click " + Page + "bottom/Background/Scroll View/Grid/weapon(Clone)/EquipBtn", "wait 0.1");
+                        "click Splash(Clone)/EvolUp/close", "click " + grid + "/weapon(Clone)/EquipBtn", "wait 0.1");
                 Assert.Equal(new[] { 6, 1 }, run.Account.BattleGuns);
                 Assert.Equal(new[] { 6, 1 }, InitData.instance.playerDatas.battleGuns);
             }
