@@ -88,7 +88,7 @@ public class EnemyAnimationControl : FSM
     protected override void FSMUpdate()
     {
         // Reacts to health changes read from the damage handler; isDeath ensures death is handled
-        // only once.
+        // only once. The damage handler (EnemyDameHander) counts the kill off the remaining number.
         if (!isDeath && this.damageHander.m_CurrentHealth <= 0)
         {
             this.isDeath = true;
@@ -96,7 +96,6 @@ public class EnemyAnimationControl : FSM
             // The int overload excludes the upper bound, so this picks 1 or 2.
             var deathType = UnityEngine.Random.Range(1,3);
             this.enemyAnimator.SetFloat("deathType", deathType);
-            SmallLevelControl.Instance.ReduceRemainNumber(1);
         }
         else if (!isDeath && this.health > this.damageHander.m_CurrentHealth)
         {
