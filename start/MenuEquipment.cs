@@ -116,12 +116,13 @@ namespace GameHost
             return item;
         }
 
-        // The draw panel: the star toggles and for coins and diamonds a box with its description,
-        // prices and 1x/10x buttons, each object tagged for LotteryPanel to find by name.
+        // The draw panel: its close button, the star toggles and for coins and diamonds a box with its
+        // description, prices and 1x/10x buttons, each object tagged for LotteryPanel to find by name.
         static GameObject LotteryPanelPrefab()
         {
             const string tag = "UI/LotteryPanle";
             GameObject p = Placeholders.Prefab("LotteryPanel");
+            LotteryTagged<UIButton>(p, "CloseButton", tag);
             for (int i = 1; i <= 5; i++) LotteryTagged<UIToggle>(p, "G_TroggleGroup/Toggle_Select" + i + "Start", tag).group = 32;
             foreach (string box in new[] { "Coins", "Diamond" })
             {

@@ -219,6 +219,8 @@ namespace Tests
                 run.Run("click " + Result + "Button_Sure", "wait 0.2");
                 Assert.Equal(Vector3.zero, GameHost.Host.Find(Result).transform.localScale);
                 Assert.True(GameRun.Active(Draw));
+                run.Run("click " + Draw + "CloseButton");
+                Assert.False(GameRun.Active(Draw));
             }
         }
 

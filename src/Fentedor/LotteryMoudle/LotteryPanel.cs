@@ -20,6 +20,7 @@ namespace Fentedor.LotteryMoudle
         public UnityAction Lottery10TimesUseCoins;
         public UnityAction Lottery1TimesUseDiamond;
         public UnityAction Lottery10TimesUseDiamond;
+        public UnityAction CloseButton;
 
         protected override void start()
         {
@@ -41,6 +42,7 @@ namespace Fentedor.LotteryMoudle
             lotteryPanelComponents.Lottery10TimesUseCoins += Lottery10TimesUseCoinsOnClick;
             lotteryPanelComponents.Lottery1TimesUseDiamond += Lottery1TimesUseDiamondOnClick;
             lotteryPanelComponents.Lottery10TimesUseDiamond += Lottery10TimesUseDiamondOnClick;
+            lotteryPanelComponents.CloseButton += CloseButtonOnClick;
             lotteryPanelComponents.initData();
         }
 
@@ -66,6 +68,12 @@ namespace Fentedor.LotteryMoudle
         {
             if (Lottery10TimesUseDiamond != null)
                 Lottery10TimesUseDiamond();
+        }
+
+        private void CloseButtonOnClick()
+        {
+            if (CloseButton != null)
+                CloseButton();
         }
         
         /// <summary>

@@ -280,6 +280,11 @@ namespace Fentedor.LotteryMoudle
             {
                 Lottery10TimesUseDiamond();
             };
+
+            UIEventListener.Get(Button_Close.gameObject).onClick = (GameObject obj) =>
+            {
+                CloseButton();
+            };
         }
 
         /// <summary>
@@ -339,6 +344,9 @@ namespace Fentedor.LotteryMoudle
                     GameObject obj = m_Obj_Lottery[i];
                     switch (obj.name)
                     {
+                        case "CloseButton":
+                            Button_Close = obj.GetComponent<UIButton>();
+                            break;
                         case "Toggle_Select1Start":
                             Toggle_QquipStart[0] = obj.GetComponent<UIToggle>();
                             break;

@@ -31,6 +31,7 @@ namespace Fentedor.LotteryMoudle
             View.Lottery10TimesUseCoins += Button_Lottery10TimesUseCoinsOnClick;
             View.Lottery1TimesUseDiamond += Button_Lottery1TimesUseDiamondOnClick;
             View.Lottery10TimesUseDiamond += Button_Lottery10TimesUseDiamondOnClick;
+            View.CloseButton += Button_CloseOnClick;
         }
 
         private LotteryPanel View
