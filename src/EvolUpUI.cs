@@ -113,7 +113,7 @@ public class EvolUpUI : MonoBehaviour {
         }
     }
 	
-    void OnDisbale () {
+    void OnDisable () {
         previousProps = null;
         nowProps = null;
     }
