@@ -279,7 +279,7 @@ public class Award : MonoBehaviour
         }
         else
         {
-            SetLeftIndex(alreadyAwarded - MiniOffsetItemNum);
+            SetLeftIndex(Mathf.Min(alreadyAwarded - MiniOffsetItemNum, maxLeftIndex));
             Debug.Log("alreadyAwarded=" + alreadyAwarded);
         }
 
@@ -288,9 +288,16 @@ public class Award : MonoBehaviour
         parentWidth = itemNum * sonWidth;
         setSelfWidth();
         float singleWidth = 0f;
-        // On later enables the existing children are reused and only relabelled, and positions are
-        // not reset. This assumes the child order still matches the day order.
+        // On later enables the existing children are reused and relabelled; a drag may have moved
+        // them around, so they go back to child order and the recycling starts over.
         bool alreadyHaveMenu = !(transform.childCount == 0);
+        if (alreadyHaveMenu)
+        {
+            resetChildPosition();
+            ConvertIndex = -1;
+            convertDirection = ORIGINAL;
+            TotalMoving = 0f;
+        }
         for (var i = 0; i < itemNum; i++)
         {
             GameObject award;
@@ -309,8 +316,12 @@ public class Award : MonoBehaviour
             }
             string titleb = Day.Replace("?", (i + leftIndex + 1) + string.Empty);
             award.GetComponent<Item>().SetTitle(titleb, i + leftIndex);
-            award.GetComponent<Item>().setAward(awards[i + leftIndex]);
-            SetButtonTextAndClick(award.GetComponent<Item>(), i + leftIndex);
+            // The spare widgets past the last day get no reward, as in change.
+            if (i + leftIndex < awards.Count)
+            {
+                award.GetComponent<Item>().setAward(awards[i + leftIndex]);
+                SetButtonTextAndClick(award.GetComponent<Item>(), i + leftIndex);
+            }
         }
         resetSelf();
         prepare = true;

@@ -246,6 +246,39 @@ namespace Tests
             }
         }
 
+        // The strip's day titles, left to right on screen.
+        static string[] StripDays()
+        {
+            return GameHost.Host.Find(Strip).transform.Cast<Transform>().OrderBy(t => t.localPosition.x)
+                .Select(t => Label(t, "Single_Award/title")).ToArray();
+        }
+
+        [Fact]
+        public void TheStripOpensOnTheLastDaysNearTheEndAndInDayOrderAfterADrag()
+        {
+            using (var run = new GameRun())
+            {
+                run.Run(GameRun.Intro, "send MainMenu QuickEnter", "wait 1");
+                run.Account.DailyRewardDays = 29;
+                run.Run("send MainMenu EnterGame", "wait 1", Activity, "wait 0.2");
+                string[] last = { "第24天", "第25天", "第26天", "第27天", "第28天", "第29天", "第30天" };
+                Assert.Equal(last.Skip(2), StripDays().Take(5));
+                Assert.Equal("领取", Label(GameHost.Host.Find(Strip).transform.GetChild(4), "Single_Award/GetButton/Label"));
+
+                // a finger drags the strip right by more than a day, then the page is shown again
+                GameObject strip = GameHost.Host.Find(Strip);
+                Input.mousePosition = new Vector3(100, 50, 0);
+                UICamera.Notify(strip, "OnPress", true);
+                run.Run("wait 0.1");
+                Input.mousePosition = new Vector3(200, 50, 0);
+                run.Run("wait 0.1");
+                UICamera.Notify(strip, "OnPress", false);
+                Assert.Equal(last, StripDays().Take(7));
+                run.Run(Close, Activity, "wait 0.2");
+                Assert.Equal(last.Skip(2), StripDays().Take(5));
+            }
+        }
+
         [Fact]
         public void TheFreeEnergyIsClaimedOnceADayAndTheButtonGreys()
         {
