@@ -262,11 +262,11 @@ namespace Tests
                 run.Account.DailyRewardDays = 29;
                 run.Run("send MainMenu EnterGame", "wait 1", Activity, "wait 0.2");
                 string[] last = { "第24天", "第25天", "第26天", "第27天", "第28天", "第29天", "第30天" };
+                GameObject strip = GameHost.Host.Find(Strip);
                 Assert.Equal(last.Skip(2), StripDays().Take(5));
-                Assert.Equal("领取", Label(GameHost.Host.Find(Strip).transform.GetChild(4), "Single_Award/GetButton/Label"));
+                Assert.Equal("领取", Label(strip.transform.GetChild(4), "Single_Award/GetButton/Label"));
 
                 // a finger drags the strip right by more than a day, then the page is shown again
-                GameObject strip = GameHost.Host.Find(Strip);
                 Input.mousePosition = new Vector3(100, 50, 0);
                 UICamera.Notify(strip, "OnPress", true);
                 run.Run("wait 0.1");
